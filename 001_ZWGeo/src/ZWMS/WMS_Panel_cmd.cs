@@ -1,0 +1,17 @@
+namespace ZWMS
+{
+    /// <summary>
+    /// Registers the WMS command, which opens the map-service panel.
+    /// </summary>
+    class WMS_Panel_cmd
+    {
+        [ZwSoft.ZwCAD.Runtime.CommandMethod("WMS")]
+        public static void Run()
+        {
+            WMS_Panel_mem.Enable();
+            WMS_Panel wt = new WMS_Panel();
+
+            wt.Start();
+        }
+    }
+}

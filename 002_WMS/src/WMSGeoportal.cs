@@ -1,0 +1,12 @@
+namespace WMS
+{
+    /// <summary>
+    /// Fixed server address.
+    /// </summary>
+    public class WMSGeoportal : WMSServer
+    {
+        public WMSGeoportal() : base("http://mapy.geoportal.gov.pl/wss/service/img/guest/SOZO/MapServer/WMSServer")
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace WMS
+{
+  /// <summary>
+  /// Fixed server address.
+  /// </summary>
+  public class WMSgukikKIUT : WMSServer
+  {
+    public WMSgukikKIUT() : base("https://integracja02.gugik.gov.pl/cgi-bin/KrajowaIntegracjaUzbrojeniaTerenu_24")
+    {
+    }
+  }
+}
