@@ -1,0 +1,47 @@
+using WMS;
+using Xunit;
+
+namespace ZWGeo.Tests.WMS
+{
+    public class WMSCapabilitiesReaderTests
+    {
+        [Fact]
+        public void Read_TakesTitleSizesLayersFormatsAndTheKnownCrs()
+        {
+            using (var server = new CapabilitiesServer())
+            {
+                WMSCapabilities c = WMSCapabilitiesReader.Read(server.Url);
+
+                Assert.Equal("?service=WMS&request=GetCapabilities", server.LastQuery);
+                Assert.Equal(server.Url, c.Server.ToString());
+                Assert.IsType<WMS_Ver1_3_0>(c.Version);
+                Assert.Equal("Ortofotomapa", c.Title);
+                Assert.Equal("4096", c.Width.Value());
+                Assert.Equal("2048", c.Height.Value());
+                Assert.Equal(new[] { "png", "jpeg" }, c.ImagesFormats.Names);
+                Assert.Equal(new[] { "EPSG:2180", "EPSG:4326", "CRS:84" }, c.CRS.Names);
+                Assert.Equal("CRS", c.CRS[0].Label());
+                Assert.Equal(2, c.Layers.Count);
+                Assert.Equal("roads", c.Layers["Drogi"].Name);
+                Assert.Equal("default,night", c.Layers["Drogi"].Styles.Value());
+                Assert.Equal(0, c.Layers["Rzeki"].Styles.Count);
+                Assert.Equal("LAYERS=roads,rivers", c.Layers.ToString());
+            }
+        }
+
+        [Fact]
+        public void Read_FromAFailingServer_GivesEmptyCapabilities()
+        {
+            using (var server = new CapabilitiesServer(500))
+            {
+                WMSCapabilities c = WMSCapabilitiesReader.Read(server.Url);
+
+                Assert.Equal(server.Url, c.Server.ToString());
+                Assert.Null(c.Version);
+                Assert.Null(c.Title);
+                Assert.Equal(0, c.Layers.Count);
+                Assert.Equal(0, c.CRS.Count);
+            }
+        }
+    }
+}
