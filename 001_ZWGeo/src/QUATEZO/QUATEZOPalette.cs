@@ -4,6 +4,7 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.Windows;
+using Exception = System.Exception;
 
 namespace QUATEZO
 {

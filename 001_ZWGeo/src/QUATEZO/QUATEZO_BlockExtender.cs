@@ -3,6 +3,7 @@ using System;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 
 namespace QUATEZO
 {

@@ -60,7 +60,7 @@ namespace QUATEZO
                 return;
 
 	        // Passes the whole current implied selection, not just the change.
-	        ObjectId[] ids = ZWLibrary.SSGet.GetActive();
+	        ObjectIdCollection ids = ZWLibrary.SSGet.GetActive();
 			Mediator.OnObjectSelected(ids);
         }
 

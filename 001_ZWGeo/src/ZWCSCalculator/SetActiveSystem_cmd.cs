@@ -46,7 +46,7 @@ namespace ZWCSCalculator
                 return new CRCSelector_ByDlg(
                     new CSText(),
                     NamedProjections.Read(ZWGeo.ZWGeoApp.NamedProjectionsPath),
-                    ZWGIS.ActiveCRS.CRS);
+                    ZW_CRS.ActiveCRS.CRS);
             }
         }
 
@@ -64,7 +64,7 @@ namespace ZWCSCalculator
             // Null means nothing was chosen, so the active CRS stays as it was.
             if (_selectedSystem == null)
                 return ErrorStatus.Canceled;
-            ZWGIS.ActiveCRS.CRS = _selectedSystem;
+            ZW_CRS.ActiveCRS.CRS = _selectedSystem;
             return ErrorStatus.OK;
         }
     }

@@ -27,7 +27,7 @@ namespace ZWGIS
             GML_Exporter exporter;
 
             [ZwSoft.ZwCAD.Runtime.CommandMethod("GML_Export")]
-            static void GML_Export()
+            public static void GML_Export()
             {
                 GML_Export_cmd cmd = new GML_Export_cmd();
                 if (cmd.initialize() != ErrorStatus.OK)

@@ -16,7 +16,6 @@ namespace ZWGIS
            return commandName;
         }
 
-        [CommandMethod(commandName)]
         static public void Run()
         {
             GisPanel_cmd cmd = new GisPanel_cmd();

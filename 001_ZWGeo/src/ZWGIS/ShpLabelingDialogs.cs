@@ -166,7 +166,7 @@ namespace ZWGIS
     /// </summary>
     class Label_cmd_test : Label_cmd
     {
-        [CommandMethod("ltest")] static void Run()
+        [CommandMethod("ltest")] public static void Run()
         {
             Label_cmd_test cmd = new Label_cmd_test();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using WMS;
+using ZWGeo;
 
 namespace ZWGIS
 {

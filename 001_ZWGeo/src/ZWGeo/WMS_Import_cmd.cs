@@ -54,7 +54,7 @@ namespace ZWGeo
                 return st;
             }
             var ps = GIS.CRC.NamedProjections.Read(ZWGeoApp.NamedProjectionsPath);
-            var wf = new ZWWMS_Import_Form(new WMS_Text(), servers, mapsPath, ps, ZW_CRS.ActiveCRS.CRS, sizes, ZWMS_Module.Log, mem);
+            var wf = new ZWWMS_Import_Form(new WMS.WMS_Text(), servers, mapsPath, ps, ZW_CRS.ActiveCRS.CRS, sizes, ZWMS_Module.Log, mem);
             // ShowDialog blocks until the dialog closes. Its State is then stored in mem so the
             // next run reopens with the same settings. Init returns OK whatever the user chose.
             wf.ShowDialog();

@@ -14,6 +14,7 @@ using GIS.Utils;
 using ZwSoft.ZwCAD.GraphicsInterface;
 using ZWLibrary;
 using ZWGeo.ZWGis.WFS;
+using Exception = System.Exception;
 
 namespace ZWGeo
 {

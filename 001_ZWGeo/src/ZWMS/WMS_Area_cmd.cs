@@ -14,7 +14,7 @@ namespace ZWMS
         private const string commandName = "WMS_Area";
         private ObjectId selCurve;
 
-        internal override string cmdname()
+        public override string cmdname()
         {
             return commandName;
         }
@@ -24,7 +24,6 @@ namespace ZWMS
         
         }
 
-        [ZwSoft.ZwCAD.Runtime.CommandMethod(commandName)]
         public new static void Run(WMS.WMS_SelectedParams wmsparams, string path)
         {
             // Parameters that are not initialized end the command before anything is asked or

@@ -17,7 +17,7 @@ namespace ZWMS
     {
         public WMS_SelectedParams _wmsparams;
         private WMSRequest _wms;
-        public Exception ES;
+        public System.Exception ES;
         private string _rasterPath;
         public WMS_Map()
         {
@@ -55,7 +55,6 @@ namespace ZWMS
             WMSVersion ver = version();
             WMSImage im = image();
             WMSStyles s = styles();
-            string crs = _wmsparams.Capabilities.CRS;
             _wms = new WMSRequest(_wmsparams.Server, ver, _wmsparams.CRS, im, wmsBBox(), _wmsparams.Layers, s);
 
             try

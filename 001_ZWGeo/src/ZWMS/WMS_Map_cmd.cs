@@ -19,11 +19,10 @@ namespace ZWMS
         private Point2d p2;
         #endregion
         protected RasterImage _img;
-        internal override string cmdname()
+        public override string cmdname()
         {
             return commandName;
         }
-        [ZwSoft.ZwCAD.Runtime.CommandMethod(commandName)]
         public new static void Run(WMS.WMS_SelectedParams wmsparams, string path)
         {
             if (!wmsparams.IsInitialized())
@@ -56,7 +55,7 @@ namespace ZWMS
             
         }
 
-        internal override ZwSoft.ZwCAD.Runtime.ErrorStatus Init()
+        public override ZwSoft.ZwCAD.Runtime.ErrorStatus Init()
         {
             ZwSoft.ZwCAD.Runtime.ErrorStatus ES = base.Init();
             if (ES != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)

@@ -5,7 +5,6 @@ namespace ZWMS
     /// </summary>
     class WMS_Panel_cmd
     {
-        [ZwSoft.ZwCAD.Runtime.CommandMethod("WMS")]
         public static void Run()
         {
             WMS_Panel_mem.Enable();
