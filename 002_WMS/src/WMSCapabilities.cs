@@ -16,11 +16,11 @@ namespace WMS
     /// </summary>
     public WMSParam Width { get; internal set; }
     public WMSParam Height { get; internal set; }
-    public WMSVersion Version { get; internal set; }
+    public WMSVersion Version { get; set; }
     public WMSLayers Layers { get; }
     public WMSCRSs CRS { get; set; }
     public WMSImages ImagesFormats { get; internal set; }
-    public WMSServer Server { get; internal set; }
+    public WMSServer Server { get; set; }
     public string Title { get; internal set; }
   }
 }

@@ -133,6 +133,14 @@ namespace WMS
             }
         }
 
+        /// <summary>
+        /// The area the layers cover.
+        /// </summary>
+        public (System.Windows.Point Min, System.Windows.Point Max) Size()
+        {
+            throw new System.NotImplementedException("[wms] the layers' extents are not read from the capabilities yet");
+        }
+
         private List<WMSLayer> _layers;
     }
 }

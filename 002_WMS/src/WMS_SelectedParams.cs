@@ -20,6 +20,23 @@ namespace WMS
 
     public WMSServer Server { get { return Capabilities.Server; } }
 
+    public WMSCoordinates CRS { get; set; }
+
+    /// <summary>
+    /// The area the map may be taken from; null when it is not limited.
+    /// </summary>
+    public BBox Range { get; set; }
+
+    public bool Contains(System.Windows.Point p)
+    {
+      return Range == null || (p.X >= Range.MinPoint.X && p.X <= Range.MaxPoint.X && p.Y >= Range.MinPoint.Y && p.Y <= Range.MaxPoint.Y);
+    }
+
+    public BBox Size()
+    {
+      return Range;
+    }
+
     /// <summary>
     /// Needs an image of at least 1×1 pixels and one or more layers. Throws on the Server check if
     /// Capabilities or its Server is null. Styles are not checked.

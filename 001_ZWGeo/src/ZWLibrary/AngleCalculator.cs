@@ -17,5 +17,10 @@ namespace ZWLibrary
                 return a;
             return 2 * Math.PI - a;
         }
+
+        public static double ComputeAngle(Point3d startPoint, Point3d endPoint, Vector3d xdir, Matrix3d ucs)
+        {
+            return Library.UIMath.ComputeAngle(startPoint, endPoint, xdir, ucs);
+        }
     }
 }

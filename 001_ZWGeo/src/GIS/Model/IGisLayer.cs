@@ -1,0 +1,7 @@
+namespace GIS.Model
+{
+    public interface IGisLayer
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,37 @@
+using DotSpatial.Projections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GIS
+{
+    /// <summary>
+    /// Named EPSG projections in file order.
+    /// </summary>
+    public class Projections
+    {
+        Dictionary<string, int> _codes = new Dictionary<string, int>();
+
+        internal void Add(string name, int epsgCode)
+        {
+            _codes[name] = epsgCode;
+        }
+
+        public int Count
+        {
+            get { return _codes.Count; }
+        }
+
+        public List<string> Names
+        {
+            get { return _codes.Keys.ToList(); }
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException for an unknown name.
+        /// </summary>
+        public ProjectionInfo this[string name]
+        {
+            get { return ProjectionInfo.FromEpsgCode(_codes[name]); }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GIS.Shp
+{
+    /// <summary>
+    /// Hatching of imported polygons.
+    /// </summary>
+    public class SHP_Import_HatchingOptions
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace License
+{
+    public class FullModule : AppModule
+    {
+        public override string ToString()
+        {
+            return "Full";
+        }
+    }
+}

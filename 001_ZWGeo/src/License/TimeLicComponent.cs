@@ -1,0 +1,9 @@
+namespace License
+{
+    /// <summary>
+    /// Time limit of a licence.
+    /// </summary>
+    public abstract class TimeLicComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace License
+{
+    /// <summary>
+    /// No valid code was found.
+    /// </summary>
+    public class UnKnownState : LicenseStateComponent
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using GIS;
+using GIS.Model;
+
+namespace ZWCSCalculator
+{
+    /// <summary>
+    /// Marks a point given in any of the named projections in the drawing.
+    /// </summary>
+    class ZWCSMarker
+    {
+        private Projections _projections;
+
+        public ZWCSMarker(Projections projections)
+        {
+            _projections = projections;
+        }
+
+        public void Mark(Gis_Point point)
+        {
+            throw new NotImplementedException("[cscalc] ZWCSMarker.Mark");
+        }
+    }
+}

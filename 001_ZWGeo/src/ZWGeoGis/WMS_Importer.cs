@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using GIS.Utils;
+
+namespace ZWGeoGis
+{
+    /// <summary>
+    /// Downloads the answer to Request and inserts it into the drawing.
+    /// </summary>
+    public class WMS_Importer
+    {
+        List<int> _imageSizes;
+        GisImport_Log _log;
+
+        public WMS_Importer(List<int> imageSizes, GisImport_Log log)
+        {
+            _imageSizes = imageSizes;
+            _log = log;
+        }
+
+        public WFS_Request_Fixed Request { get; set; }
+
+        public void Evaluate()
+        {
+            throw new NotImplementedException("[wms] WMS_Importer.Evaluate: download and insert");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZWLibrary
+{
+    public interface IZWLogger
+    {
+        void Print(string message);
+    }
+}
