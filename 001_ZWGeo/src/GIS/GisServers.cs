@@ -5,16 +5,14 @@ using System.Linq;
 namespace GIS
 {
     /// <summary>
-    /// Servers read from a list file (name TAB address per line) and their configuration files,
-    /// read from Configurations.cfg (name TAB file name in the configuration folder).
+    /// Servers read from a list file (name TAB address per line).
     /// </summary>
     public abstract class GisServers
     {
         protected GisServers(string serversCfgPath, string configurationsCfgPath, string configurationDir)
         {
             Path = serversCfgPath;
-            Servers = read(serversCfgPath, "");
-            Configurations = read(configurationsCfgPath, configurationDir);
+            Servers = read(serversCfgPath);
         }
 
         public string Path { get; }
@@ -24,24 +22,19 @@ namespace GIS
         /// </summary>
         public Dictionary<string, string> Servers { get; }
 
-        /// <summary>
-        /// Configuration file path by server name.
-        /// </summary>
-        public Dictionary<string, string> Configurations { get; }
-
         public List<string> ServersNames
         {
             get { return Servers.Keys.ToList(); }
         }
 
-        static Dictionary<string, string> read(string path, string prefix)
+        static Dictionary<string, string> read(string path)
         {
             var result = new Dictionary<string, string>();
             foreach (string line in File.ReadAllLines(path))
             {
                 string[] strs = line.Split('\t');
                 if (strs.Length == 2)
-                    result[strs[0]] = prefix + strs[1];
+                    result[strs[0]] = strs[1];
             }
             return result;
         }

@@ -1,4 +1,3 @@
-using DotSpatial.Projections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,14 +23,6 @@ namespace GIS
         public List<string> Names
         {
             get { return _codes.Keys.ToList(); }
-        }
-
-        /// <summary>
-        /// Throws KeyNotFoundException for an unknown name.
-        /// </summary>
-        public ProjectionInfo this[string name]
-        {
-            get { return ProjectionInfo.FromEpsgCode(_codes[name]); }
         }
     }
 }

@@ -11,9 +11,9 @@ namespace WFS
         public WFSServers(string serversCfgPath, string configurationsCfgPath, string configurationDir, IProjectionParser projections)
             : base(serversCfgPath, configurationsCfgPath, configurationDir)
         {
-            Projections = projections;
+            _projections = projections;
         }
 
-        public IProjectionParser Projections { get; }
+        IProjectionParser _projections;
     }
 }

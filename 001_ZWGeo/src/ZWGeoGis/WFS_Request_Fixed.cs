@@ -13,10 +13,5 @@ namespace ZWGeoGis
             _serverUrl = serverUrl;
             _query = query;
         }
-
-        public string URI()
-        {
-            return _serverUrl + _query;
-        }
     }
 }

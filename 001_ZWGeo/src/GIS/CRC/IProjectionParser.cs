@@ -1,12 +1,9 @@
-using DotSpatial.Projections;
-
 namespace GIS.CRC
 {
     /// <summary>
-    /// Gives the projection known by a name, or null.
+    /// A source of projections that WFS servers name.
     /// </summary>
     public interface IProjectionParser
     {
-        ProjectionInfo Parse(string name);
     }
 }

@@ -1,10 +1,7 @@
-using System.IO;
-using DotSpatial.Projections;
-
 namespace GIS.CRC
 {
     /// <summary>
-    /// Reads the projection from the ESRI WKT file name + ".prj" in a folder.
+    /// Projections kept as ESRI WKT .prj files in a folder.
     /// </summary>
     public class ProjectionByESRI_wkt : IProjectionParser
     {
@@ -13,14 +10,6 @@ namespace GIS.CRC
         public ProjectionByESRI_wkt(string directory)
         {
             _directory = directory;
-        }
-
-        public ProjectionInfo Parse(string name)
-        {
-            string path = Path.Combine(_directory, name + ".prj");
-            if (!File.Exists(path))
-                return null;
-            return ProjectionInfo.FromEsriString(File.ReadAllText(path));
         }
     }
 }
