@@ -78,9 +78,9 @@ namespace ZWGeo
                             transformEntities(tr);
 
                             Vector3d tVector = NewOrigin - Position;
-                            // Converts the world offset into block units by dividing by each scale
-                            // factor, e.g. offset (10, 4, 0) at scale (2, 2, 1) gives (5, 2, 0).
-                            Vector3d tVector2 = new Vector3d(tVector.X / _reference.ScaleFactors.X, tVector.Y / _reference.ScaleFactors.Y, tVector.Z / _reference.ScaleFactors.Z);
+                            // The offset in block units: the opposite of the contents' move, so
+                            // rotation and scale are already taken out of it.
+                            Vector3d tVector2 = new Vector3d(-X, -Y, 0);
                             Matrix3d.Displacement(tVector);
 
                             moveReferences(tr, tVector2);
@@ -127,14 +127,11 @@ namespace ZWGeo
         }
         
         /// <summary>
-        /// Shifts each reference of the definition by the block-unit offset times that reference's
-        /// own scale, then moves its attributes back so they keep their place.
+        /// Shifts each reference of the definition by the block-unit offset taken through that
+        /// reference's own rotation and scale, then moves its attributes back so they keep their place.
         /// </summary>
         private void moveReferences(Transaction tr, Vector3d transVector)
         {
-            Matrix3d m3d = Matrix3d.Displacement(transVector);
-            Matrix3d m3d2 = Matrix3d.Displacement(-transVector);
-
             // Includes nested and indirect references, so the loop filters out those whose
             // definition is a different record.
             ObjectIdCollection idc = _def.GetBlockReferenceIds(true, true);
@@ -148,14 +145,14 @@ namespace ZWGeo
                 ObjectId idb = br.BlockTableRecord;
                 if (idb.Equals(_def.ObjectId))
                 {
-                    Matrix3d m3dx2 =  Matrix3d.Displacement(new Vector3d(transVector.X * br.ScaleFactors.X, transVector.Y * br.ScaleFactors.Y, transVector.Z * br.ScaleFactors.Z));
+                    Matrix3d m3dx2 =  Matrix3d.Displacement(transVector.TransformBy(br.BlockTransform));
                     (br).TransformBy(m3dx2);
                     foreach (ObjectId id2 in br.AttributeCollection)
                     {
                         AttributeReference ar = tr.GetObject(id2, OpenMode.ForWrite) as AttributeReference;
                         // Undoes the reference move for each attribute, since attributes follow
                         // their owner's transform.
-                        ar.TransformBy(m3d2);
+                        ar.TransformBy(m3dx2.Inverse());
                     }
                 }
             }

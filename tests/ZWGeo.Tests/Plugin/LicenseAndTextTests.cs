@@ -7,12 +7,14 @@ namespace ZWGeo.Tests.Plugin
         [Fact]
         public void WithNoCodeInTheRegistry_TheLicenceIsNotActive()
         {
-            new Drawing();
-            var lic = new ZWGeo_License();
+            using (new Drawing())
+            {
+                var lic = new ZWGeo_License();
 
-            Assert.False(lic.IsActive());
-            Assert.IsType<License.UnKnownState>(lic.GetState());
-            Assert.Equal("License Expired unlimited license unknown", lic.ToString());
+                Assert.False(lic.IsActive());
+                Assert.IsType<License.UnKnownState>(lic.GetState());
+                Assert.Equal("License Expired unlimited license unknown", lic.ToString());
+            }
         }
 
         [Fact]
