@@ -32,7 +32,7 @@ namespace ZWGeo.Tests.WMS
             formats.DisplayFileFormats(c);
             Assert.Equal("png", formats.SelectedItem);
             formats.DisplayFileFormats(new WMSCapabilities());
-            Assert.Equal(0, formats.Items.Count);
+            Assert.Empty(formats.Items);
             Assert.Equal(-1, formats.SelectedIndex);
 
             var width = new RichTextBox { Text = "keep" };
