@@ -1,44 +1,13 @@
-using System;
-using System.Reflection;
-using System.Windows.Forms;
-using ZWGeo;
-
 namespace WMS
 {
     /// <summary>
-    /// Reads WMS panel strings from WMS_LP.dll, loaded once and shared through a static manager.
+    /// The WMS strings of WMS_LP.dll as a text provider for the panel and dialogs.
     /// </summary>
     class WMS_Text : Library.ITextProvider
     {
-        static System.Resources.ResourceManager resourceManager;
         public string get(string ID)
         {
-            if (resourceManager == null)
-            {
-                initResources();
-            }
-            try
-            {
-                return resourceManager.GetString(ID);
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Question);
-            }
-            return "failed to load resource" + ID;
-        }
-
-        void initResources()
-        {
-            try
-            {
-                Assembly asmMe = Assembly.UnsafeLoadFrom(ZWGeoApp.Path() + "WMS_LP.dll");
-                resourceManager = new System.Resources.ResourceManager("LP.Properties.Resources", asmMe);
-            }
-            catch (System.Exception e)
-            {
-                MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Question);
-            }
+            return ZWMS.WMS_Text.Get(ID);
         }
     }
 }
