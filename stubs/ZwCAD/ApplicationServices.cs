@@ -1,9 +1,7 @@
 // Stands in for the ZWCAD .NET API (ZwSoft.ZwCAD.ApplicationServices): the application, its documents and system variables.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Windows.Forms;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.EditorInput;
 
@@ -11,16 +9,14 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 {
     public class CommandEventArgs : EventArgs
     {
-        internal CommandEventArgs(string globalCommandName) { GlobalCommandName = globalCommandName; }
-        public string GlobalCommandName { get; }
+        internal CommandEventArgs() { }
     }
 
     public delegate void CommandEventHandler(object sender, CommandEventArgs e);
 
     public class DocumentCollectionEventArgs : EventArgs
     {
-        internal DocumentCollectionEventArgs(Document document) { Document = document; }
-        public Document Document { get; }
+        internal DocumentCollectionEventArgs() { }
     }
 
     public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
@@ -49,21 +45,19 @@ namespace ZwSoft.ZwCAD.ApplicationServices
         /// <summary>A list comes back as a ResultBuffer.</summary>
         public object GetLispSymbol(string name) => lisp.TryGetValue(name, out object v) ? v : null;
         public void SetLispSymbol(string name, object value) => lisp[name] = value is TypedValue[] a ? new ResultBuffer(a) : value;
-        public event CommandEventHandler CommandWillStart;
         public event CommandEventHandler CommandEnded;
         public event EventHandler ImpliedSelectionChanged;
-        internal void OnCommand(bool start, string name) => (start ? CommandWillStart : CommandEnded)?.Invoke(this, new CommandEventArgs(name));
+        internal void OnCommand(bool start, string name) { if (!start) CommandEnded?.Invoke(this, new CommandEventArgs()); }
         internal void OnImpliedSelectionChanged() => ImpliedSelectionChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>The open documents; the host opens one and makes it active.</summary>
-    public class DocumentCollection : IEnumerable
+    public class DocumentCollection
     {
         readonly List<Document> docs = new List<Document>();
         internal DocumentCollection() { }
         public Document MdiActiveDocument { get; private set; }
         public int Count => docs.Count;
-        public IEnumerator GetEnumerator() => docs.GetEnumerator();
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentActivated;
 
@@ -78,8 +72,8 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 
         internal void Announce(Document d)
         {
-            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(d));
-            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(d));
+            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs());
+            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs());
         }
     }
 
@@ -87,11 +81,8 @@ namespace ZwSoft.ZwCAD.ApplicationServices
     public static class Application
     {
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
-        public static Version Version => new Version(26, 0);
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
         public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
-        public static DialogResult ShowModalDialog(Form formToShow) => formToShow.ShowDialog();
-        public static void ShowModelessDialog(Form formToShow) => formToShow.Show();
     }
 }
 

@@ -12,12 +12,11 @@ using ErrorStatus = ZwSoft.ZwCAD.Runtime.ErrorStatus;
 
 namespace ZwSoft.ZwCAD.DatabaseServices
 {
-    public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
+    public enum OpenMode { ForRead = 0, ForWrite = 1 }
 
     public enum DxfCode
     {
-        Text = 1, Real = 40, Int32 = 90, XTextString = 300, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001,
-        ExtendedDataReal = 1040, ExtendedDataInteger32 = 1071
+        Text = 1, Real = 40, Int32 = 90, XTextString = 300, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001
     }
 
     /// <summary>The database handle of an object, written in hex.</summary>
@@ -71,7 +70,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     }
 
     /// <summary>A list of typed values (XData, Xrecord data, Lisp lists).</summary>
-    public class ResultBuffer : IEnumerable, IDisposable
+    public class ResultBuffer
     {
         readonly List<TypedValue> items = new List<TypedValue>();
         public ResultBuffer() { }
@@ -79,19 +78,15 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public void Add(TypedValue value) => items.Add(value);
         public TypedValue[] AsArray() => items.ToArray();
         public ResultBufferEnumerator GetEnumerator() => new ResultBufferEnumerator(items);
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public void Dispose() { }
     }
 
-    public class ResultBufferEnumerator : IEnumerator
+    public class ResultBufferEnumerator
     {
         readonly List<TypedValue> items;
         int i = -1;
         internal ResultBufferEnumerator(List<TypedValue> items) { this.items = items; }
         public TypedValue Current => items[i];
-        object IEnumerator.Current => Current;
         public bool MoveNext() => ++i < items.Count;
-        public void Reset() => i = -1;
     }
 
     public class ObjectEventArgs : EventArgs
@@ -102,22 +97,21 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class ObjectErasedEventArgs : ObjectEventArgs
     {
-        public ObjectErasedEventArgs(DBObject obj, bool erased) : base(obj) { Erased = erased; }
-        public bool Erased { get; }
+        public ObjectErasedEventArgs(DBObject obj) : base(obj) { }
     }
 
     public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
     public delegate void ObjectErasedEventHandler(object sender, ObjectErasedEventArgs e);
 
     /// <summary>An in-memory drawing: objects by handle, symbol tables and the named-objects dictionary.</summary>
-    public class Database : IDisposable
+    public class Database
     {
         readonly Dictionary<long, DBObject> objs = new Dictionary<long, DBObject>();
         long next = 1;
 
         public Database(bool buildDefaultDrawing, bool noDocument)
         {
-            TransactionManager = new TransactionManager(this);
+            TransactionManager = new TransactionManager();
             BlockTable bt = new BlockTable();
             BlockTableId = Add(bt, ObjectId.Null);
             LayerTableId = Add(new LayerTable(), ObjectId.Null);
@@ -130,7 +124,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             CurrentSpaceId = bt.Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
             bt.Add(new BlockTableRecord { Name = BlockTableRecord.PaperSpace });
             Clayer = ((SymbolTable)LayerTableId.O).Add(new LayerTableRecord { Name = "0" });
-            Textstyle = ((SymbolTable)TextStyleTableId.O).Add(new TextStyleTableRecord { Name = "Standard", FileName = "txt" });
+            Textstyle = ((SymbolTable)TextStyleTableId.O).Add(new TextStyleTableRecord { Name = "Standard" });
             ((SymbolTable)DimStyleTableId.O).Add(new DimStyleTableRecord { Name = "Standard" });
             ((SymbolTable)RegAppTableId.O).Add(new RegAppTableRecord { Name = "ACAD" });
         }
@@ -145,18 +139,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public ObjectId NamedObjectsDictionaryId { get; }
         public ObjectId Clayer { get; set; }
         public ObjectId Textstyle { get; set; }
-        public Point3d Extmin => Ext()?.MinPoint ?? new Point3d(1e20, 1e20, 1e20);
-        public Point3d Extmax => Ext()?.MaxPoint ?? new Point3d(-1e20, -1e20, -1e20);
 
-        public event ObjectEventHandler ObjectAppended;
         public event ObjectEventHandler ObjectModified;
         public event ObjectErasedEventHandler ObjectErased;
 
         /// <summary>The id of the object with this handle, or Null.</summary>
         public ObjectId GetObjectId(bool createIfNotFound, Handle objHandle, int identifier) =>
             objs.TryGetValue(objHandle.Value, out DBObject o) ? o.ObjectId : ObjectId.Null;
-
-        public void Dispose() { }
 
         internal IEnumerable<DBObject> Objects => objs.Values;
 
@@ -167,31 +156,15 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             o.Handle = new Handle(next++);
             o.OwnerId = owner;
             objs[o.Handle.Value] = o;
-            ObjectAppended?.Invoke(this, new ObjectEventArgs(o));
             return o.ObjectId;
         }
 
         internal void OnModified(DBObject o) => ObjectModified?.Invoke(this, new ObjectEventArgs(o));
 
-        internal void OnErased(DBObject o, bool erased)
+        internal void OnErased(DBObject o)
         {
-            ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o, erased));
+            ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o));
             OnModified(o);
-        }
-
-        Extents3d? Ext()
-        {
-            Extents3d? r = null;
-            foreach (ObjectId id in (BlockTableRecord)CurrentSpaceId.O)
-            {
-                try
-                {
-                    Extents3d e = ((Entity)id.O).GeomExtents;
-                    if (r == null) r = e; else { Extents3d x = r.Value; x.AddExtents(e); r = x; }
-                }
-                catch (Exception) { }
-            }
-            return r;
         }
     }
 
@@ -205,8 +178,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public class TransactionManager
     {
         internal readonly List<Transaction> open = new List<Transaction>();
-        internal TransactionManager(Database db) { Database = db; }
-        internal Database Database { get; }
+        internal TransactionManager() { }
         public Transaction StartTransaction()
         {
             Transaction t = new Transaction(this);
@@ -222,7 +194,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         readonly TransactionManager tm;
         readonly List<DBObject> written = new List<DBObject>();
         internal Transaction(TransactionManager tm) { this.tm = tm; }
-        public TransactionManager TransactionManager => tm;
         public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => GetObject(id, mode, openErased, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
@@ -239,7 +210,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
                 if (!o.IsErased) o.Database?.OnModified(o);
             written.Clear();
         }
-        public void Abort() => End();
         public void Dispose() => End();
 
         internal void Written(DBObject o) { if (!written.Contains(o)) written.Add(o); }
@@ -272,7 +242,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         /// <summary>XData of every application; setting it replaces the groups of the applications it names.</summary>
         public ResultBuffer XData
         {
-            get => xd.Count == 0 ? null : new ResultBuffer(xd.SelectMany(g => g).ToArray());
             set
             {
                 List<List<TypedValue>> groups = new List<List<TypedValue>>();
@@ -305,10 +274,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         {
             if (IsErased == erasing) return;
             IsErased = erasing;
-            Database?.OnErased(this, erasing);
+            Database?.OnErased(this);
         }
-
-        public void UpgradeOpen() => Database?.TransactionManager.TopTransaction?.Written(this);
 
         /// <summary>A copy outside any database; adding it gives it a new handle.</summary>
         public virtual object Clone()
@@ -334,7 +301,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         SortedDictionary<string, ObjectId> map = new SortedDictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
         IEnumerable<KeyValuePair<string, ObjectId>> Live => map.Where(e => !e.Value.IsErased);
-        public int Count => Live.Count();
         public bool Contains(string key) => map.TryGetValue(key, out ObjectId id) && !id.IsErased;
         public ObjectId GetAt(string key) => Contains(key) ? map[key] : throw new Exception(ErrorStatus.KeyNotFound);
         public ObjectId SetAt(string key, DBObject value)
@@ -370,8 +336,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     /// <summary>A named set of entities, kept in the ACAD_GROUP dictionary.</summary>
     public class Group : DBObject
     {
-        public Group() { }
-        public Group(string name, bool selectable) { Name = name; }
         public string Name { get; set; }
     }
 
@@ -393,7 +357,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     }
 
     /// <summary>A table of named records, case-insensitive.</summary>
-    public abstract class SymbolTable : DBObject, IEnumerable
+    public abstract class SymbolTable : DBObject
     {
         internal readonly List<ObjectId> ids = new List<ObjectId>();
         SymbolTableRecord Find(string key) =>
@@ -408,7 +372,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             return id;
         }
         public SymbolTableEnumerator GetEnumerator() => new SymbolTableEnumerator(ids);
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public abstract class SymbolTableRecord : DBObject
@@ -428,7 +391,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public class TextStyleTableRecord : SymbolTableRecord
     {
         public double TextSize { get; set; }
-        public string FileName { get; set; }
     }
 
     public class DimStyleTableRecord : SymbolTableRecord
@@ -465,7 +427,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public static string PaperSpace => "*Paper_Space";
         public Point3d Origin { get; set; }
         public bool IsLayout => Name != null && (Name.Equals(ModelSpace, StringComparison.OrdinalIgnoreCase) || Name.StartsWith(PaperSpace, StringComparison.OrdinalIgnoreCase));
-        public bool HasAttributeDefinitions => ents.Any(i => !i.IsErased && i.O is AttributeDefinition);
 
         /// <summary>Adds the entity; one already in the database moves here from its owner.</summary>
         public ObjectId AppendEntity(Entity entity)
@@ -498,14 +459,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         public Extents2d(Point2d min, Point2d max) { MinPoint = min; MaxPoint = max; }
         public Extents2d(double minX, double minY, double maxX, double maxY) : this(new Point2d(minX, minY), new Point2d(maxX, maxY)) { }
-        public Point2d MinPoint { get; private set; }
-        public Point2d MaxPoint { get; private set; }
-        public void AddPoint(Point2d p)
-        {
-            MinPoint = new Point2d(Math.Min(MinPoint.X, p.X), Math.Min(MinPoint.Y, p.Y));
-            MaxPoint = new Point2d(Math.Max(MaxPoint.X, p.X), Math.Max(MaxPoint.Y, p.Y));
-        }
-        public void AddExtents(Extents2d e) { AddPoint(e.MinPoint); AddPoint(e.MaxPoint); }
+        public Point2d MinPoint { get; }
+        public Point2d MaxPoint { get; }
     }
 
     /// <summary>An axis-aligned 3D box.</summary>

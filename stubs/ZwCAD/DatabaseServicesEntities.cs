@@ -11,11 +11,8 @@ using ErrorStatus = ZwSoft.ZwCAD.Runtime.ErrorStatus;
 
 namespace ZwSoft.ZwCAD.DatabaseServices
 {
-    public enum AttachmentPoint { TopLeft = 1, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
-    public enum ClipBoundaryType { Invalid = 0, Rect = 1, Poly = 2 }
-    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
-    [Flags]
-    public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2, Derived = 4, Textbox = 8, Outermost = 16 }
+    public enum AttachmentPoint { TopLeft = 1, MiddleCenter = 5 }
+    public enum ClipBoundaryType { Poly = 2 }
 
     /// <summary>Base of drawable objects: layer, colour, extents and transformation.</summary>
     public abstract class Entity : DBObject
@@ -28,7 +25,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
         /// <summary>The layer must exist in the entity's (or the working) database.</summary>
         public string Layer { get => layer; set { layer = value; CheckLayer(Database ?? HostApplicationServices.WorkingDatabase); } }
-        public int ColorIndex { get; set; } = 256;
         public virtual Extents3d GeomExtents => throw new Exception(ErrorStatus.InvalidInput);
         public virtual void TransformBy(Matrix3d transform) { }
 
@@ -65,8 +61,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     /// <summary>Base of lines and polylines.</summary>
     public abstract class Curve : Entity
     {
-        public virtual Point3d StartPoint { get => default(Point3d); set { } }
-        public virtual Point3d EndPoint { get => default(Point3d); set { } }
+        public virtual Point3d StartPoint => default(Point3d);
+        public virtual Point3d EndPoint => default(Point3d);
         public virtual double Area => 0;
         public virtual void ReverseCurve() { }
     }
@@ -74,11 +70,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public class Line : Curve
     {
         Point3d s, e;
-        public Line() { }
         public Line(Point3d pointer1, Point3d pointer2) { s = pointer1; e = pointer2; }
-        public override Point3d StartPoint { get => s; set => s = value; }
-        public override Point3d EndPoint { get => e; set => e = value; }
-        public double Length => s.DistanceTo(e);
+        public override Point3d StartPoint => s;
+        public override Point3d EndPoint => e;
         public override Extents3d GeomExtents => Ext(new[] { s, e });
         public override void TransformBy(Matrix3d m) { s = m * s; e = m * e; }
         public override void ReverseCurve() { Point3d t = s; s = e; e = t; }
@@ -97,7 +91,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             v.Insert(index, new V { P = pt, B = bulge, S = startWidth, E = endWidth });
         public Point2d GetPoint2dAt(int index) => v[index].P;
         public Point3d GetPoint3dAt(int index) => new Point3d(v[index].P.X, v[index].P.Y, Elevation);
-        public void SetPointAt(int index, Point2d pt) { V x = v[index]; x.P = pt; v[index] = x; }
         public double GetBulgeAt(int index) => v[index].B;
         public override Point3d StartPoint => GetPoint3dAt(0);
         public override Point3d EndPoint => GetPoint3dAt(Closed ? 0 : v.Count - 1);
@@ -161,7 +154,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class DBPoint : Entity
     {
-        public DBPoint() { }
         public DBPoint(Point3d position) { Position = position; }
         public Point3d Position { get; set; }
         public override Extents3d GeomExtents => new Extents3d(Position, Position);
@@ -187,13 +179,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class AttributeDefinition : DBText
     {
-        public AttributeDefinition() { }
         public AttributeDefinition(Point3d position, string text, string tag, string prompt, ObjectId style)
         {
-            Position = position; TextString = text; Tag = tag; Prompt = prompt; TextStyleId = style;
+            Position = position; TextString = text; Tag = tag; TextStyleId = style;
         }
         public string Tag { get; set; }
-        public string Prompt { get; set; }
     }
 
     public class AttributeReference : DBText
@@ -213,7 +203,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         public Point3d Location { get; set; }
         public string Contents { get; set; } = "";
-        public string Text => Contents;
         public double Rotation { get; set; }
         public double TextHeight { get; set; } = 2.5;
         public double Width { get; set; }
@@ -310,8 +299,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         readonly BlockReference owner;
         readonly List<ObjectId> ids = new List<ObjectId>();
         internal AttributeCollection(BlockReference owner) { this.owner = owner; }
-        public int Count => ids.Count;
-        public ObjectId this[int index] => ids[index];
         public ObjectId AppendAttribute(AttributeReference attribute)
         {
             Database db = owner.Database ?? throw new Exception(ErrorStatus.NoDatabase);
@@ -322,9 +309,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public IEnumerator GetEnumerator() => ids.Where(i => !i.IsErased).ToList().GetEnumerator();
     }
 
-    public class Row { public double Height { get; set; } = 10; }
-    public class Column { public double Width { get; set; } = 30; }
-    public class Cell { public string TextString { get; set; } = ""; public double TextHeight { get; set; } = 2.5; }
+    public class Row { }
+    public class Column { }
+    public class Cell { public string TextString { get; set; } = ""; }
     public class RowsCollection : Collection<Row> { }
     public class ColumnsCollection : Collection<Column> { }
     public class CellRange
@@ -339,42 +326,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         internal Cell[,] cells = new Cell[0, 0];
         public Table() : base(Point3d.Origin, ObjectId.Null) { }
-        public RowsCollection Rows { get; private set; } = new RowsCollection();
-        public ColumnsCollection Columns { get; private set; } = new ColumnsCollection();
+        public RowsCollection Rows { get; } = new RowsCollection();
+        public ColumnsCollection Columns { get; } = new ColumnsCollection();
         public CellRange Cells => new CellRange(this);
-        public void SetSize(int rows, int columns)
-        {
-            while (Rows.Count > rows) Rows.RemoveAt(Rows.Count - 1);
-            while (Rows.Count < rows) Rows.Add(new Row());
-            while (Columns.Count > columns) Columns.RemoveAt(Columns.Count - 1);
-            while (Columns.Count < columns) Columns.Add(new Column());
-            Cell[,] c = new Cell[rows, columns];
-            for (int r = 0; r < rows; r++)
-                for (int k = 0; k < columns; k++)
-                    c[r, k] = r < cells.GetLength(0) && k < cells.GetLength(1) ? cells[r, k] : new Cell();
-            cells = c;
-        }
-        public void SetRowHeight(double height) { foreach (Row r in Rows) r.Height = height; }
-        public void SetColumnWidth(double width) { foreach (Column c in Columns) c.Width = width; }
-        public void GenerateLayout() { }
-        public override Extents3d GeomExtents
-        {
-            get
-            {
-                double w = Columns.Sum(c => c.Width) * ScaleFactors.X, h = Rows.Sum(r => r.Height) * ScaleFactors.Y;
-                return Box(Position, Rotation, 0, -h, w, h);
-            }
-        }
-        internal override void CopyParts()
-        {
-            base.CopyParts();
-            Cell[,] c = cells;
-            Rows = new RowsCollection(); Columns = new ColumnsCollection(); cells = new Cell[0, 0];
-            SetSize(c.GetLength(0), c.GetLength(1));
-            for (int r = 0; r < c.GetLength(0); r++)
-                for (int k = 0; k < c.GetLength(1); k++)
-                    cells[r, k] = new Cell { TextString = c[r, k].TextString, TextHeight = c[r, k].TextHeight };
-        }
     }
 
     public abstract class Dimension : Entity
@@ -386,7 +340,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     /// <summary>A dimension parallel to the line between its two extension-line points.</summary>
     public class AlignedDimension : Dimension
     {
-        public AlignedDimension() { }
         public AlignedDimension(Point3d xLine1Point, Point3d xLine2Point, Point3d dimLinePoint, string dimText, ObjectId dimStyle)
         {
             XLine1Point = xLine1Point; XLine2Point = xLine2Point; DimLinePoint = dimLinePoint; DimensionText = dimText; DimensionStyle = dimStyle;
@@ -394,7 +347,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
         public Point3d DimLinePoint { get; set; }
-        public double Measurement => XLine1Point.DistanceTo(XLine2Point);
         public override Extents3d GeomExtents
         {
             get
@@ -410,46 +362,19 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
     }
 
-    /// <summary>A hatch; each loop keeps the outline points of its boundary entities.</summary>
-    public class Hatch : Entity
-    {
-        List<List<Point3d>> loops = new List<List<Point3d>>();
-        public string PatternName { get; private set; } = "";
-        public bool Associative { get; set; }
-        public int NumberOfLoops => loops.Count;
-        public void SetHatchPattern(HatchPatternType patternType, string patternName) => PatternName = patternName;
-        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds)
-        {
-            List<Point3d> l = new List<Point3d>();
-            foreach (ObjectId id in dbObjIds)
-            {
-                if (id.O is Polyline p) l.AddRange(Enumerable.Range(0, p.NumberOfVertices).Select(p.GetPoint3dAt));
-                else if (id.O is Line n) l.AddRange(new[] { n.StartPoint, n.EndPoint });
-                else if (id.O is Entity e) l.AddRange(new[] { e.GeomExtents.MinPoint, e.GeomExtents.MaxPoint });
-            }
-            loops.Add(l);
-        }
-        public void EvaluateHatch(bool underEstimateNumLines) { }
-        public override Extents3d GeomExtents => Ext(loops.SelectMany(l => l));
-        public override void TransformBy(Matrix3d m) => loops = loops.ConvertAll(l => l.ConvertAll(p => m * p));
-        internal override void CopyParts() => loops = loops.ConvertAll(l => new List<Point3d>(l));
-    }
-
     /// <summary>An image file referenced by raster images; Load reads its pixel size.</summary>
     public class RasterImageDef : DBObject
     {
         const string Dict = "ACAD_IMAGE_DICT";
         public string SourceFileName { get; set; }
         public string ActiveFileName => SourceFileName;
-        public bool IsLoaded { get; private set; }
         public Vector2d Size { get; private set; }
         public void Load()
         {
             if (!File.Exists(SourceFileName)) throw new Exception(ErrorStatus.FileNotFound);
             using (System.Drawing.Image im = System.Drawing.Image.FromFile(SourceFileName)) Size = new Vector2d(im.Width, im.Height);
-            IsLoaded = true;
         }
-        public void Unload(bool modifyDatabase) => IsLoaded = false;
+        public void Unload(bool modifyDatabase) { }
         public static ObjectId GetImageDictionary(Database database)
         {
             DBDictionary nod = (DBDictionary)database.NamedObjectsDictionaryId.O;
@@ -465,14 +390,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     /// <summary>An image placed by its lower-left corner and width and height vectors.</summary>
     public class RasterImage : Entity
     {
-        Point2dCollection clip = new Point2dCollection();
-        public static void EnableReactors(bool enable) { }
         public ObjectId ImageDefId { get; set; }
         public CoordinateSystem3d Orientation { get; set; } = new CoordinateSystem3d(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
-        public bool ShowImage { get; set; }
         public bool IsClipped { get; set; }
-        public void AssociateRasterDef(RasterImageDef imageDef) => ImageDefId = imageDef.ObjectId;
-        public void SetClipBoundary(ClipBoundaryType type, Point2dCollection points) => clip = new Point2dCollection(points.ToArray());
+        public void SetClipBoundary(ClipBoundaryType type, Point2dCollection points) { }
 
         /// <summary>Pixel (0,0) is the image's upper-left corner, y grows downwards.</summary>
         public Matrix3d PixelToModelTransform
@@ -497,6 +418,5 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
         public override void TransformBy(Matrix3d m) =>
             Orientation = new CoordinateSystem3d(m * Orientation.Origin, Orientation.Xaxis.TransformBy(m), Orientation.Yaxis.TransformBy(m));
-        internal override void CopyParts() => clip = new Point2dCollection(clip.ToArray());
     }
 }

@@ -11,7 +11,7 @@ using ZwSoft.ZwCAD.Internal;
 
 namespace ZwSoft.ZwCAD.EditorInput
 {
-    public enum PromptStatus { None = 5000, Modeless = 5027, OK = 5100, Error = -5001, Cancel = -5002, Other = -5003, Keyword = -5005 }
+    public enum PromptStatus { None = 5000, OK = 5100, Error = -5001, Cancel = -5002, Keyword = -5005 }
 
     public class Keyword
     {
@@ -28,7 +28,6 @@ namespace ZwSoft.ZwCAD.EditorInput
         public void Add(string globalName, string localName) => list.Add(new Keyword(globalName, localName));
         public string Default { get; set; }
         public int Count => list.Count;
-        public Keyword this[int index] => list[index];
         public IEnumerator GetEnumerator() => list.GetEnumerator();
 
         /// <summary>The global name of the keyword typed in full or by a unique beginning, case-insensitive.</summary>
@@ -64,15 +63,13 @@ namespace ZwSoft.ZwCAD.EditorInput
 
     public class PromptCornerOptions : PromptOptions
     {
-        public PromptCornerOptions(string message, Point3d basePoint) : base(message) { BasePoint = basePoint; }
-        public Point3d BasePoint { get; set; }
-        public bool AllowNone { get => None; set => None = value; }
+        public PromptCornerOptions(string message, Point3d basePoint) : base(message) { }
+        public bool AllowNone { set => None = value; }
     }
 
     public class PromptPointOptions : PromptCornerOptions
     {
         public PromptPointOptions(string message) : base(message, Point3d.Origin) { }
-        public bool UseBasePoint { get; set; }
     }
 
     public class PromptEntityOptions : PromptOptions
@@ -80,7 +77,6 @@ namespace ZwSoft.ZwCAD.EditorInput
         internal readonly List<KeyValuePair<Type, bool>> Allowed = new List<KeyValuePair<Type, bool>>();
         internal string Reject;
         public PromptEntityOptions(string message) : base(message) { }
-        public bool AllowNone { get => None; set => None = value; }
         public void SetRejectMessage(string message) => Reject = message;
         public void AddAllowedClass(Type type, bool exactMatch) => Allowed.Add(new KeyValuePair<Type, bool>(type, exactMatch));
     }
@@ -88,7 +84,6 @@ namespace ZwSoft.ZwCAD.EditorInput
     public abstract class PromptNumericalOptions : PromptOptions
     {
         protected PromptNumericalOptions(string message) : base(message) { }
-        public bool AllowNone { get => None; set => None = value; }
         public bool AllowZero { get; set; } = true;
         public bool AllowNegative { get; set; } = true;
         public bool UseDefaultValue { get; set; }
@@ -98,12 +93,6 @@ namespace ZwSoft.ZwCAD.EditorInput
     {
         public PromptDoubleOptions(string message) : base(message) { }
         public double DefaultValue { get; set; }
-    }
-
-    public class PromptIntegerOptions : PromptNumericalOptions
-    {
-        public PromptIntegerOptions(string message) : base(message) { }
-        public int DefaultValue { get; set; }
     }
 
     public class PromptStringOptions : PromptOptions
@@ -122,7 +111,7 @@ namespace ZwSoft.ZwCAD.EditorInput
         {
             foreach (string k in globalKeywords.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) Keywords.Add(k);
         }
-        public bool AllowNone { get => None; set => None = value; }
+        public bool AllowNone { set => None = value; }
         public bool AllowArbitraryInput { get; set; }
     }
 
@@ -158,16 +147,9 @@ namespace ZwSoft.ZwCAD.EditorInput
         public double Value { get; }
     }
 
-    public class PromptIntegerResult : PromptResult
-    {
-        internal PromptIntegerResult(PromptStatus status, string s, int value) : base(status, s) { Value = value; }
-        public int Value { get; }
-    }
-
     public abstract class SelectionSet
     {
         public abstract ObjectId[] GetObjectIds();
-        public int Count => GetObjectIds().Length;
     }
 
     class IdSelectionSet : SelectionSet
@@ -208,7 +190,6 @@ namespace ZwSoft.ZwCAD.EditorInput
             if (message.Length > 0) HostIO.Open = message[message.Length - 1] != '\n';
         }
 
-        public void WriteMessage(string message, params object[] parameter) => WriteMessage(string.Format(message, parameter));
         public void UpdateScreen() { }
         public void Regen() { }
         public ViewTableRecord GetCurrentView() => new ViewTableRecord { CenterPoint = view.CenterPoint, Width = view.Width, Height = view.Height };
@@ -216,11 +197,9 @@ namespace ZwSoft.ZwCAD.EditorInput
 
         public PromptPointResult GetPoint(string message) => GetPoint(new PromptPointOptions(message));
         public PromptPointResult GetPoint(PromptPointOptions options) => GetCorner(options);
-        public PromptPointResult GetCorner(string message, Point3d basePoint) => GetCorner(new PromptCornerOptions(message, basePoint));
         public PromptPointResult GetCorner(PromptCornerOptions options) => Ask(options, (st, k) => new PromptPointResult(st, k, default(Point3d)),
             s => ParsePoint(s) is Point3d p ? new PromptPointResult(PromptStatus.OK, null, p) : Bad<PromptPointResult>("Invalid point."));
 
-        public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));
         public PromptEntityResult GetEntity(PromptEntityOptions options) => Ask(options, (st, k) => new PromptEntityResult(st, k, ObjectId.Null), s =>
         {
             ObjectId[] ids = Parse(s);
@@ -231,17 +210,10 @@ namespace ZwSoft.ZwCAD.EditorInput
             return new PromptEntityResult(PromptStatus.OK, null, ids[0]);
         });
 
-        public PromptDoubleResult GetDouble(string message) => GetDouble(new PromptDoubleOptions(message));
         public PromptDoubleResult GetDouble(PromptDoubleOptions options) => Ask(options, (st, k) =>
             st == PromptStatus.None && options.UseDefaultValue ? new PromptDoubleResult(PromptStatus.OK, null, options.DefaultValue) : new PromptDoubleResult(st, k, 0), s =>
             double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) && Check(options, d) ? new PromptDoubleResult(PromptStatus.OK, null, d) : Bad<PromptDoubleResult>("Requires a valid number."));
 
-        public PromptIntegerResult GetInteger(string message) => GetInteger(new PromptIntegerOptions(message));
-        public PromptIntegerResult GetInteger(PromptIntegerOptions options) => Ask(options, (st, k) =>
-            st == PromptStatus.None && options.UseDefaultValue ? new PromptIntegerResult(PromptStatus.OK, null, options.DefaultValue) : new PromptIntegerResult(st, k, 0), s =>
-            int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) && Check(options, i) ? new PromptIntegerResult(PromptStatus.OK, null, i) : Bad<PromptIntegerResult>("Requires a valid integer."));
-
-        public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
         public PromptResult GetString(PromptStringOptions options)
         {
             string s = Read(options);
@@ -264,7 +236,6 @@ namespace ZwSoft.ZwCAD.EditorInput
             }
         }
 
-        public PromptSelectionResult GetSelection() => GetSelection(new PromptSelectionOptions());
         /// <summary>Returns the implied selection when there is one; otherwise reads a line of handles, or "all".</summary>
         public PromptSelectionResult GetSelection(PromptSelectionOptions options)
         {

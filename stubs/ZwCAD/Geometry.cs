@@ -1,6 +1,5 @@
 // Stands in for the ZWCAD .NET API (ZwSoft.ZwCAD.Geometry).
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 
@@ -14,9 +13,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double Y { get; }
         public static Point2d Origin => new Point2d(0, 0);
         public double DistanceTo(Point2d p) => (p - this).Length;
-        public bool IsEqualTo(Point2d p) => DistanceTo(p) < 1e-10;
-        public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
-        public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1})", X, Y);
     }
@@ -30,7 +26,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double Z { get; }
         public static Point3d Origin => new Point3d(0, 0, 0);
         public double DistanceTo(Point3d p) => (p - this).Length;
-        public bool IsEqualTo(Point3d p) => DistanceTo(p) < 1e-10;
         public Point3d TransformBy(Matrix3d m) => m * this;
         /// <summary>Drops Z: the point in the XY plane.</summary>
         public Point2d Convert2d(Plane plane) => new Point2d(X, Y);
@@ -55,19 +50,7 @@ namespace ZwSoft.ZwCAD.Geometry
         public Vector2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
-        public static Vector2d XAxis => new Vector2d(1, 0);
-        public static Vector2d YAxis => new Vector2d(0, 1);
         public double Length => Math.Sqrt(X * X + Y * Y);
-        public Vector2d GetNormal() => this / Length;
-        public double DotProduct(Vector2d v) => X * v.X + Y * v.Y;
-        public double GetAngleTo(Vector2d v) => Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(v) / (Length * v.Length))));
-        public bool IsEqualTo(Vector2d v) => (this - v).Length < 1e-10;
-        public static Vector2d operator +(Vector2d a, Vector2d b) => new Vector2d(a.X + b.X, a.Y + b.Y);
-        public static Vector2d operator -(Vector2d a, Vector2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Vector2d operator -(Vector2d v) => new Vector2d(-v.X, -v.Y);
-        public static Vector2d operator *(Vector2d v, double f) => new Vector2d(v.X * f, v.Y * f);
-        public static Vector2d operator *(double f, Vector2d v) => v * f;
-        public static Vector2d operator /(Vector2d v, double f) => new Vector2d(v.X / f, v.Y / f);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1})", X, Y);
     }
 
@@ -91,18 +74,9 @@ namespace ZwSoft.ZwCAD.Geometry
             return new Vector3d(a[0] * X + a[1] * Y + a[2] * Z, a[4] * X + a[5] * Y + a[6] * Z, a[8] * X + a[9] * Y + a[10] * Z);
         }
         public double GetAngleTo(Vector3d v) => Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(v) / (Length * v.Length))));
-        /// <summary>Angle 0 to 2 pi, counter-clockwise about the reference vector.</summary>
-        public double GetAngleTo(Vector3d v, Vector3d reference)
-        {
-            double a = GetAngleTo(v);
-            return CrossProduct(v).DotProduct(reference) < 0 ? 2 * Math.PI - a : a;
-        }
-        public bool IsEqualTo(Vector3d v) => (this - v).Length < 1e-10;
-        public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3d operator -(Vector3d v) => new Vector3d(-v.X, -v.Y, -v.Z);
         public static Vector3d operator *(Vector3d v, double f) => new Vector3d(v.X * f, v.Y * f, v.Z * f);
-        public static Vector3d operator *(double f, Vector3d v) => v * f;
         public static Vector3d operator /(Vector3d v, double f) => new Vector3d(v.X / f, v.Y / f, v.Z / f);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
@@ -127,19 +101,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double this[int row, int column] => A[row * 4 + column];
         public static Matrix3d Identity => new Matrix3d(I);
         public static Matrix3d Displacement(Vector3d v) => new Matrix3d(new[] { 1, 0, 0, v.X, 0, 1, 0, v.Y, 0, 0, 1, v.Z, 0, 0, 0, 1 });
-        public static Matrix3d Scaling(double f, Point3d c) => new Matrix3d(new[] { f, 0, 0, c.X * (1 - f), 0, f, 0, c.Y * (1 - f), 0, 0, f, c.Z * (1 - f), 0, 0, 0, 1 });
-        public static Matrix3d Rotation(double angle, Vector3d axis, Point3d center)
-        {
-            Vector3d u = axis.GetNormal();
-            double c = Math.Cos(angle), s = Math.Sin(angle), t = 1 - c, x = u.X, y = u.Y, z = u.Z;
-            Matrix3d r = new Matrix3d(new[] {
-                t * x * x + c, t * x * y - s * z, t * x * z + s * y, 0,
-                t * x * y + s * z, t * y * y + c, t * y * z - s * x, 0,
-                t * x * z - s * y, t * y * z + s * x, t * z * z + c, 0, 0, 0, 0, 1 });
-            return Displacement(center - r * center) * r;
-        }
-        public Vector3d Translation => new Vector3d(A[3], A[7], A[11]);
-        public CoordinateSystem3d CoordinateSystem3d => new CoordinateSystem3d(this * Point3d.Origin, Vector3d.XAxis.TransformBy(this), Vector3d.YAxis.TransformBy(this));
         public static Matrix3d operator *(Matrix3d x, Matrix3d y)
         {
             double[] p = x.A, q = y.A, r = new double[16];
@@ -186,17 +147,12 @@ namespace ZwSoft.ZwCAD.Geometry
     }
 
     /// <summary>The XY plane.</summary>
-    public class Plane
-    {
-        public Point3d Origin => Point3d.Origin;
-        public Vector3d Normal => Vector3d.ZAxis;
-    }
+    public class Plane { }
 
     /// <summary>A list of 2D points.</summary>
     public class Point2dCollection : Collection<Point2d>
     {
         public Point2dCollection() { }
-        public Point2dCollection(Point2d[] points) : base(new List<Point2d>(points)) { }
         public new int Add(Point2d p) { base.Add(p); return Count - 1; }
     }
 
@@ -204,7 +160,6 @@ namespace ZwSoft.ZwCAD.Geometry
     public class Point3dCollection : Collection<Point3d>
     {
         public Point3dCollection() { }
-        public Point3dCollection(Point3d[] points) : base(new List<Point3d>(points)) { }
         public new int Add(Point3d p) { base.Add(p); return Count - 1; }
     }
 }

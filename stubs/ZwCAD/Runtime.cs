@@ -9,14 +9,13 @@ namespace ZwSoft.ZwCAD.Runtime
         OK = 0, Cancel, Canceled, InvalidInput, UserBreak, WrongObjectType, NotInitializedYet, Exception, FileNotFound,
         AmbiguousOutput, UnknownEntity, UndefinedHatch, ToBeImplemented, PointOutsideBBox, NullObjectPointer, NotATable,
         NoInput, NoDatabase, NoData, MetafileBadHeader, FileContainsNasty, DownloadingError, ApplicationError, Abort,
-        WasErased, NullObjectId, KeyNotFound, DuplicateRecordName, InvalidIndex
+        WasErased, NullObjectId, KeyNotFound, DuplicateRecordName
     }
 
     /// <summary>The host's exception, carrying an ErrorStatus.</summary>
     public class Exception : System.Exception
     {
-        public Exception(ErrorStatus errorStatus) : base("e" + errorStatus) { ErrorStatus = errorStatus; }
-        public ErrorStatus ErrorStatus { get; }
+        public Exception(ErrorStatus errorStatus) : base("e" + errorStatus) { }
     }
 
     [Flags]
@@ -27,9 +26,8 @@ namespace ZwSoft.ZwCAD.Runtime
     public sealed class CommandMethodAttribute : Attribute
     {
         public CommandMethodAttribute(string globalName) { GlobalName = globalName; }
-        public CommandMethodAttribute(string globalName, CommandFlags flags) : this(globalName) { Flags = flags; }
+        public CommandMethodAttribute(string globalName, CommandFlags flags) : this(globalName) { }
         public string GlobalName { get; }
-        public CommandFlags Flags { get; }
     }
 
     /// <summary>Start and end of a loaded plug-in.</summary>

@@ -7,10 +7,10 @@ using System.Windows.Forms;
 namespace ZwSoft.ZwCAD.Windows
 {
     [Flags]
-    public enum DockSides { None = 0, Left = 0x1000, Right = 0x2000, Top = 0x4000, Bottom = 0x8000 }
-    public enum PaletteSetTitleBarLocation { Left = 0, Right = 1 }
+    public enum DockSides { Left = 0x1000, Right = 0x2000 }
+    public enum PaletteSetTitleBarLocation { Right = 1 }
     [Flags]
-    public enum PaletteSetStyles { ShowPropertiesMenu = 0x2, ShowAutoHideButton = 0x4, ShowCloseButton = 0x8, NameEditable = 0x10, ShowTabForSingle = 0x40, UsePaletteNameAsTitleForSingle = 0x80, Snappable = 0x8000 }
+    public enum PaletteSetStyles { ShowPropertiesMenu = 0x2, ShowAutoHideButton = 0x4, ShowCloseButton = 0x8, UsePaletteNameAsTitleForSingle = 0x80, Snappable = 0x8000 }
     public enum StateEventIndex { Hide = 0, Show = 1 }
 
     public class PaletteSetStateEventArgs : EventArgs
@@ -23,8 +23,7 @@ namespace ZwSoft.ZwCAD.Windows
 
     public class Palette
     {
-        internal Palette(PaletteSet paletteSet, string name) { PaletteSet = paletteSet; Name = name; }
-        public PaletteSet PaletteSet { get; }
+        internal Palette(string name) { Name = name; }
         public string Name { get; }
     }
 
@@ -37,7 +36,6 @@ namespace ZwSoft.ZwCAD.Windows
 
         public PaletteSet(string name)
         {
-            Name = name;
             form = new Form { Text = name, ShowInTaskbar = false, Size = new Size(300, 400) };
             form.Controls.Add(tabs);
             form.FormClosing += (s, e) =>
@@ -48,12 +46,11 @@ namespace ZwSoft.ZwCAD.Windows
             };
         }
 
-        public string Name { get; set; }
         public DockSides DockEnabled { get; set; }
         public DockSides Dock { get; set; }
         public PaletteSetTitleBarLocation TitleBarLocation { get; set; }
         public PaletteSetStyles Style { get; set; }
-        public Size Size { get => form.Size; set => form.Size = value; }
+        public Size Size { set => form.Size = value; }
         public int Count => palettes.Count;
         public Palette this[int index] => palettes[index];
         public event PaletteSetStateEventHandler StateChanged;
@@ -61,7 +58,6 @@ namespace ZwSoft.ZwCAD.Windows
         /// <summary>Shows or hides the window, raising StateChanged.</summary>
         public bool Visible
         {
-            get => form.Visible;
             set
             {
                 if (value == form.Visible) return;
@@ -78,7 +74,7 @@ namespace ZwSoft.ZwCAD.Windows
             control.Dock = DockStyle.Fill;
             page.Controls.Add(control);
             tabs.TabPages.Add(page);
-            Palette p = new Palette(this, name);
+            Palette p = new Palette(name);
             palettes.Add(p);
             return p;
         }

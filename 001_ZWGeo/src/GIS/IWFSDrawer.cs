@@ -1,6 +1,3 @@
-using GIS.Utils;
-using GML;
-
 namespace GIS
 {
     /// <summary>
@@ -8,10 +5,5 @@ namespace GIS
     /// </summary>
     public interface IWFSDrawer
     {
-        GMLReader reader { get; set; }
-        string Path { get; set; }
-        GisImport_Log log { get; set; }
-        bool Inverted { get; set; }
-        void Draw();
     }
 }

@@ -10,11 +10,6 @@ namespace License
         private DateTime _instalationDate;
         private TimeSpan _period;
 
-        public TimeBoxedLic(TimeSpan period)
-        {
-            _period = period;
-        }
-
         public void SetInstalationDate(DateTime date)
         {
             _instalationDate = date;

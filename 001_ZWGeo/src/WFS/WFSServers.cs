@@ -11,9 +11,6 @@ namespace WFS
         public WFSServers(string serversCfgPath, string configurationsCfgPath, string configurationDir, IProjectionParser projections)
             : base(serversCfgPath, configurationsCfgPath, configurationDir)
         {
-            _projections = projections;
         }
-
-        IProjectionParser _projections;
     }
 }

@@ -9,11 +9,8 @@ namespace ZWCSCalculator
     /// </summary>
     class ZWCSMarker
     {
-        private Projections _projections;
-
         public ZWCSMarker(Projections projections)
         {
-            _projections = projections;
         }
 
         public void Mark(Gis_Point point)

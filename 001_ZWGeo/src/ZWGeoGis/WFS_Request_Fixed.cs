@@ -5,13 +5,8 @@ namespace ZWGeoGis
     /// </summary>
     public class WFS_Request_Fixed
     {
-        string _serverUrl;
-        string _query;
-
         public WFS_Request_Fixed(string serverUrl, string query)
         {
-            _serverUrl = serverUrl;
-            _query = query;
         }
     }
 }

@@ -9,13 +9,8 @@ namespace ZWGeoGis
     /// </summary>
     public class WMS_Importer
     {
-        List<int> _imageSizes;
-        GisImport_Log _log;
-
         public WMS_Importer(List<int> imageSizes, GisImport_Log log)
         {
-            _imageSizes = imageSizes;
-            _log = log;
         }
 
         public WFS_Request_Fixed Request { get; set; }

@@ -7,11 +7,8 @@ namespace ZWLibrary
     /// </summary>
     public class Block
     {
-        private ObjectId _id;
-
         public Block(ObjectId id)
         {
-            _id = id;
         }
     }
 }

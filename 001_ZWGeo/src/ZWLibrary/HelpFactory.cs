@@ -5,13 +5,8 @@ namespace ZWLibrary
     /// </summary>
     public class HelpFactory
     {
-        private readonly string _chmPath;
-        private readonly string _cfgPath;
-
         public HelpFactory(string chmPath, string cfgPath)
         {
-            _chmPath = chmPath;
-            _cfgPath = cfgPath;
         }
     }
 }

@@ -11,16 +11,11 @@ namespace DotSpatial.Projections
         /// <summary>EPSG code, 0 when the WKT names none.</summary>
         public int AuthorityCode => CS.AuthorityCode > 0 ? (int)CS.AuthorityCode : 0;
 
-        public string Name => CS.Name;
-
         /// <summary>Builds the system of an EPSG code from EpsgTable.</summary>
         public static ProjectionInfo FromEpsgCode(int epsgCode) => FromEsriString(EpsgTable.Wkt(epsgCode));
 
         /// <summary>Parses a WKT text, such as the content of a .prj file.</summary>
         public static ProjectionInfo FromEsriString(string wkt) =>
             new ProjectionInfo { CS = (CoordinateSystem)new CoordinateSystemFactory().CreateFromWkt(wkt) };
-
-        /// <summary>The WKT text, as written to a .prj file.</summary>
-        public string ToEsriString() => CS.WKT;
     }
 }

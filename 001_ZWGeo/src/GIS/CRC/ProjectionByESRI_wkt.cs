@@ -5,11 +5,8 @@ namespace GIS.CRC
     /// </summary>
     public class ProjectionByESRI_wkt : IProjectionParser
     {
-        string _directory;
-
         public ProjectionByESRI_wkt(string directory)
         {
-            _directory = directory;
         }
     }
 }

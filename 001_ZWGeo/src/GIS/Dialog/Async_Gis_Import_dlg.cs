@@ -18,11 +18,8 @@ namespace GIS.Dialog
         public event StartedHandler started;
         public event CanceledHandler canceled;
 
-        protected Logger _log;
-
         public Async_Gis_Import_dlg(Logger log)
         {
-            _log = log;
             Init();
         }
 
