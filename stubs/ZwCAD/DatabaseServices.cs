@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using ZwSoft.ZwCAD.Geometry;
 using Exception = ZwSoft.ZwCAD.Runtime.Exception;
@@ -104,7 +105,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public delegate void ObjectErasedEventHandler(object sender, ObjectErasedEventArgs e);
 
     /// <summary>An in-memory drawing: objects by handle, symbol tables and the named-objects dictionary.</summary>
-    public class Database
+    public class Database : IDisposable
     {
         readonly Dictionary<long, DBObject> objs = new Dictionary<long, DBObject>();
         long next = 1;
@@ -158,6 +159,53 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             objs[o.Handle.Value] = o;
             return o.ObjectId;
         }
+
+        /// <summary>
+        /// Reads a drawing file into this new database. The stand-in has no DWG reader: it reads the drawing
+        /// written as DXF text, the POINT, LINE and LWPOLYLINE entities of its ENTITIES section into model space.
+        /// </summary>
+        public void ReadDwgFile(string fileName, FileShare shareMode, bool allowCPConversion, string password)
+        {
+            if (!File.Exists(fileName)) throw new Exception(ErrorStatus.FileNotFound);
+            string[] l = File.ReadAllLines(fileName);
+            List<KeyValuePair<int, string>> pairs = Enumerable.Range(0, l.Length / 2)
+                .Select(i => new KeyValuePair<int, string>(int.Parse(l[2 * i].Trim()), l[2 * i + 1].Trim())).ToList();
+            string section = null;
+            for (int i = 0; i < pairs.Count; i++)
+            {
+                if (pairs[i].Key != 0) continue;
+                int end = pairs.FindIndex(i + 1, p => p.Key == 0);
+                List<KeyValuePair<int, string>> rec = pairs.GetRange(i + 1, (end < 0 ? pairs.Count : end) - i - 1);
+                if (pairs[i].Value == "SECTION") section = rec.Find(p => p.Key == 2).Value;
+                else if (section == "ENTITIES" && DxfEntity(pairs[i].Value, rec) is Entity e) ((BlockTableRecord)CurrentSpaceId.O).AppendEntity(e);
+            }
+        }
+
+        static Entity DxfEntity(string type, List<KeyValuePair<int, string>> rec)
+        {
+            double D(int code, int n = 0) => rec.Where(p => p.Key == code).Select(p => double.Parse(p.Value, CultureInfo.InvariantCulture)).ElementAtOrDefault(n);
+            switch (type)
+            {
+                case "POINT": return new DBPoint(new Point3d(D(10), D(20), D(30)));
+                case "LINE": return new Line(new Point3d(D(10), D(20), D(30)), new Point3d(D(11), D(21), D(31)));
+                case "LWPOLYLINE":
+                    Polyline pl = new Polyline { Closed = ((int)D(70) & 1) == 1, Elevation = D(38) };
+                    for (int k = 0; k < rec.Count(p => p.Key == 10); k++) pl.AddVertexAt(k, new Point2d(D(10, k), D(20, k)), 0, 0, 0);
+                    return pl;
+            }
+            return null;
+        }
+
+        /// <summary>Defines a block of the given name from the model space of another database.</summary>
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        {
+            BlockTableRecord b = new BlockTableRecord { Name = blockName };
+            ObjectId id = ((SymbolTable)BlockTableId.O).Add(b);
+            foreach (ObjectId e in (BlockTableRecord)dataBase.CurrentSpaceId.O) b.AppendEntity((Entity)((Entity)e.O).Clone());
+            return id;
+        }
+
+        public void Dispose() { }
 
         internal void OnModified(DBObject o) => ObjectModified?.Invoke(this, new ObjectEventArgs(o));
 
@@ -385,7 +433,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public class RegAppTable : SymbolTable { }
     public class DimStyleTable : SymbolTable { }
 
-    public class LayerTableRecord : SymbolTableRecord { }
+    public class LayerTableRecord : SymbolTableRecord
+    {
+        public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
+    }
+
     public class RegAppTableRecord : SymbolTableRecord { }
 
     public class TextStyleTableRecord : SymbolTableRecord

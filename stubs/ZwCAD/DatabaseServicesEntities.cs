@@ -152,6 +152,25 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal override void CopyParts() => v = new List<V>(v);
     }
 
+    public enum HatchPatternType { PreDefined = 1 }
+    public enum HatchLoopTypes { Outermost = 16 }
+
+    /// <summary>A fill bounded by loops of boundary entities; its extents are theirs.</summary>
+    public class Hatch : Entity
+    {
+        readonly List<ObjectIdCollection> loops = new List<ObjectIdCollection>();
+        public string PatternName { get; private set; } = "";
+        public HatchPatternType PatternType { get; private set; }
+        public bool Associative { get; set; }
+        public int NumberOfLoops => loops.Count;
+        public void SetDatabaseDefaults() { }
+        public void SetHatchPattern(HatchPatternType patType, string patName) { PatternType = patType; PatternName = patName; }
+        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds) => loops.Add(dbObjIds);
+        public void EvaluateHatch(bool underEstimateNumLines) { if (loops.Count == 0) throw new Exception(ErrorStatus.InvalidInput); }
+        public override Extents3d GeomExtents =>
+            Ext(loops.SelectMany(l => l).Select(i => ((Entity)i.O).GeomExtents).SelectMany(e => new[] { e.MinPoint, e.MaxPoint }));
+    }
+
     public class DBPoint : Entity
     {
         public DBPoint(Point3d position) { Position = position; }

@@ -4,6 +4,6 @@ namespace DotSpatial.Data
     /// <summary>Geometry kind of the features of a Shapefile.</summary>
     public enum FeatureType
     {
-        Polygon
+        Unspecified, Point, Line, Polygon, MultiPoint
     }
 }
