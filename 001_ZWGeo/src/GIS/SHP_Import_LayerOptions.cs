@@ -7,12 +7,12 @@ namespace GIS
     {
         public enum LayeringMode { IntoOne, ByField }
 
-        public LayeringMode Mode { get; }
+        public LayeringMode Mode { get; set; }
 
         /// <summary>
         /// The layer name, or the field name in ByField mode.
         /// </summary>
-        public string Layer { get; }
-        public bool RandomColors { get; }
+        public string Layer { get; set; }
+        public bool RandomColors { get; set; }
     }
 }

@@ -5,5 +5,9 @@ namespace GIS.Shp
     /// </summary>
     public class SHP_Import_HatchingOptions
     {
+        /// <summary>
+        /// A predefined hatch pattern, such as SOLID.
+        /// </summary>
+        public string PatternName { get; set; }
     }
 }
