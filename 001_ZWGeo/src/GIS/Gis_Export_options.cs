@@ -16,10 +16,16 @@ namespace GIS
             SplitByLayers = other.SplitByLayers;
             Path = other.Path;
             Mode = other.Mode;
+            EPSG = other.EPSG;
         }
 
         public bool SplitByLayers { get; set; }
         public string Path { get; set; }
         public SelectionMode Mode { get; set; }
+
+        /// <summary>
+        /// EPSG code of the projection written to the .prj file; 0 writes none.
+        /// </summary>
+        public int EPSG { get; set; }
     }
 }

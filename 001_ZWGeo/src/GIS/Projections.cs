@@ -20,6 +20,14 @@ namespace GIS
             get { return _codes.Count; }
         }
 
+        /// <summary>
+        /// EPSG code of a listed name.
+        /// </summary>
+        public int Code(string name)
+        {
+            return _codes[name];
+        }
+
         public List<string> Names
         {
             get { return _codes.Keys.ToList(); }

@@ -59,12 +59,13 @@ namespace ZWGeo
             }
         }
 
-        private ErrorStatus evaluate()
+        protected ErrorStatus evaluate()
         {
             ObjectIdCollection ids = SelectEntities();
             // A null selection ends the command quietly with OK, so Run prints no warning.
             if (ids == null) return ErrorStatus.OK;
 
+            ErrorStatus result = ErrorStatus.OK;
             using (Transaction tr = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.TransactionManager.StartTransaction())
             {
                 if (Options.SplitByLayers)
@@ -94,24 +95,18 @@ namespace ZWGeo
                 }
                 else
                 {
-                    new ZWSHP_Exporter(ids, Options, tr).Run();
+                    result = new ZWSHP_Exporter(ids, Options, tr).Run();
                 }
                 
                 // One transaction covers every export and is committed after all files are
                 // written.
                 tr.Commit();
             }
-            return ErrorStatus.OK;
+            return result;
         }
 
-        public override ErrorStatus Init()
+        protected override ErrorStatus askForParams()
         {
-            ErrorStatus es = base.Init();
-            if (es != ErrorStatus.OK)
-            {
-                return es;
-            }
-            
             // Selection mode defaults to the user's own selection before the dialog opens.
             Options.Mode = Gis_Export_options.SelectionMode.Selected;
 
