@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using NetTopologySuite.Features;
+using NetTopologySuite.IO.Esri;
+using Xunit;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Runtime;
+using ZWGIS;
+
+namespace ZWGeo.Tests.Plugin
+{
+    public class ShpExportTests
+    {
+        /// <summary>Gis_Export behind the licence check: the dialog of askForParams, then evaluate.</summary>
+        class ExportCommand : Gis_export_cmd
+        {
+            public ErrorStatus AskForParams() => askForParams();
+            public ErrorStatus Evaluate() => evaluate();
+        }
+
+        static string Folder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "zwgeo-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static void Attach(Drawing d, string handle, Dictionary<string, object> data, string layer = null)
+        {
+            using (Transaction tr = d.Db.TransactionManager.StartTransaction())
+            {
+                if (layer != null)
+                {
+                    var layers = (LayerTable)tr.GetObject(d.Db.LayerTableId, OpenMode.ForWrite);
+                    if (!layers.Has(layer))
+                    {
+                        var record = new LayerTableRecord { Name = layer };
+                        layers.Add(record);
+                        tr.AddNewlyCreatedDBObject(record, true);
+                    }
+                    ((Entity)tr.GetObject(d.Id(handle), OpenMode.ForWrite)).Layer = layer;
+                }
+                if (data != null)
+                    new ShpDataAppender(d.Id(handle), tr).Save("dane", data);
+                tr.Commit();
+            }
+        }
+
+        /// <summary>Runs the command's dialog, filled in by <paramref name="fill"/> once it shows, and then evaluate.</summary>
+        static ErrorStatus Export(Drawing d, Action<ZWGis_Export_dlg, List<Control>> fill)
+        {
+            var cmd = new ExportCommand();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dlg = Application.OpenForms.OfType<ZWGis_Export_dlg>().FirstOrDefault();
+                if (dlg == null) return;
+                timer.Stop();
+                var controls = new List<Control>();
+                void walk(Control c) { foreach (Control x in c.Controls) { controls.Add(x); walk(x); } }
+                walk(dlg);
+                fill(dlg, controls);
+                ((Button)dlg.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            ErrorStatus es = cmd.AskForParams();
+            timer.Dispose();
+            Assert.Equal(ErrorStatus.OK, es);
+            return cmd.Evaluate();
+        }
+
+        static void Set(List<Control> c, string path, bool all = false, bool byLayers = false, string projection = null)
+        {
+            c.OfType<TextBox>().Single().Text = path;
+            c.OfType<RadioButton>().First().Checked = all;
+            c.OfType<RadioButton>().Last().Checked = !all;
+            c.OfType<CheckBox>().Single().Checked = byLayers;
+            if (projection != null)
+                c.OfType<ComboBox>().Single().SelectedItem = projection;
+        }
+
+        [Fact]
+        public void PickedEntities_AreWrittenWithTheirDataAndPrj_OneFilePerShapeType()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                string point = d.Create("POINT", "1,2");
+                string line = d.Create("LINE", "0,0", "10,0");
+                string open = d.Create("PLINE", "0,5", "5,5", "5,9", "");
+                string closed = d.Create("PLINE", "20,0", "30,0", "30,10", "Close");
+                string noData = d.Create("LINE", "0,0", "0,50");
+                string text = d.Create("TEXT", "0,0", "", "", "T");
+                Attach(d, point, new Dictionary<string, object> { ["NAZWA"] = "Studnia", ["NR"] = 7 });
+                Attach(d, line, new Dictionary<string, object> { ["NAZWA"] = "Droga", ["DL"] = 10.5 });
+                Attach(d, open, new Dictionary<string, object> { ["NAZWA"] = null });
+                Attach(d, closed, new Dictionary<string, object> { ["NAZWA"] = "Działka" });
+                string dir = Folder();
+
+                d.Input(string.Join(" ", point, line, open, closed, noData, text));
+                Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) =>
+                {
+                    Set(c, Path.Combine(dir, "mapa.shp"), projection: "Układ 1992 (EPSG:2180)");
+                    c.OfType<Button>().Single(b => b.Text == ZWGis_Text.Get("IDS_Export_Pick_button")).PerformClick();
+                    Assert.Equal(6, dlg.Selected.Count);
+                }));
+
+                var points = Shapefile.ReadAllFeatures(Path.Combine(dir, "mapa_Point.shp"));
+                var lines = Shapefile.ReadAllFeatures(Path.Combine(dir, "mapa_LineString.shp"));
+                var polygons = Shapefile.ReadAllFeatures(Path.Combine(dir, "mapa_Polygon.shp"));
+                Assert.Equal(new[] { "POINT (1 2)" }, points.Select(f => f.Geometry.AsText()));
+                Assert.Equal("Studnia", points[0].Attributes["NAZWA"]);
+                Assert.Equal(7, Convert.ToInt32(points[0].Attributes["NR"]));
+                Assert.Equal(new[] { "MULTILINESTRING ((0 0, 10 0))", "MULTILINESTRING ((0 5, 5 5, 5 9))" }, lines.Select(f => f.Geometry.AsText()));
+                Assert.Equal(10.5, Convert.ToDouble(lines[0].Attributes["DL"]));
+                Assert.Null(lines[1].Attributes["NAZWA"]);
+                Assert.Equal("Działka", polygons.Single().Attributes["NAZWA"]);
+                Assert.Equal(50, polygons[0].Geometry.Area, 6);
+                Assert.Equal(new[] { 20.0, 0, 30, 0, 30, 10, 20, 0 }.OrderBy(v => v), polygons[0].Geometry.Coordinates.SelectMany(p => new[] { p.X, p.Y }).OrderBy(v => v));
+                Assert.Equal(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(ZWGeo_Module).Assembly.Location), "Projections", "2180.prj")),
+                    File.ReadAllText(Path.Combine(dir, "mapa_Point.prj")));
+            }
+        }
+
+        [Fact]
+        public void AllEntities_ByLayers_GiveAFilePerLayer()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                string a1 = d.Create("POINT", "1,1");
+                string a2 = d.Create("POINT", "2,2");
+                string b1 = d.Create("POINT", "3,3");
+                Attach(d, a1, new Dictionary<string, object> { ["NR"] = 1 }, "A");
+                Attach(d, a2, new Dictionary<string, object> { ["NR"] = 2 }, "A");
+                Attach(d, b1, new Dictionary<string, object> { ["NR"] = 3 }, "B");
+                string dir = Folder();
+
+                Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "pkt.shp"), all: true, byLayers: true)));
+
+                Assert.Equal(new[] { "pkt_A.shp", "pkt_B.shp" }, Directory.GetFiles(dir, "*.shp").Select(Path.GetFileName).OrderBy(n => n));
+                Assert.Equal(new[] { 1, 2 }, Shapefile.ReadAllFeatures(Path.Combine(dir, "pkt_A.shp")).Select(f => Convert.ToInt32(f.Attributes["NR"])));
+                Assert.Equal(new[] { 3 }, Shapefile.ReadAllFeatures(Path.Combine(dir, "pkt_B.shp")).Select(f => Convert.ToInt32(f.Attributes["NR"])));
+                // The first named projection is chosen unless another is picked.
+                Assert.Contains("\"2176\"", File.ReadAllText(Path.Combine(dir, "pkt_A.prj")));
+            }
+        }
+
+        [Fact]
+        public void NothingToWrite_IsNoInput_AndNoDataIsNoData_NoFileWritten()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                string text = d.Create("TEXT", "0,0", "", "", "T");
+                string line = d.Create("LINE", "0,0", "10,0");
+                string dir = Folder();
+
+                // Nothing picked, and then a pick that holds only a text.
+                Assert.Equal(ErrorStatus.NoInput, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "a.shp"))));
+                d.Run("SELECT", text, "");
+                Assert.Equal(ErrorStatus.NoInput, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "a.shp"))));
+                // Every entity of the drawing, none with data.
+                Assert.Equal(ErrorStatus.NoData, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "a.shp"), all: true)));
+                Assert.Empty(Directory.GetFiles(dir));
+            }
+        }
+    }
+}
