@@ -309,9 +309,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public IEnumerator GetEnumerator() => ids.Where(i => !i.IsErased).ToList().GetEnumerator();
     }
 
-    public class Row { }
-    public class Column { }
-    public class Cell { public string TextString { get; set; } = ""; }
+    public class Row { public double Height { get; set; } = 1; }
+    public class Column { public double Width { get; set; } = 1; }
+    public class Cell
+    {
+        public string TextString { get; set; } = "";
+        public double? TextHeight { get; set; }
+    }
     public class RowsCollection : Collection<Row> { }
     public class ColumnsCollection : Collection<Column> { }
     public class CellRange
@@ -329,6 +333,20 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public RowsCollection Rows { get; } = new RowsCollection();
         public ColumnsCollection Columns { get; } = new ColumnsCollection();
         public CellRange Cells => new CellRange(this);
+
+        /// <summary>Empty rows and columns; the cells are made anew.</summary>
+        public void SetSize(int numRows, int numColumns)
+        {
+            Rows.Clear(); Columns.Clear();
+            for (int i = 0; i < numRows; i++) Rows.Add(new Row());
+            for (int i = 0; i < numColumns; i++) Columns.Add(new Column());
+            cells = new Cell[numRows, numColumns];
+            for (int i = 0; i < cells.Length; i++) cells[i / numColumns, i % numColumns] = new Cell();
+        }
+
+        /// <summary>Rows go down from Position, columns to the right, both turned by the rotation.</summary>
+        public override Extents3d GeomExtents =>
+            Box(Position, Rotation, 0, -Rows.Sum(r => r.Height) * ScaleFactors.Y, Columns.Sum(c => c.Width) * ScaleFactors.X, Rows.Sum(r => r.Height) * ScaleFactors.Y);
     }
 
     public abstract class Dimension : Entity

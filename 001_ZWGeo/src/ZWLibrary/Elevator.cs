@@ -16,11 +16,14 @@ namespace ZWLibrary
         }
 
         /// <summary>
-        /// Points, texts, block references and polylines; other entities are left as they are.
+        /// Points, texts, block references and polylines; other entities, and any entity when the
+        /// elevation is NaN (no value), are left as they are.
         /// </summary>
         public void Elevate(double elevation)
         {
             double z;
+            if (double.IsNaN(elevation))
+                return;
             if (_entity is Polyline pl)
             {
                 pl.Elevation = elevation;

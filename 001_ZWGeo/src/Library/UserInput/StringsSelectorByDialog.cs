@@ -11,6 +11,7 @@ namespace Library.UserInput
     {
         private List<string> _items;
         private string _prompt;
+        private ITextProvider _texts;
 
         public List<string> Selected { get; private set; } = new List<string>();
 
@@ -18,6 +19,7 @@ namespace Library.UserInput
         {
             _items = items;
             _prompt = prompt;
+            _texts = texts;
         }
 
         public DialogResult Ask()
@@ -26,8 +28,8 @@ namespace Library.UserInput
             {
                 CheckedListBox list = new CheckedListBox() { Dock = DockStyle.Fill, CheckOnClick = true };
                 list.Items.AddRange(_items.ToArray());
-                Button ok = new Button() { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-                Button cancel = new Button() { Text = "Anuluj", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+                Button ok = new Button() { Text = _texts.get("IDS_OK"), DialogResult = DialogResult.OK, Dock = DockStyle.Right };
+                Button cancel = new Button() { Text = _texts.get("IDS_Cancel"), DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
                 Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
                 buttons.Controls.Add(ok);
                 buttons.Controls.Add(cancel);
