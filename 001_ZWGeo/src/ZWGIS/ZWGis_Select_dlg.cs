@@ -11,7 +11,8 @@ namespace ZWGIS
     /// <summary>
     /// Builds a query over one data table of the drawing: the tables are those of the entities with
     /// data in the current space; a condition (field, operator, value) is added to the query with AND
-    /// or OR, and the query text may be edited. Text values are quoted, numbers written as they are.
+    /// or OR, and the query text may be edited. Text values are quoted, numbers written as they are;
+    /// LIKE compares a number field as text.
     /// </summary>
     public class ZWGis_Select_dlg : Form
     {
@@ -89,13 +90,16 @@ namespace ZWGIS
         {
             if (field.SelectedItem == null)
                 return;
-            string name = (string)field.SelectedItem;
+            string name = "[" + field.SelectedItem + "]";
             string v = value.Text;
-            if (fields.Columns[name].DataType == typeof(string) || (string)op.SelectedItem == "LIKE")
+            bool text = fields.Columns[(string)field.SelectedItem].DataType == typeof(string);
+            if (!text && (string)op.SelectedItem == "LIKE")
+                name = "Convert(" + name + ", 'System.String')";
+            if (text || (string)op.SelectedItem == "LIKE")
                 v = "'" + v.Replace("'", "''") + "'";
             else
                 v = v.Trim().Replace(',', '.');
-            string condition = "[" + name + "] " + op.SelectedItem + " " + v;
+            string condition = name + " " + op.SelectedItem + " " + v;
             query.Text = query.Text.Trim().Length == 0 ? condition : query.Text.Trim() + " " + conjunction + " " + condition;
         }
     }

@@ -195,6 +195,7 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(new[] { a, b }, Query(d, "ULICE", "SZER", ">", "3,5"));
                 Assert.Equal(new[] { c }, Query(d, "ULICE", "NAZWA", "LIKE", "Lip*", "SZER", "<=", "3"));
                 Assert.Equal(new[] { other }, Query(d, "BUDYNKI", "NAZWA", "<>", "Polna"));
+                Assert.Equal(new[] { a }, Query(d, "ULICE", "SZER", "LIKE", "6*"));
                 Assert.Empty(Query(d, "ULICE", "SZER", ">", "100"));
             }
         }
