@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Xml;
@@ -228,6 +230,14 @@ namespace WMS
                         if(p.Name.LocalName=="Title")
                         {
                             layer.Title = p.Value;
+                        }
+                        else if(p.Name.LocalName=="BoundingBox")
+                        {
+                            // Version 1.3.0 gives the axes in the order WMSBBox writes them,
+                            // y first, so they are turned back here.
+                            double[] v = new[] { "minx", "miny", "maxx", "maxy" }.Select(a => double.Parse((string)p.Attribute(a), CultureInfo.InvariantCulture)).ToArray();
+                            BBox box = capabilities.Version is WMS_Ver1_3_0 ? new BBox(v[1], v[0], v[3], v[2]) : new BBox(v[0], v[1], v[2], v[3]);
+                            layer.BoundingBoxes[(string)p.Attribute("CRS") ?? (string)p.Attribute("SRS")] = box;
                         }
                         else if(p.Name.LocalName=="Style")
                         {

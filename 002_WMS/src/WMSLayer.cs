@@ -19,6 +19,10 @@ namespace WMS
         /// Null until a Title element is read.
         /// </summary>
         public string Title { get; internal set; }
+        /// <summary>
+        /// The layer's boxes by coordinate system, as "EPSG:2180", x east and y north.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, BBox> BoundingBoxes { get; } = new System.Collections.Generic.Dictionary<string, BBox>(System.StringComparer.InvariantCultureIgnoreCase);
 
         public override string ToString()
         {

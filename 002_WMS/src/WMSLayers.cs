@@ -134,11 +134,27 @@ namespace WMS
         }
 
         /// <summary>
-        /// The area the layers cover.
+        /// The area the layers cover in the coordinate system: the box around their boxes in it.
+        /// Throws KeyNotFoundException when no layer has a box in it.
         /// </summary>
-        public (System.Windows.Point Min, System.Windows.Point Max) Size()
+        public (System.Windows.Point Min, System.Windows.Point Max) Size(string crs)
         {
-            throw new System.NotImplementedException("[wms] the layers' extents are not read from the capabilities yet");
+            BBox r = null;
+            foreach (WMSLayer l in _layers)
+            {
+                if (l.BoundingBoxes.TryGetValue(crs, out BBox b))
+                {
+                    r = r == null ? b : new BBox(System.Math.Min(r.MinPoint.X, b.MinPoint.X), System.Math.Min(r.MinPoint.Y, b.MinPoint.Y),
+                                                 System.Math.Max(r.MaxPoint.X, b.MaxPoint.X), System.Math.Max(r.MaxPoint.Y, b.MaxPoint.Y));
+                }
+            }
+
+            if (r == null)
+            {
+                throw new KeyNotFoundException();
+            }
+
+            return (r.MinPoint, r.MaxPoint);
         }
 
         private List<WMSLayer> _layers;

@@ -393,7 +393,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public ObjectId ImageDefId { get; set; }
         public CoordinateSystem3d Orientation { get; set; } = new CoordinateSystem3d(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
         public bool IsClipped { get; set; }
-        public void SetClipBoundary(ClipBoundaryType type, Point2dCollection points) { }
+        /// <summary>The clip outline in pixels, kept as given; it shows while IsClipped.</summary>
+        internal Point2d[] ClipBoundary { get; private set; }
+        public void SetClipBoundary(ClipBoundaryType type, Point2dCollection points) => ClipBoundary = points.ToArray();
 
         /// <summary>Pixel (0,0) is the image's upper-left corner, y grows downwards.</summary>
         public Matrix3d PixelToModelTransform

@@ -34,6 +34,7 @@ namespace ZWMS
             }
 
             WMS_Area_cmd cmd = new WMS_Area_cmd(wmsparams);
+            cmd.SetMapLocalization(path);
             // Finalize runs on both the failure and the success path, so it must tolerate a
             // command whose Init did not finish.
             if (cmd.Init() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)

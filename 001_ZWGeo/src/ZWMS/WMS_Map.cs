@@ -71,6 +71,7 @@ namespace ZWMS
                     ErrorStatus ESP = PrintIfError(RasterPath);
                     if (ESP != ErrorStatus.OK)
                     {
+                        System.IO.File.Delete(RasterPath);
                         return ESP;
                     }
                 }

@@ -121,7 +121,7 @@ namespace ZWMS
         private WMS.WMSCapabilities Capabilities
         { 
             get{
-                return null;
+                return WMS.WMSCapabilitiesReader.Read(servers_list.Text);
                }
         }
         #endregion
@@ -144,7 +144,7 @@ namespace ZWMS
                 width_edit.Text  = capabilities.Width.Value();
                 height_edit.Text = capabilities.Height.Value();
 
-                var bbox = capabilities.Layers.Size();
+                var bbox = capabilities.Layers.Size(CoordinateSystems_list.Text);
                 /// przybliżam widok do rozmiarów rozdzielczości mapy
                 ZWLibrary.Zoom.Extends(new Extents3d(new Point3d(bbox.Min.X,bbox.Min.Y,0.0),
                                                          new Point3d(bbox.Max.X,bbox.Max.Y,0.0)));
@@ -158,12 +158,28 @@ namespace ZWMS
 
         bool IsServerSelected()
         {
-            return false;
+            // The prompt in brackets is not a server.
+            return !string.IsNullOrEmpty(servers_list.Text) && !servers_list.Text.StartsWith("[");
         }
         ///Zbieram wybrane parametry do pobrania mapy WMS
         WMS.WMS_SelectedParams SelectedParams()
         {
-            return null;
+            var capabilities = Capabilities;
+            var layers = capabilities.Layers.Select(WMS.WMS_Capabilites_View.GetLayers(ServerCapabilities_tree));
+            var image = capabilities.ImagesFormats[ImageFormats_list.Text];
+            image.W = int.Parse(width_edit.Text);
+            image.H = int.Parse(height_edit.Text);
+            var range = layers.Size(CoordinateSystems_list.Text);
+
+            return new WMS.WMS_SelectedParams()
+            {
+                Capabilities = capabilities,
+                Layers = layers,
+                Styles = new WMS.WMSStyles(),
+                Image = image,
+                CRS = capabilities.CRS[CoordinateSystems_list.Text],
+                Range = new WMS.BBox(range.Min.X, range.Min.Y, range.Max.X, range.Max.Y)
+            };
         }
        
         private void insertInArea_btn_Click(object sender, EventArgs e)
@@ -173,10 +189,11 @@ namespace ZWMS
                 if (!validateForInsertMap())
                     return;
 
-                SelectedParams();
+                var wmsparams = SelectedParams();
 
                 Panel_cmd cmd = new Panel_cmd();
                 cmd.Lock();
+                WMS_Area_cmd.Run(wmsparams, mapsLocalization());
                 cmd.UnLock();
             }
             catch (SystemException ex)
@@ -191,10 +208,11 @@ namespace ZWMS
                 if (!validateForInsertMap())
                     return;
 
-                SelectedParams();
+                var wmsparams = SelectedParams();
 
                 Panel_cmd cmd = new Panel_cmd();
                 cmd.Lock();
+                WMS_Map_cmd.Run(wmsparams, mapsLocalization());
                 cmd.UnLock();
             }
             catch (SystemException ex)

@@ -361,7 +361,8 @@ namespace ZwCadHost
                 case RasterImage r:
                     CoordinateSystem3d o = r.Orientation;
                     return s + " file=" + (r.ImageDefId.IsNull ? "" : ((RasterImageDef)tr.GetObject(r.ImageDefId, OpenMode.ForRead)).SourceFileName)
-                        + " origin=" + P(o.Origin) + " u=" + P(Point3d.Origin + o.Xaxis) + " v=" + P(Point3d.Origin + o.Yaxis) + " clipped=" + r.IsClipped;
+                        + " origin=" + P(o.Origin) + " u=" + P(Point3d.Origin + o.Xaxis) + " v=" + P(Point3d.Origin + o.Yaxis) + " clipped=" + r.IsClipped
+                        + (r.IsClipped && r.ClipBoundary != null ? " clip=" + string.Join(" ", r.ClipBoundary.Select(p => F(p.X) + "," + F(p.Y))) : "");
             }
             try { return s + " extents=" + P(e.GeomExtents.MinPoint) + " " + P(e.GeomExtents.MaxPoint); }
             catch (Exception) { return s; }
