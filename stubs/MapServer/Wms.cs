@@ -181,7 +181,7 @@ namespace MapServer
                 case "narozniki":
                     g.DrawRectangle(Pens.Blue, 0, 0, w - 1, h - 1);
                     string max = F(b[2]) + " " + F(b[3]);
-                    g.DrawString(F(b[0]) + " " + F(b[1]), font, Brushes.Blue, 2, h - 26);
+                    g.DrawString(F(b[0]) + " " + F(b[1]), font, Brushes.Blue, 2, h - 40);
                     g.DrawString(max, font, Brushes.Blue, w - 2 - g.MeasureString(max, font).Width, 14);
                     break;
             }
