@@ -1,3 +1,6 @@
+using GIS.Utils;
+using GML;
+
 namespace GIS
 {
     /// <summary>
@@ -5,5 +8,20 @@ namespace GIS
     /// </summary>
     public interface IWFSDrawer
     {
+        GMLReader reader { get; set; }
+
+        /// <summary>
+        /// The GML file the features come from.
+        /// </summary>
+        string Path { get; set; }
+
+        GisImport_Log log { get; set; }
+
+        /// <summary>
+        /// True when the file gives the coordinates as y, x.
+        /// </summary>
+        bool Inverted { get; set; }
+
+        void Draw();
     }
 }
