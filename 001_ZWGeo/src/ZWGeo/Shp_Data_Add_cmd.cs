@@ -39,7 +39,7 @@ namespace ZWGeo
 
         /// <summary>
         /// initData runs only after base initialization succeeds; any non-OK status from either
-        /// stops the command.
+        /// stops the command, and the status of initData is printed.
         /// </summary>
         public override ErrorStatus Init()
         {
@@ -52,6 +52,7 @@ namespace ZWGeo
             es = initData();
             if (es != ErrorStatus.OK)
             {
+                Print(es);
                 return es;
             }
             return ErrorStatus.OK;

@@ -1,5 +1,6 @@
 using Library;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
@@ -51,13 +52,20 @@ namespace ZWGeo
             // committed and dropped so AppendData can start a fresh one.
             startTransaction();
             ShpEntity e = ShpEntityFactory.Create(BaseEntity, tr);
-            table = new ShpTables().Get(e.Tablename);
-            // Holds the base entity's values by field name; the values are later appended in the
-            // dictionary's order.
-            data = e.Data;
+            table = new ShpTables().Get(e?.Tablename);
+            // Holds the base entity's values by field name.
+            data = e?.Data;
             tr.Commit();
             tr = null;
 
+            // A base without data cannot be a pattern; a record whose table is gone is
+            // InvalidInput, as in Shp_Data_Attach_cmd.
+            if (data == null)
+            {
+                ZWPrinter.Print(texts.get("IDS_SHP_DataClone_cmd_base_invalidSelection_warning"));
+                return ErrorStatus.Cancel;
+            }
+            if (table == null) return ErrorStatus.InvalidInput;
             return ErrorStatus.OK;
         }
 
@@ -77,9 +85,9 @@ namespace ZWGeo
         {
             get
             {
-                // The values follow the dictionary's order and must line up with the table's
-                // columns.
-                return data.Values.ToArray();
+                // The values go in the order of the table's columns, matched by field name; a
+                // column the record does not hold (the table changed since) gets its default.
+                return table.Columns.Cast<DataColumn>().Select(c => data.ContainsKey(c.ColumnName) ? data[c.ColumnName] : c.DefaultValue).ToArray();
             }
         }
     }
