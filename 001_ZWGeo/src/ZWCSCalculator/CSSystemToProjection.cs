@@ -46,8 +46,16 @@ namespace ZWCSCalculator
             if (system is CS1942_21) {
                 return ProjectionInfo.FromEpsgCode(3334);
             }
-            // UTM systems and any type not listed fall through to null, so callers must handle a
-            // null projection.
+            if (system is CSUTM_33) {
+                return ProjectionInfo.FromEpsgCode(32633);
+            }
+            if (system is CSUTM_34) {
+                return ProjectionInfo.FromEpsgCode(32634);
+            }
+            if (system is CSUTM_35) {
+                return ProjectionInfo.FromEpsgCode(32635);
+            }
+            // CSNullSystem has no projection.
             return null;
         }
     }

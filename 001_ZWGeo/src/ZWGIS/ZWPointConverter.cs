@@ -1,4 +1,3 @@
-using System;
 using DotSpatial.Projections;
 using ZwSoft.ZwCAD.Geometry;
 
@@ -9,9 +8,17 @@ namespace ZWGIS
     /// </summary>
     public static class ZWPointConverter
     {
+        /// <summary>
+        /// X east and Y north (degrees in a geographic system); Z is kept. Without one of the systems
+        /// the point stays where it is.
+        /// </summary>
         public static Point3d Convert(Point3d point, ProjectionInfo from, ProjectionInfo to)
         {
-            throw new NotImplementedException("[gis] ZWPointConverter.Convert");
+            if (from == null || to == null)
+                return point;
+            double[] xy = { point.X, point.Y };
+            Reproject.ReprojectPoints(xy, null, from, to, 0, 1);
+            return new Point3d(xy[0], xy[1], point.Z);
         }
     }
 }
