@@ -160,7 +160,7 @@ namespace ZWGeo.Tests.Plugin
         }
 
         [Fact]
-        public void CSMark_EscapeAtTheCoordinatesOrCancelInTheDialog_MarksNothing()
+        public void CSMark_EscapeAtTheCoordinatesOrInTheDialog_MarksNothing()
         {
             using (var d = new Drawing(withPlugin: true))
             {
@@ -170,7 +170,7 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(ErrorStatus.UserBreak, cmd.AskForParams());
                 cmd.Evaluate();
 
-                Answer((f, list) => { list.SelectedIndex = 0; Click(f, "Anuluj"); });
+                Answer((f, list) => { list.SelectedIndex = 0; typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { Keys.Escape }); });
                 cmd = new Mark();
                 Assert.Equal(ErrorStatus.UserBreak, cmd.AskForParams());
                 Assert.Empty(All<Entity>(d));
