@@ -32,13 +32,5 @@ namespace GIS
         {
             get { return _codes.Keys.ToList(); }
         }
-
-        /// <summary>
-        /// The EPSG code of a name in Names.
-        /// </summary>
-        public int Code(string name)
-        {
-            return _codes[name];
-        }
     }
 }
