@@ -156,7 +156,7 @@ namespace ZWGeo.Tests.Plugin
             }
         }
 
-        [Fact(Skip = "Runs once ShpLabeler of [gis-tools] is merged: it still throws NotImplementedException on this branch")]
+        [Fact]
         public void Labels_ShowTheChosenField_AtEachEntity()
         {
             using (var d = new Drawing(withPlugin: true))
