@@ -64,9 +64,9 @@ namespace ZWGIS
                 convert = p => ZWPointConverter.Convert(p, from, to);
 
             Database db = HostApplicationServices.WorkingDatabase;
+            addTable(table);
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                addTable(table, tr);
                 ObjectId symbol = symbolBlock(table, db, tr);
                 BlockTableRecord space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
                 foreach (Feature f in sf.Features)
@@ -108,28 +108,13 @@ namespace ZWGIS
         /// Adds the file's attribute table to the drawing's tables (see ShpTables) unless one of
         /// that name is there.
         /// </summary>
-        private void addTable(string name, Transaction tr)
+        private void addTable(string name)
         {
-            Database db = HostApplicationServices.WorkingDatabase;
-            DBDictionary nod = (DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite);
-            if (!nod.Contains(ShpTables.Key))
-            {
-                DBDictionary created = new DBDictionary();
-                nod.SetAt(ShpTables.Key, created);
-                tr.AddNewlyCreatedDBObject(created, true);
-            }
-            DBDictionary tables = (DBDictionary)tr.GetObject(nod.GetAt(ShpTables.Key), OpenMode.ForWrite);
-            if (tables.Contains(name))
+            if (new ShpTables().Get(name) != null)
                 return;
-            ResultBuffer rb = new ResultBuffer();
-            foreach (DataColumn c in sf.DataTable.Columns)
-            {
-                rb.Add(new TypedValue((int)DxfCode.Text, c.ColumnName));
-                rb.Add(new TypedValue((int)DxfCode.XTextString, c.DataType.FullName));
-            }
-            Xrecord x = new Xrecord() { Data = rb };
-            tables.SetAt(name, x);
-            tr.AddNewlyCreatedDBObject(x, true);
+            DataTable t = sf.DataTable.Clone();
+            t.TableName = name;
+            ShpTables.Save(t);
         }
     }
 }
