@@ -33,7 +33,7 @@ namespace ZWGIS
 
         /// <summary>
         /// One row per entity, one column per field name; a column takes the type of its first
-        /// value (string when that is null).
+        /// value that is not null (string when all are null).
         /// </summary>
         public DataTable Table
         {
@@ -41,10 +41,15 @@ namespace ZWGIS
             {
                 DataTable t = new DataTable();
                 t.Columns.Add(IdColumn, typeof(ObjectId)).ColumnMapping = MappingType.Hidden;
+                HashSet<string> typed = new HashSet<string>();
                 foreach (ShpEntity e in this)
                     foreach (KeyValuePair<string, object> kv in e.Data)
+                    {
                         if (!t.Columns.Contains(kv.Key))
-                            t.Columns.Add(kv.Key, kv.Value is DBNull ? typeof(string) : kv.Value.GetType());
+                            t.Columns.Add(kv.Key, typeof(string));
+                        if (!(kv.Value is DBNull) && typed.Add(kv.Key))
+                            t.Columns[kv.Key].DataType = kv.Value.GetType();
+                    }
 
                 foreach (ShpEntity e in this)
                 {

@@ -184,7 +184,9 @@ namespace ZWGeo.Tests.Plugin
         {
             using (var d = new Drawing(withPlugin: true))
             {
+                string none = d.Create("POINT", "-1,0");
                 string a = d.Create("POINT", "0,0"), b = d.Create("POINT", "1,0"), c = d.Create("POINT", "2,0"), other = d.Create("POINT", "3,0");
+                Attach(d, none, "ULICE", "NAZWA", "Brak", "SZER", DBNull.Value);
                 Attach(d, a, "ULICE", "NAZWA", "Lipowa", "SZER", 6.5);
                 Attach(d, b, "ULICE", "NAZWA", "O'Hara", "SZER", 4.0);
                 Attach(d, c, "ULICE", "NAZWA", "Lipowa", "SZER", 3.0);
@@ -193,6 +195,7 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(new[] { a, c }, Query(d, "ULICE", "NAZWA", "=", "Lipowa"));
                 Assert.Equal(new[] { b }, Query(d, "ULICE", "NAZWA", "=", "O'Hara"));
                 Assert.Equal(new[] { a, b }, Query(d, "ULICE", "SZER", ">", "3,5"));
+                Assert.Equal(new[] { a, b, c }, Query(d, "ULICE", "SZER", "<", "10"));
                 Assert.Equal(new[] { c }, Query(d, "ULICE", "NAZWA", "LIKE", "Lip*", "SZER", "<=", "3"));
                 Assert.Equal(new[] { other }, Query(d, "BUDYNKI", "NAZWA", "<>", "Polna"));
                 Assert.Equal(new[] { a }, Query(d, "ULICE", "SZER", "LIKE", "6*"));
