@@ -40,7 +40,11 @@ namespace ZWGeo.Tests.Plugin
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                 {
                     MessageBoxes++;
-                    f.Close();
+                    string button = Answer?.Invoke(f);
+                    if (button == null)
+                        f.Close();
+                    else
+                        f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
                 }
             };
             _closer.Start();
@@ -51,6 +55,9 @@ namespace ZWGeo.Tests.Plugin
 
         public Session Session { get; }
         public int MessageBoxes { get; private set; }
+
+        /// <summary>When it gives a button's text ("Yes", "No"), a message box is answered with that button instead of closed.</summary>
+        public Func<Form, string> Answer { get; set; }
         public string Output => _output.ToString();
         public Database Db => Session.Document.Database;
 

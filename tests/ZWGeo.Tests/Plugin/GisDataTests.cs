@@ -147,46 +147,40 @@ namespace ZWGeo.Tests.Plugin
         {
             var answers = new Queue<DialogResult>(new[] { DialogResult.Yes, DialogResult.No });
             var highlighted = new List<ObjectId>();
-            using (var answer = new Timer { Interval = 1 })           // started before Drawing's closer, so it answers first
+            using (var d = new Drawing(withPlugin: true))
             {
-                answer.Tick += (s, e) =>
+                d.Answer = f =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Text == ZWGis_Text.Get("IDS_ConfirmOverwriteData_Header")).ToList())
-                    {
-                        highlighted.AddRange(ZWLibrary.SSGet.GetActive().Cast<ObjectId>());
-                        f.DialogResult = answers.Dequeue();
-                    }
+                    if (f.Text != ZWGis_Text.Get("IDS_ConfirmOverwriteData_Header")) return null;
+                    highlighted.AddRange(ZWLibrary.SSGet.GetActive().Cast<ObjectId>());
+                    return answers.Dequeue() == DialogResult.Yes ? "Yes" : "No";
                 };
-                answer.Start();
-                using (var d = new Drawing(withPlugin: true))
+                Table("DROGI", ("NR", typeof(string), null));
+                Table("DZIALKI", ("NUMER", typeof(string), "brak"), ("POW", typeof(double), 0.5), ("UWAGI", typeof(string), null));
+                string line = d.Create("LINE", "0,0", "4,0"), point = d.Create("POINT", "1,1"), text = d.Create("TEXT", "1,1", "2", "0", "abc");
+                string yes = d.Create("POINT", "2,2"), no = d.Create("POINT", "3,3");
+                Record(d, yes, "DROGI", "A1");
+                Record(d, no, "DROGI", "A2");
+
+                d.Input(string.Join(" ", line, point, text, yes, no));
+                using (OnForm<ZwShp_Table_Selector_dlg>(f =>
                 {
-                    Table("DROGI", ("NR", typeof(string), null));
-                    Table("DZIALKI", ("NUMER", typeof(string), "brak"), ("POW", typeof(double), 0.5), ("UWAGI", typeof(string), null));
-                    string line = d.Create("LINE", "0,0", "4,0"), point = d.Create("POINT", "1,1"), text = d.Create("TEXT", "1,1", "2", "0", "abc");
-                    string yes = d.Create("POINT", "2,2"), no = d.Create("POINT", "3,3");
-                    Record(d, yes, "DROGI", "A1");
-                    Record(d, no, "DROGI", "A2");
+                    Assert.Equal("DROGI", Get<ComboBox>(f, "tables_list").SelectedItem);
+                    Get<ComboBox>(f, "tables_list").SelectedItem = "DZIALKI";
+                    Get<Button>(f, "IDOK").PerformClick();
+                }))
+                    Assert.Equal(ErrorStatus.OK, new Attach().Steps());
 
-                    d.Input(string.Join(" ", line, point, text, yes, no));
-                    using (OnForm<ZwShp_Table_Selector_dlg>(f =>
-                    {
-                        Assert.Equal("DROGI", Get<ComboBox>(f, "tables_list").SelectedItem);
-                        Get<ComboBox>(f, "tables_list").SelectedItem = "DZIALKI";
-                        Get<Button>(f, "IDOK").PerformClick();
-                    }))
-                        Assert.Equal(ErrorStatus.OK, new Attach().Steps());
-
-                    foreach (string h in new[] { line, point, yes })
-                    {
-                        Assert.Equal("DZIALKI", Entity(d, h).Tablename);
-                        Assert.Equal(new object[] { "brak", 0.5, DBNull.Value }, Entity(d, h).Data.Values);
-                    }
-                    Assert.Null(Entity(d, text));
-                    Assert.Equal("DROGI", Entity(d, no).Tablename);
-                    Assert.Equal(new[] { d.Id(yes), d.Id(no) }, highlighted);
-                    Assert.Empty(answers);
-                    Assert.Contains(ZWGis_Text.Get("IDS_DataAttach_Confirm"), d.Output);
+                foreach (string h in new[] { line, point, yes })
+                {
+                    Assert.Equal("DZIALKI", Entity(d, h).Tablename);
+                    Assert.Equal(new object[] { "brak", 0.5, DBNull.Value }, Entity(d, h).Data.Values);
                 }
+                Assert.Null(Entity(d, text));
+                Assert.Equal("DROGI", Entity(d, no).Tablename);
+                Assert.Equal(new[] { d.Id(yes), d.Id(no) }, highlighted);
+                Assert.Empty(answers);
+                Assert.Contains(ZWGis_Text.Get("IDS_DataAttach_Confirm"), d.Output);
             }
         }
 

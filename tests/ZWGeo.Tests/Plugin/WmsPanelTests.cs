@@ -41,11 +41,10 @@ namespace ZWGeo.Tests.Plugin
         /// <summary>
         /// The map-server stand-in on a free port, a drawing with the plug-in, the WMS module started as
         /// ZWGeo_Module.Initialize starts it after the licence check, and the WMS tab shown in a form.
-        /// While AnswerYes is set, a message box is answered Yes (this timer starts before the drawing's closer).
+        /// While AnswerYes is set, a message box is answered Yes.
         /// </summary>
         sealed class Maps : IDisposable
         {
-            readonly Timer _yes = new Timer { Interval = 1 };
             public readonly Server Server;
             public readonly Drawing D;
             public readonly string Folder = Path.Combine(Path.GetTempPath(), "zwgeo-maps-" + Guid.NewGuid().ToString("N")) + "/";
@@ -55,18 +54,12 @@ namespace ZWGeo.Tests.Plugin
 
             public Maps()
             {
-                _yes.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => AnswerYes && f.GetType().Name == "MessageBoxForm").ToList())
-                        f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
-                };
-                _yes.Start();
                 var probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
                 Server = new Server(port);
-                D = new Drawing(withPlugin: true);
+                D = new Drawing(withPlugin: true) { Answer = f => AnswerYes ? "Yes" : null };
                 Directory.CreateDirectory(Folder);
                 if (!_moduleStarted)
                     ZWMS_Module.Initialize(new ZWGeo_Txt(), new GIS.Utils.GisImport_Log(new Library.Logger_Debug(), "WMS"));
@@ -97,7 +90,6 @@ namespace ZWGeo.Tests.Plugin
 
             public void Dispose()
             {
-                _yes.Dispose();
                 Form.Dispose();
                 D.Dispose();
                 Server.Dispose();
