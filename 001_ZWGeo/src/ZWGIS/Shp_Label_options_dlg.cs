@@ -24,7 +24,7 @@ namespace ZWGIS
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = false;
             Button ok = new Button() { Text = ZWGis_Text.Get("IDS_OK"), DialogResult = DialogResult.OK, Location = new Point(124, 78) };
-            Button cancel = new Button() { Text = ZWGis_Text.Get("IDS_Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(205, 78) };
+            Button cancel = new Button() { Text = ZWGis_Text.Get("IDS_Btn_Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(205, 78) };
             Controls.AddRange(new Control[] {
                 new Label() { Text = ZWGis_Text.Get("IDS_Labeling_Attribute_Label"), Location = new Point(8, 15), AutoSize = true }, attribute,
                 new Label() { Text = ZWGis_Text.Get("IDS_Labeling_Style_Label"), Location = new Point(8, 45), AutoSize = true }, style, ok, cancel });

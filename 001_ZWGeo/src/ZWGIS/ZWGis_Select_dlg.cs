@@ -46,7 +46,7 @@ namespace ZWGIS
             Button and = new Button() { Name = "and", Text = "AND", Location = new Point(184, 72) };
             Button or = new Button() { Name = "or", Text = "OR", Location = new Point(265, 72) };
             Button ok = new Button() { Text = ZWGis_Text.Get("IDS_OK"), DialogResult = DialogResult.OK, Location = new Point(184, 174) };
-            Button cancel = new Button() { Text = ZWGis_Text.Get("IDS_Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(265, 174) };
+            Button cancel = new Button() { Text = ZWGis_Text.Get("IDS_Btn_Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(265, 174) };
             and.Click += (s, e) => add("AND");
             or.Click += (s, e) => add("OR");
             table.SelectedIndexChanged += (s, e) => tableChanged();

@@ -51,10 +51,10 @@ namespace ZWGIS
             add(button("addColumn_button", "IDS_TableCreator_AddColumn", addColumn), 290, 254, 68);
             add(button("changeColumn_button", "IDS_TableCreator_ChangeColumn", changeColumn), 363, 254, 68);
             add(button("removeColumn_button", "IDS_TableCreator_RemoveColumn", removeColumn), 436, 254, 68);
-            Button ok = button("IDOK", "IDS_GisTable_OK", save);
+            Button ok = button("IDOK", "IDS_OK", save);
             ok.DialogResult = DialogResult.OK;
             add(ok, 348, 320, 75);
-            Button cancel = button("IDCANCEL", "IDS_GisTable_Cancel", null);
+            Button cancel = button("IDCANCEL", "IDS_Btn_Cancel", null);
             cancel.DialogResult = DialogResult.Cancel;
             add(cancel, 429, 320, 75);
             AcceptButton = ok;

@@ -23,9 +23,9 @@ namespace ZWGIS
             Label label = new Label { Text = ZWGis_Text.Get("IDS_TableSelector_label") };
             label.SetBounds(12, 15, 70, label.Height);
             tables_list.SetBounds(84, 12, 204, tables_list.Height);
-            Button ok = new Button { Name = "IDOK", Text = ZWGis_Text.Get("IDS_GisTable_OK"), DialogResult = DialogResult.OK };
+            Button ok = new Button { Name = "IDOK", Text = ZWGis_Text.Get("IDS_OK"), DialogResult = DialogResult.OK };
             ok.SetBounds(132, 60, 75, 25);
-            Button cancel = new Button { Name = "IDCANCEL", Text = ZWGis_Text.Get("IDS_GisTable_Cancel"), DialogResult = DialogResult.Cancel };
+            Button cancel = new Button { Name = "IDCANCEL", Text = ZWGis_Text.Get("IDS_Btn_Cancel"), DialogResult = DialogResult.Cancel };
             cancel.SetBounds(213, 60, 75, 25);
             Controls.AddRange(new Control[] { label, tables_list, ok, cancel });
             AcceptButton = ok;

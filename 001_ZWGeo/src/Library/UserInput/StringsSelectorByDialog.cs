@@ -29,7 +29,7 @@ namespace Library.UserInput
                 CheckedListBox list = new CheckedListBox() { Dock = DockStyle.Fill, CheckOnClick = true };
                 list.Items.AddRange(_items.ToArray());
                 Button ok = new Button() { Text = _texts.get("IDS_OK"), DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-                Button cancel = new Button() { Text = _texts.get("IDS_Cancel"), DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+                Button cancel = new Button() { Text = _texts.get("IDS_Btn_Cancel"), DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
                 Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
                 buttons.Controls.Add(ok);
                 buttons.Controls.Add(cancel);
