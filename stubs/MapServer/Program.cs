@@ -40,6 +40,7 @@ namespace MapServer
         static readonly Dictionary<string, Func<NameValueCollection, Answer>> Services = new Dictionary<string, Func<NameValueCollection, Answer>>(StringComparer.OrdinalIgnoreCase)
         {
             { "/wms", Wms.Answer },
+            { "/wfs", Wfs.Answer },
         };
 
         readonly HttpListener listener = new HttpListener();
