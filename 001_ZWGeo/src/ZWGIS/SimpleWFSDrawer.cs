@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using GIS;
 using GIS.Utils;
@@ -12,7 +13,8 @@ namespace ZWGIS
     /// <summary>
     /// Draws the features read by the GML reader as plain geometry: a point for each position, a
     /// polyline for each line and each polygon ring. A feature's properties are attached as data
-    /// of its table (the feature's type) to every entity drawn for it.
+    /// of its table (the feature's type) to every entity drawn for it; a table the drawing lacks is
+    /// registered with the properties' names as text columns.
     /// </summary>
     public class SimpleWFSDrawer : IWFSDrawer
     {
@@ -28,6 +30,7 @@ namespace ZWGIS
         public void Draw()
         {
             int drawn = 0;
+            Dictionary<string, DataTable> tables = new Dictionary<string, DataTable>();
             using (Transaction tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
             {
                 foreach (GMLFeature f in reader.Features)
@@ -49,12 +52,21 @@ namespace ZWGIS
                         continue;
                     }
                     if (f.Properties.Count > 0)
+                    {
                         foreach (ObjectId id in ids)
                             new ShpDataAppender(id, tr).Save(f.Type, f.Properties);
+                        if (!tables.ContainsKey(f.Type))
+                            tables[f.Type] = new DataTable(f.Type);
+                        foreach (string c in f.Properties.Keys.Where(c => !tables[f.Type].Columns.Contains(c)))
+                            tables[f.Type].Columns.Add(c);
+                    }
                     drawn++;
                 }
                 tr.Commit();
             }
+            ShpTables known = new ShpTables();
+            foreach (DataTable t in tables.Values.Where(t => known.Get(t.TableName) == null))
+                ShpTables.Save(t);
             log?.Print($"{Path}: narysowano {drawn} z {reader.Features.Count} obiektów");
         }
 

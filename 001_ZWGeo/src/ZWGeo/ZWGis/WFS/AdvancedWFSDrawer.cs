@@ -70,7 +70,7 @@ namespace ZWGeo.ZWGis.WFS
                     // Without data, the reader property must already be set by the caller. Path is
                     // read and drawn as plain geometry.
                     reader.Read(Path);
-                    var d = new SimpleWFSDrawer() { reader = reader, log = log, Inverted = Inverted, Path = UnhandledFeaturesPath };
+                    var d = new SimpleWFSDrawer() { reader = reader, log = log, Inverted = Inverted, Path = Path };
                     d.Draw();
                 }
             }
