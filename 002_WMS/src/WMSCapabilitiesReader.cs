@@ -18,11 +18,12 @@ namespace WMS
         /// <summary>
         /// Any exception while reading is printed to the console and swallowed, so the result may
         /// be partly filled. It is null only if the failure comes before the capabilities object is
-        /// created.
+        /// created. A given file is read as the server's answer, without downloading, and kept.
         /// </summary>
-        public static WMSCapabilities Read(string server)
+        public static WMSCapabilities Read(string server, string file = null)
         {
             WMSCapabilitiesReader r = new WMSCapabilitiesReader(server);
+            r._file = file;
             try
             {
                 r.read();
@@ -43,12 +44,13 @@ namespace WMS
             string request = _server + "?service=WMS&request=GetCapabilities";
             // A random file name keeps parallel reads from sharing one file.
             string myURI = Path.GetRandomFileName();
-            string myFile = ("c:\\temp\\" + (myURI + ".xml"));
+            string myFile = _file ?? ("c:\\temp\\" + (myURI + ".xml"));
             // The folder is created first, because DownloadFile does not create folders.
             EnsurePathExist(myFile);
             using (var client = new WebClient())
             {
-                client.DownloadFile(request, myFile);
+                if (_file == null)
+                    client.DownloadFile(request, myFile);
                 using (XmlReader reader = XmlReader.Create(myFile))
                 {
                     // Element handlers that consume their element return true and skip to the next
@@ -102,7 +104,8 @@ namespace WMS
                     reader.Close();
                     // The file is deleted only after a successful parse; if an exception is
                     // thrown, it stays on disk.
-                    System.IO.File.Delete(myFile);
+                    if (_file == null)
+                        System.IO.File.Delete(myFile);
                 }
             }
         }
@@ -311,5 +314,6 @@ namespace WMS
         }
 
         private string _server;
+        private string _file;
     }
 }

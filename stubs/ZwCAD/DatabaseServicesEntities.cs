@@ -409,7 +409,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public void Load()
         {
             if (!File.Exists(SourceFileName)) throw new Exception(ErrorStatus.FileNotFound);
-            using (System.Drawing.Image im = System.Drawing.Image.FromFile(SourceFileName)) Size = new Vector2d(im.Width, im.Height);
+            using (Stream file = File.OpenRead(SourceFileName)) using (System.Drawing.Image im = System.Drawing.Image.FromStream(file)) Size = new Vector2d(im.Width, im.Height);
         }
         public void Unload(bool modifyDatabase) { }
         public static ObjectId GetImageDictionary(Database database)

@@ -5,14 +5,21 @@ using System.Linq;
 namespace GIS
 {
     /// <summary>
-    /// Servers read from a list file (name TAB address per line).
+    /// Servers read from a list file (name TAB address per line), and the file in the configuration
+    /// folder where each server's configuration (its capabilities) is kept, named in the
+    /// configurations file (server name TAB file name per line).
     /// </summary>
     public abstract class GisServers
     {
+        string _configurationDir;
+        Dictionary<string, string> _configurations;
+
         protected GisServers(string serversCfgPath, string configurationsCfgPath, string configurationDir)
         {
             Path = serversCfgPath;
             Servers = read(serversCfgPath);
+            _configurations = read(configurationsCfgPath);
+            _configurationDir = configurationDir;
         }
 
         public string Path { get; }
@@ -25,6 +32,15 @@ namespace GIS
         public List<string> ServersNames
         {
             get { return Servers.Keys.ToList(); }
+        }
+
+        /// <summary>
+        /// The configuration file of a server; one the configurations file does not name is named
+        /// after the server.
+        /// </summary>
+        public string ConfigurationPath(string serverName)
+        {
+            return _configurationDir + (_configurations.TryGetValue(serverName, out string file) ? file : serverName + ".xml");
         }
 
         static Dictionary<string, string> read(string path)

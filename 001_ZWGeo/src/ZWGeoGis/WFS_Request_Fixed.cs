@@ -5,8 +5,18 @@ namespace ZWGeoGis
     /// </summary>
     public class WFS_Request_Fixed
     {
+        string _serverUrl;
+        string _query;
+
         public WFS_Request_Fixed(string serverUrl, string query)
         {
+            _serverUrl = serverUrl;
+            _query = query;
+        }
+
+        public override string ToString()
+        {
+            return _serverUrl + _query;
         }
     }
 }

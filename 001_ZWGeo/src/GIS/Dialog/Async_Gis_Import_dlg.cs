@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -7,8 +8,9 @@ using Library;
 namespace GIS.Dialog
 {
     /// <summary>
-    /// Import dialog that runs the drawing in the background: started runs it, canceled stops it.
-    /// Derived dialogs subscribe to both in Init.
+    /// Progress dialog of an import that draws in the background: when shown it raises started
+    /// and closes once the started task ends; its Cancel button raises canceled. Derived dialogs
+    /// subscribe to both in Init.
     /// </summary>
     public class Async_Gis_Import_dlg : Form
     {
@@ -18,8 +20,19 @@ namespace GIS.Dialog
         public event StartedHandler started;
         public event CanceledHandler canceled;
 
+        Logger _log;
+
         public Async_Gis_Import_dlg(Logger log)
         {
+            _log = log;
+            ClientSize = new Size(300, 64);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            ControlBox = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Button cancel_btn = new Button { Location = new Point(213, 34), Width = 75, Text = new Gis_Texts().get("IDS_Btn_Cancel") };
+            cancel_btn.Click += (s, e) => canceled?.Invoke(e);
+            Controls.Add(new ProgressBar { Location = new Point(12, 8), Width = 276, Style = ProgressBarStyle.Marquee });
+            Controls.Add(cancel_btn);
             Init();
         }
 
@@ -27,9 +40,20 @@ namespace GIS.Dialog
         {
         }
 
+        protected override async void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            if (started != null)
+                await started(e);
+            Close();
+        }
+
+        /// <summary>
+        /// The drawing run on the task; the log tells whether it was cancelled.
+        /// </summary>
         protected void draw(CancellationToken token)
         {
-            throw new NotImplementedException("[gis] Async_Gis_Import_dlg.draw: background import");
+            _log.Print(GetType().Name + (token.IsCancellationRequested ? ": canceled" : ": done"));
         }
     }
 }

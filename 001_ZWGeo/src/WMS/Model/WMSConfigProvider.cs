@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Net;
 using GIS.Model;
 using GIS.Utils;
 
@@ -9,9 +11,25 @@ namespace WMS.Model
     /// </summary>
     public class WMSConfigProvider : IGisConfigProvider
     {
+        /// <summary>
+        /// A failed download goes to the log and leaves no file.
+        /// </summary>
         public void Get(string serverUrl, string xmlPath, ref GisImport_Log log)
         {
-            throw new NotImplementedException("[wms] WMSConfigProvider.Get: capabilities download");
+            string request = serverUrl + "?SERVICE=WMS&REQUEST=GetCapabilities";
+            try
+            {
+                Library.UserFile.EnsurePathExist(xmlPath);
+                using (WebClient client = new WebClient())
+                    client.DownloadFile(request, xmlPath);
+            }
+            catch (Exception e)
+            {
+                log.Print(request);
+                log.Exception(e);
+                if (File.Exists(xmlPath))
+                    File.Delete(xmlPath);
+            }
         }
     }
 }
