@@ -38,8 +38,8 @@ namespace ZWGIS
             TextBox width_edit = new TextBox { Location = new Point(12, 264), Width = 80 };
             TextBox height_edit = new TextBox { Location = new Point(104, 264), Width = 80 };
             ComboBox size_list = new ComboBox { Location = new Point(278, 264), Width = 150, DropDownStyle = ComboBoxStyle.DropDownList };
-            TextBox[] window_edits = { new TextBox { Location = new Point(150, 22), Width = 120 }, new TextBox { Location = new Point(280, 22), Width = 120 },
-                                       new TextBox { Location = new Point(150, 52), Width = 120 }, new TextBox { Location = new Point(280, 52), Width = 120 } };
+            TextBox[] window_edits = { new TextBox { Location = new Point(190, 22), Width = 105 }, new TextBox { Location = new Point(301, 22), Width = 105 },
+                                       new TextBox { Location = new Point(190, 52), Width = 105 }, new TextBox { Location = new Point(301, 52), Width = 105 } };
             Button import_btn = new Button { Location = new Point(272, 394), Width = 75 };
             Button cancel_btn = new Button { Location = new Point(353, 394), Width = 75, DialogResult = DialogResult.Cancel };
 
