@@ -98,7 +98,7 @@ namespace ZWGeo.Tests.Plugin
 
                 Assert.Equal(DialogResult.OK, ShowDialog(f, () =>
                 {
-                    Assert.Equal(0, layers.Items.Count);
+                    Assert.Empty(layers.Items);
                     Field<Button>(f, "read_btn").PerformClick();
                     Assert.True(File.Exists(config + "lokalny.xml"));
                     Assert.Equal(new[] { "Tło", "Siatka kilometrowa", "Współrzędne narożników" }, layers.Items.Cast<string>());
