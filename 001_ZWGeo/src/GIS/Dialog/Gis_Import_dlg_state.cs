@@ -12,9 +12,22 @@ namespace GIS.Dialog
         public List<string> Layers { get; set; } = new List<string>();
 
         /// <summary>
-        /// Name of the projection in the named projections list.
+        /// Name of the projection in the named projections list (WFS import).
         /// </summary>
         public string Projection { get; set; }
+
+        /// <summary>
+        /// EPSG code of the map's projection (WMS import).
+        /// </summary>
+        public int EPSG { get; set; }
+
+        public string Format { get; set; }
+
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+
+        public int ImageSize { get; set; }
 
         /// <summary>
         /// Min x, min y, max x, max y; null when none was given.
