@@ -77,6 +77,33 @@ namespace QUATEZO
             return false;
         }
 
+		/// <summary>
+		/// X, Y or Z moves the block, the point or the polyline's vertex; any other parameter is the
+		/// tag of the block attribute that gets the value.
+		/// </summary>
+		public void Modify(string parameter, string val)
+		{
+			using (doc.LockDocument())
+			using (Transaction tr = db.TransactionManager.StartTransaction())
+			{
+				Entity ent = (Entity)tr.GetObject(_id, OpenMode.ForWrite);
+				if (ent is BlockReference && IsMoveParameter(parameter))
+					((BlockReference)ent).Move(RecalculatePosition(((BlockReference)ent).Position, parameter, val));
+				else if (ent is BlockReference)
+					((BlockReference)ent).SetAttribute(parameter, val, tr);
+				else if (ent is DBPoint && IsMoveParameter(parameter))
+					((DBPoint)ent).Position = RecalculatePosition(((DBPoint)ent).Position, parameter, val);
+				else if (ent is Polyline && IsMoveParameter(parameter))
+				{
+					Polyline pl = (Polyline)ent;
+					Point3d px = RecalculatePosition(pl.GetPoint3dAt(pointNr), parameter, val);
+					pl.SetPointAt(pointNr, new Point2d(px.X, px.Y));
+					pl.Elevation = px.Z;
+				}
+				tr.Commit();
+			}
+		}
+
 		private bool IsMoveParameter(string parameter)
 		{
 			if (parameter.Equals("X"))

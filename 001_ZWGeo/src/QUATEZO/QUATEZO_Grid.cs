@@ -119,6 +119,8 @@ namespace QUATEZO
             cell.Value=SELECT_LABEL;
             cell.ToolTipText=QUATEZO_Txt.Get("IDS_Find_Tooltip");
             row.Cells[COLUMN_SELECT]=cell;
+            // Mono inserts a cell set this way instead of replacing it; the displaced one goes.
+            if(row.Cells.Count>grid.Columns.Count) row.Cells.RemoveAt(grid.Columns[COLUMN_SELECT].Index+1);
             }
             return ret;
         }
@@ -253,6 +255,8 @@ namespace QUATEZO
                 cell.Value=EXPAND_LABEL;
                 cell.ToolTipText=QUATEZO_Txt.Get("IDS_Expand_Tooltip");
                 row.Cells[COLUMN_EXPAND]=cell;
+                // Mono inserts a cell set this way instead of replacing it; the displaced one goes.
+                if(row.Cells.Count>grid.Columns.Count) row.Cells.RemoveAt(grid.Columns[COLUMN_EXPAND].Index+1);
                 }
             }
         }
@@ -355,8 +359,8 @@ namespace QUATEZO
             
         }
         /// <summary>
-        /// Each attribute tag becomes its own column, created on first use; the column is read-only
-        /// but the cell for this block is made editable.
+        /// Each attribute tag becomes its own column, created on first use with read-only cells; the
+        /// cell for this block is made editable.
         /// </summary>
         public static void Update(this DataGridView grid, AttributeReference atribute)
         {
@@ -376,7 +380,9 @@ namespace QUATEZO
             if(!grid.Columns.Contains(atribute_name))
             {
                 int indx=grid.Columns.Add(atribute_name,atribute_name);
-                grid.Columns[indx].ReadOnly=true;
+                // The other rows' cells are made read-only, not the column, which would keep the
+                // cell below read-only too under Mono.
+                foreach(DataGridViewRow r in grid.Rows) r.Cells[indx].ReadOnly=true;
             }
             grid[atribute_name, row.Index].Value=atribute.TextString;
             grid[atribute_name, row.Index].ReadOnly=false;
