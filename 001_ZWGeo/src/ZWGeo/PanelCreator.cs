@@ -60,6 +60,9 @@ namespace ZWGeo
             ZWGIS.Gis_Module._panel = panel;
             ZWGIS.ShpPanel.Initialize(new ZWGeo_License());
             ZWGIS.GmlPanel.Initialize();
+
+            ZWMS.ZWMS_Module._panel = panel;
+            new ZWMS.WMS_Panel();
         }
     }
 }

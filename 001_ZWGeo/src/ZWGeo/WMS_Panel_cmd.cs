@@ -16,6 +16,9 @@ namespace ZWGeo
         [CommandMethod(commandName)]
         public static void Run()
         {
+            if (new WMS_Panel_cmd().Init() != ErrorStatus.OK)
+                return;
+
             // Enables the panel memory first and then initialises the shared panel. This command
             // opens no dialog of its own.
             WMS_Panel_mem.Enable();
