@@ -9,11 +9,12 @@ namespace ZWGeo.Tests.Plugin
         [Fact]
         public void Initialize_AsTheHostCallsIt_ShowsTheLicenceMessageAndSetsNothingUp_ThenTerminates()
         {
+            var panel = ZWGeo_Panel.panel();
             using (var d = new Drawing(withPlugin: true))
             {
                 Assert.Contains("ZWGeo License is not active", d.Output);
                 Assert.Equal(1, d.MessageBoxes);
-                Assert.Null(ZWGeo_Panel.panel());
+                Assert.Same(panel, ZWGeo_Panel.panel());
 
                 d.Session.Terminate();
                 Assert.DoesNotContain("Error", d.Output);
