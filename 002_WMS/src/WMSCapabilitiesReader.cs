@@ -102,8 +102,8 @@ namespace WMS
                     }
 
                     reader.Close();
-                    // The file is deleted only after a successful parse; if an exception is
-                    // thrown, it stays on disk.
+                    // A downloaded file is deleted only after a successful parse; if an exception
+                    // is thrown, it stays on disk. A file given by the caller is kept.
                     if (_file == null)
                         System.IO.File.Delete(myFile);
                 }

@@ -1,5 +1,6 @@
-// Stands in for the public map servers that the plug-in's server lists name (Configuration/WMSServers.cfg points here):
-// an HTTP server on 127.0.0.1 that hands each request to the service of its path (Wms.cs answers /wms).
+// Stands in for the public map servers that the plug-in's server lists name (Configuration/WMSServers.cfg and
+// WFSServers.cfg point here): an HTTP server on 127.0.0.1 that hands each request to the service of its path
+// (Wms.cs answers /wms, Wfs.cs /wfs).
 // Start: mono MapServer.exe [port]   (port 8765 when none is given)
 using System;
 using System.Collections.Generic;
@@ -93,7 +94,7 @@ namespace MapServer
         static void Main(string[] args)
         {
             Server server = new Server(args.Length > 0 ? int.Parse(args[0]) : 8765);
-            Console.WriteLine("Map server at " + server.Url + " (WMS: " + server.Url + "wms); Ctrl+C stops it.");
+            Console.WriteLine("Map server at " + server.Url + " (WMS: " + server.Url + "wms, WFS: " + server.Url + "wfs); Ctrl+C stops it.");
             Thread.Sleep(Timeout.Infinite);
         }
     }

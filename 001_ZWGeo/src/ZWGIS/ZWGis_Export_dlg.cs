@@ -21,7 +21,7 @@ namespace ZWGIS
         private Button pick_btn = new Button { Location = new Point(28, 70), Width = 150 };
         private Button advanced_btn = new Button { Location = new Point(184, 70), Width = 170 };
         private CheckBox layers_check = new CheckBox { Location = new Point(12, 218), Width = 368 };
-        private Button ok_btn = new Button { Location = new Point(224, 250), Width = 75, Text = "OK", DialogResult = DialogResult.OK };
+        private Button ok_btn = new Button { Location = new Point(224, 250), Width = 75, Text = ZWGis_Text.Get("IDS_OK"), DialogResult = DialogResult.OK };
         private Button cancel_btn = new Button { Location = new Point(305, 250), Width = 75, DialogResult = DialogResult.Cancel };
 
         public ZWGis_Export_dlg(Gis_Export_options options, Projections projections, Icon icon)

@@ -28,20 +28,20 @@ namespace ZWGIS
         private ProjectionInfo projection;
 
         private TextBox path_edit = new TextBox();
-        private RadioButton prj_radio = new RadioButton() { Text = "z pliku .prj" };
-        private RadioButton named_radio = new RadioButton() { Text = "układ:" };
+        private RadioButton prj_radio = new RadioButton() { Text = ZWGis_Text.Get("IDS_SHP_Import_FromPrj") };
+        private RadioButton named_radio = new RadioButton() { Text = ZWGis_Text.Get("IDS_SHP_Import_Named") };
         private Label projection_label = new Label();
-        private RadioButton intoOne_radio = new RadioButton() { Text = "jedna warstwa:" };
+        private RadioButton intoOne_radio = new RadioButton() { Text = ZWGis_Text.Get("IDS_SHP_Import_OneLayer") };
         private TextBox layer_edit = new TextBox();
-        private RadioButton byField_radio = new RadioButton() { Text = "warstwy wg pola:" };
+        private RadioButton byField_radio = new RadioButton() { Text = ZWGis_Text.Get("IDS_SHP_Import_ByField") };
         private ComboBox field_list = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
-        private CheckBox random_check = new CheckBox() { Text = "losowe kolory warstw" };
-        private CheckBox labels_check = new CheckBox() { Text = "opisy z pola:" };
+        private CheckBox random_check = new CheckBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_RandomColors") };
+        private CheckBox labels_check = new CheckBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_Labels") };
         private ComboBox label_list = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
         private ComboBox style_list = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
-        private CheckBox hatch_check = new CheckBox() { Text = "kreskuj poligony:" };
+        private CheckBox hatch_check = new CheckBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_Hatch") };
         private ComboBox pattern_list = new ComboBox();
-        private CheckBox symbols_check = new CheckBox() { Text = "symbole z biblioteki:" };
+        private CheckBox symbols_check = new CheckBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_Symbols") };
         private ComboBox library_list = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
 
         public ZWGis_Import_dlg(Projections projections, string prjFilesPath, ILibrariesRepo libraries)
@@ -50,22 +50,22 @@ namespace ZWGIS
             this.prjFilesPath = prjFilesPath;
             this.libraries = libraries;
 
-            Text = "Import SHP";
+            Text = ZWGis_Text.Get("IDS_SHP_Import_Title");
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(470, 330);
 
-            GroupBox crs = new GroupBox() { Text = "Układ współrzędnych pliku", Height = 50 };
-            GroupBox layers = new GroupBox() { Text = "Warstwy", Height = 80 };
-            add(this, new Label() { Text = "Plik:" }, 12, 15, 50);
+            GroupBox crs = new GroupBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_Projection"), Height = 50 };
+            GroupBox layers = new GroupBox() { Text = ZWGis_Text.Get("IDS_SHP_Import_Layers"), Height = 80 };
+            add(this, new Label() { Text = ZWGis_Text.Get("IDS_SHP_Import_File") }, 12, 15, 50);
             add(this, path_edit, 70, 12, 340);
             add(this, button("...", browse), 420, 10, 38);
             add(this, crs, 12, 42, 446);
             add(crs, prj_radio, 10, 18, 130);
             add(crs, named_radio, 146, 18, 70);
             add(crs, projection_label, 218, 22, 120);
-            add(crs, button("Wybierz...", selectProjection), 340, 16, 98);
+            add(crs, button(ZWGis_Text.Get("IDS_SHP_Import_Select"), selectProjection), 340, 16, 98);
             add(this, layers, 12, 100, 446);
             add(layers, intoOne_radio, 10, 20, 140);
             add(layers, layer_edit, 158, 20, 150);
@@ -79,8 +79,8 @@ namespace ZWGIS
             add(this, pattern_list, 170, 228, 150);
             add(this, symbols_check, 12, 260, 150);
             add(this, library_list, 170, 260, 150);
-            Button ok = button("OK", accept);
-            Button cancel = button("Anuluj", null);
+            Button ok = button(ZWGis_Text.Get("IDS_OK"), accept);
+            Button cancel = button(ZWGis_Text.Get("IDS_Btn_Cancel"), null);
             cancel.DialogResult = DialogResult.Cancel;
             add(this, ok, 290, 296, 80);
             add(this, cancel, 378, 296, 80);
@@ -140,7 +140,7 @@ namespace ZWGIS
 
         private void showProjection()
         {
-            projection_label.Text = projection == null ? "(brak)" : "EPSG:" + projection.AuthorityCode;
+            projection_label.Text = projection == null ? ZWGis_Text.Get("IDS_SHP_Import_NoProjection") : "EPSG:" + projection.AuthorityCode;
         }
 
         /// <summary>

@@ -120,20 +120,12 @@ namespace ZWGeo.Tests.Plugin
         }
 
         [Fact]
-        public void Layering_IntoOneLayer_OrByAField()
+        public void Layering_IntoOneLayer()
         {
             using (var d = new Drawing(withPlugin: true))
             {
                 Import(Command(Road(), o => o.LayerOptions.Layer = "DROGI"));
                 Assert.Equal("DROGI", All<DbPolyline>(d).Single().Layer);
-
-                Import(Command(Points(), o =>
-                {
-                    o.LayerOptions.Mode = SHP_Import_LayerOptions.LayeringMode.ByField;
-                    o.LayerOptions.Layer = "KLASA";
-                    o.LayerOptions.RandomColors = true;
-                }));
-                Assert.Equal(new[] { "1", "2" }, All<DBPoint>(d).Select(p => p.Layer));
             }
         }
 

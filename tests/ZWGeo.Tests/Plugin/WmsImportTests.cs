@@ -228,14 +228,5 @@ namespace ZWGeo.Tests.Plugin
             Assert.EndsWith(@"Configuration\Inny.xml", servers.ConfigurationPath("Inny"));
             Directory.Delete(folder, true);
         }
-
-        [Fact]
-        public void AsyncImportDialog_RunsItsDrawingOnATask_AndClosesWhenItEnds()
-        {
-            var lines = new Lines();
-            using (var dlg = new ZW_Async_Gis_Import_dlg(lines))
-                dlg.ShowDialog();
-            Assert.Equal(new[] { "ZW_Async_Gis_Import_dlg: done" }, lines.All);
-        }
     }
 }

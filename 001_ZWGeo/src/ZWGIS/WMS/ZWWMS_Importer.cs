@@ -73,10 +73,6 @@ namespace ZWGIS
             /// </summary>
             public void Evaluate()
             {
-                if (_pieces == null)
-                {
-                    Initialize();
-                }
                 foreach (Extents2d piece in _pieces)
                 {
                     WMSImage image = WMSImageFactory.Create(_parameters.Image.Extension());
