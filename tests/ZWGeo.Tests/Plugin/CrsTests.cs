@@ -205,13 +205,14 @@ namespace ZWGeo.Tests.Plugin
             {
                 form.SetDefault(new CS1992());
                 object preselected = null;
-                Answer((f, list) =>
+                form.Shown += (s, e) =>
                 {
+                    var list = form.Controls.OfType<ListBox>().First();
                     names = list.Items.Cast<string>().ToList();
                     preselected = ((CheckedListBox)list).CheckedItems.Cast<object>().Single();
                     list.SelectedItem = "CS1965/3";
-                    Click(f, "Wybierz");
-                });
+                    Click(form, "Wybierz");
+                };
                 Assert.Equal(DialogResult.OK, form.ShowDialog());
                 Assert.Equal("CS1992", preselected);
                 Assert.IsType<CS1965_3>(form.SelectedSystem());

@@ -89,10 +89,8 @@ namespace ZWGeo.Tests.Plugin
                 File.Copy(Path.Combine(ZWGeoApp.PrjFilesPath, "2180.prj"), Path.ChangeExtension(path, ".prj"));
                 var cmd = Command(path);
                 var dlg = new ZWGis_Import_dlg(NamedProjections.Read(ZWGeoApp.NamedProjectionsPath), ZWGeoApp.PrjFilesPath, new ZWGeoMapsRepo()) { Options = cmd.Opts };
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
+                dlg.Shown += (s, e) =>
                 {
-                    timer.Stop();
                     Find<RadioButton>(dlg, "warstwy wg pola:").Checked = true;
                     var fields = (ComboBox)Find<RadioButton>(dlg, "warstwy wg pola:").Parent.Controls.Cast<Control>().OfType<ComboBox>().Single();
                     Assert.Equal(new[] { "NAZWA", "KLASA" }, fields.Items.Cast<string>());
@@ -100,7 +98,6 @@ namespace ZWGeo.Tests.Plugin
                     Find<CheckBox>(dlg, "losowe kolory warstw").Checked = false;
                     ((Button)dlg.AcceptButton).PerformClick();
                 };
-                timer.Start();
                 Assert.Equal(DialogResult.OK, dlg.ShowDialog());
                 cmd.Opts = dlg.Options;
                 Assert.Equal(2180, cmd.Opts.Projection.AuthorityCode);
