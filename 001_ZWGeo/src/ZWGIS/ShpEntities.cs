@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using ZwSoft.ZwCAD.DatabaseServices;
 
 namespace ZWGIS
@@ -32,8 +33,8 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// One row per entity, one column per field name; a column takes the type of its first
-        /// value that is not null (string when all are null).
+        /// One row per entity, one column per field name; a column takes the type that its values
+        /// that are not null share, and holds them as text when they differ or all are null.
         /// </summary>
         public DataTable Table
         {
@@ -41,22 +42,24 @@ namespace ZWGIS
             {
                 DataTable t = new DataTable();
                 t.Columns.Add(IdColumn, typeof(ObjectId)).ColumnMapping = MappingType.Hidden;
-                HashSet<string> typed = new HashSet<string>();
+                Dictionary<string, Type> types = new Dictionary<string, Type>();
                 foreach (ShpEntity e in this)
                     foreach (KeyValuePair<string, object> kv in e.Data)
                     {
                         if (!t.Columns.Contains(kv.Key))
                             t.Columns.Add(kv.Key, typeof(string));
-                        if (!(kv.Value is DBNull) && typed.Add(kv.Key))
-                            t.Columns[kv.Key].DataType = kv.Value.GetType();
+                        if (!(kv.Value is DBNull))
+                            types[kv.Key] = types.ContainsKey(kv.Key) && types[kv.Key] != kv.Value.GetType() ? typeof(string) : kv.Value.GetType();
                     }
+                foreach (KeyValuePair<string, Type> kv in types)
+                    t.Columns[kv.Key].DataType = kv.Value;
 
                 foreach (ShpEntity e in this)
                 {
                     DataRow r = t.NewRow();
                     r[IdColumn] = e.Id;
                     foreach (KeyValuePair<string, object> kv in e.Data)
-                        r[kv.Key] = kv.Value;
+                        r[kv.Key] = t.Columns[kv.Key].DataType == typeof(string) && !(kv.Value is DBNull) ? Convert.ToString(kv.Value, CultureInfo.InvariantCulture) : kv.Value;
                     t.Rows.Add(r);
                 }
                 return t;

@@ -151,9 +151,9 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// Adds a column (c null) or renames and retypes c. An empty default is no default; a
-        /// default that does not convert to the type, or a name already taken, leaves the table as
-        /// it was and is reported.
+        /// Adds a column (c null) or renames and retypes c. An empty default is no default, and a
+        /// decimal comma is a point, as in the query dialog; a default that does not convert to the
+        /// type, or a name already taken, leaves the table as it was and is reported.
         /// </summary>
         private void editColumn(DataColumn c)
         {
@@ -164,7 +164,7 @@ namespace ZWGIS
             try
             {
                 object value = columnDefault_edit.Text.Length == 0 ? DBNull.Value
-                    : Convert.ChangeType(columnDefault_edit.Text, type, CultureInfo.InvariantCulture);
+                    : Convert.ChangeType(type == typeof(string) ? columnDefault_edit.Text : columnDefault_edit.Text.Replace(',', '.'), type, CultureInfo.InvariantCulture);
                 if (c == null)
                     c = table.Columns.Add(name, type);
                 else

@@ -116,7 +116,8 @@ namespace ZWGeo.Tests.Plugin
                     Get<TextBox>(f, "tableName_edit").Text = "DZIALKI";
                     Get<Button>(f, "addTable_button").PerformClick();
                     Column(f, "NUMER", 0, "brak", "addColumn_button");
-                    Column(f, "POW", 2, "1.5", "addColumn_button");
+                    Column(f, "POW", 2, "1,5", "addColumn_button");   // a decimal comma, as a point
+                    Column(f, "H", 2, "2.5", "addColumn_button");
                     Column(f, "KLASA", 1, "x", "addColumn_button");      // no int: reported, not added
                     Column(f, "TMP", 0, "", "addColumn_button");
                     Column(f, "NR", 1, "7", "changeColumn_button");      // TMP renamed and retyped
@@ -127,7 +128,7 @@ namespace ZWGeo.Tests.Plugin
                     Assert.Equal(ErrorStatus.OK, cmd.Evaluate());
 
                 Assert.Equal(new[] { "DROGI", "DZIALKI" }, new ShpTables().Names);
-                Assert.Equal("POW Double 1.5;NR Int32 7", Columns("DZIALKI"));
+                Assert.Equal("POW Double 1.5;H Double 2.5;NR Int32 7", Columns("DZIALKI"));
                 Assert.Equal(boxes + 1, d.MessageBoxes);                  // the bad default
 
                 using (OnForm<ZwShp_TableCreator_dlg>(f =>

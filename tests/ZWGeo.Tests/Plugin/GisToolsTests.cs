@@ -200,6 +200,11 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(new[] { other }, Query(d, "BUDYNKI", "NAZWA", "<>", "Polna"));
                 Assert.Equal(new[] { a }, Query(d, "ULICE", "SZER", "LIKE", "6*"));
                 Assert.Empty(Query(d, "ULICE", "SZER", ">", "100"));
+
+                string h = d.Create("POINT", "4,0"), brak = d.Create("POINT", "5,0");  // H retyped: a number, then a text
+                Attach(d, h, "RZEDNE", "H", 12.5);
+                Attach(d, brak, "RZEDNE", "H", "brak");
+                Assert.Equal(new[] { h }, Query(d, "RZEDNE", "H", "=", "12.5"));
             }
         }
 

@@ -85,6 +85,14 @@ namespace ZWGeo.Tests.Plugin
                 AfterTheCheck(new ShpEntityUpdate_cmd(new ObjectIdCollection(new[] { d.Id(pt) }), "POW", "300"), "evaluate", "finalize");
                 Assert.Equal(300.0, Pow(d, pt));
 
+                string line = d.Create("LINE", "0,0", "5,5");                // NR a number in DROGI, a text in Działki
+                using (Transaction tr = d.Db.TransactionManager.StartTransaction())
+                {
+                    new ShpDataAppender(d.Id(line), tr).Save("DROGI", new Dictionary<string, object> { { "NR", 5 } });
+                    tr.Commit();
+                }
+                d.Run("SELECT", line + " " + pt, "");
+                Assert.Equal(new object[] { "5", "12/3" }, gis.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["NR"].Value));
                 d.Run("SELECT", "");
                 Assert.Empty(gis.Rows);
                 Assert.DoesNotContain("Error", d.Output);
