@@ -154,19 +154,21 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     }
 
     public enum HatchPatternType { PreDefined = 1 }
-    public enum HatchLoopTypes { Outermost = 16 }
+    public enum HatchLoopTypes { Default = 0, Outermost = 16 }
 
     /// <summary>A fill bounded by loops of boundary entities; its extents are theirs.</summary>
     public class Hatch : Entity
     {
         readonly List<ObjectIdCollection> loops = new List<ObjectIdCollection>();
+        readonly List<HatchLoopTypes> types = new List<HatchLoopTypes>();
         public string PatternName { get; private set; } = "";
         public HatchPatternType PatternType { get; private set; }
         public bool Associative { get; set; }
         public int NumberOfLoops => loops.Count;
         public void SetDatabaseDefaults() { }
         public void SetHatchPattern(HatchPatternType patType, string patName) { PatternType = patType; PatternName = patName; }
-        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds) => loops.Add(dbObjIds);
+        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds) { loops.Add(dbObjIds); types.Add(loopType); }
+        public HatchLoopTypes LoopTypeAt(int loopIndex) => types[loopIndex];
         public void EvaluateHatch(bool underEstimateNumLines) { if (loops.Count == 0) throw new Exception(ErrorStatus.InvalidInput); }
         public override Extents3d GeomExtents =>
             Ext(loops.SelectMany(l => l).Select(i => ((Entity)i.O).GeomExtents).SelectMany(e => new[] { e.MinPoint, e.MaxPoint }));

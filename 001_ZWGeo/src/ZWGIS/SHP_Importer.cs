@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using DotSpatial.Data;
@@ -31,6 +32,11 @@ namespace ZWGIS
         /// The entities drawn by Evaluate.
         /// </summary>
         public ObjectIdCollection Drawn { get; } = new ObjectIdCollection();
+
+        /// <summary>
+        /// The rings drawn by Evaluate, one collection per polygon, its outer ring first.
+        /// </summary>
+        public List<ObjectIdCollection> Polygons { get; } = new List<ObjectIdCollection>();
 
         public Shapefile sf { get; private set; }
 
@@ -71,7 +77,7 @@ namespace ZWGIS
                 BlockTableRecord space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
                 foreach (Feature f in sf.Features)
                 {
-                    foreach (ObjectId id in ShpDrawer.Draw(f.Geometry, space, tr, convert, symbol))
+                    foreach (ObjectId id in ShpDrawer.Draw(f.Geometry, space, tr, convert, symbol, Polygons))
                     {
                         new ShpDataAppender(id, tr).AppendData(table, sf.DataTable.Columns, f.DataRow.ItemArray);
                         Drawn.Add(id);

@@ -18,15 +18,16 @@ namespace ZWGIS
         /// <summary>
         /// Draws each part of the geometry into the space: a point as a point, or as a reference of
         /// symbol when that is not null; a line as an open polyline; each ring of a polygon as a
-        /// closed polyline. Every coordinate goes through convert.
+        /// closed polyline, whose ids, the outer ring's first, are added to polygons as one polygon.
+        /// Every coordinate goes through convert.
         /// </summary>
-        public static List<ObjectId> Draw(Geometry geometry, BlockTableRecord space, Transaction tr, Func<Point3d, Point3d> convert, ObjectId symbol)
+        public static List<ObjectId> Draw(Geometry geometry, BlockTableRecord space, Transaction tr, Func<Point3d, Point3d> convert, ObjectId symbol, List<ObjectIdCollection> polygons)
         {
             List<ObjectId> ids = new List<ObjectId>();
             if (geometry is GeometryCollection parts)
             {
                 foreach (Geometry part in parts.Geometries)
-                    ids.AddRange(Draw(part, space, tr, convert, symbol));
+                    ids.AddRange(Draw(part, space, tr, convert, symbol, polygons));
             }
             else if (geometry is Point p)
             {
@@ -39,8 +40,11 @@ namespace ZWGIS
             }
             else if (geometry is Polygon polygon)
             {
+                ObjectIdCollection rings = new ObjectIdCollection();
                 foreach (LineString ring in new[] { polygon.ExteriorRing }.Concat(polygon.InteriorRings))
-                    ids.Add(append(polyline(ring, true, convert), space, tr));
+                    rings.Add(append(polyline(ring, true, convert), space, tr));
+                ids.AddRange(rings);
+                polygons.Add(rings);
             }
             return ids;
         }

@@ -138,7 +138,7 @@ namespace ZWGeo
             get
             {
                 if (this.Options.DrawLabels == false) return null;
-                return new SHP_Importer_LabelingDecorator(this.Options.Labeling);
+                return new SHP_Importer_LabelingDecorator(this.Options.Labeling, importer.Polygons);
             }
         }
 
@@ -149,7 +149,7 @@ namespace ZWGeo
                 if (this.Options.FillByHatches == false) return null;
                 // Hatch fill applies only to polygon shapefiles.
                 if(importer.sf.FeatureType != FeatureType.Polygon) return null;
-                return new SHP_Importer_FillDecorator(this.Options.Hatching);
+                return new SHP_Importer_FillDecorator(this.Options.Hatching, importer.Polygons);
             }
         }
 

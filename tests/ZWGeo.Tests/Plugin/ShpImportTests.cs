@@ -146,6 +146,21 @@ namespace ZWGeo.Tests.Plugin
         }
 
         [Fact]
+        public void APolygonWithAHole_GetsOneHatch_WithTheHoleAsItsInnerLoop_AndOneLabel()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                Polygon parcel = G.CreatePolygon(G.CreateLinearRing(C(0, 0, 0, 10, 20, 10, 20, 0, 0, 0)), new[] { G.CreateLinearRing(C(5, 2, 15, 2, 15, 8, 5, 8, 5, 2)) });
+                Import(Command(Shp("dzialki", (parcel, "P1", 3)), o => { o.FillByHatches = true; o.DrawLabels = true; }));
+                Assert.Equal(2, All<DbPolyline>(d).Count);
+                Hatch hatch = All<Hatch>(d).Single();
+                Assert.Equal((2, HatchLoopTypes.Outermost, HatchLoopTypes.Default), (hatch.NumberOfLoops, hatch.LoopTypeAt(0), hatch.LoopTypeAt(1)));
+                Assert.Equal(new Point3d(20, 10, 0), hatch.GeomExtents.MaxPoint);
+                Assert.Single(All<DBText>(d));
+            }
+        }
+
+        [Fact]
         public void Labels_ShowTheChosenField_AtEachEntity()
         {
             using (var d = new Drawing(withPlugin: true))
