@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using DotSpatial.Projections;
 using GIS;
 using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
@@ -55,8 +56,10 @@ namespace ZWGIS
 
             path_edit.Text = options.Path;
             projection_list.Items.AddRange(projections.Names.ToArray());
+            // The drawing's active system when it is listed, else the first.
+            ProjectionInfo active = ZW_CRS.ActiveCRS.CRS;
             if (projection_list.Items.Count > 0)
-                projection_list.SelectedIndex = 0;
+                projection_list.SelectedIndex = System.Math.Max(0, projections.Names.FindIndex(n => active != null && projections.Code(n) == active.AuthorityCode));
             all_radio.Checked = options.Mode == Gis_Export_options.SelectionMode.All;
             selected_radio.Checked = !all_radio.Checked;
             layers_check.Checked = options.SplitByLayers;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GIS;
 using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
@@ -51,9 +52,29 @@ namespace ZWGIS
 
             DataTable table = entities.Table;
             List<DataColumn> columns = table.Columns.Cast<DataColumn>().Where(c => c.ColumnName != ShpEntities.IdColumn).ToList();
+            // dBASE field names hold 10 characters: a longer name is cut, ending in a number where cuts clash.
+            foreach (DataColumn c in columns)
+                for (int n = 0; c.ColumnName.Length > 10; n++)
+                {
+                    string name = c.ColumnName.Substring(0, 10 - n.ToString("#").Length) + n.ToString("#");
+                    if (!table.Columns.Contains(name))
+                        c.ColumnName = name;
+                }
             string prj = Path.Combine(ZWGeoApp.PrjFilesPath, options.EPSG + ".prj");
 
-            var byType = table.Rows.Cast<DataRow>().Select(r => feature(r, columns)).GroupBy(f => f.Geometry.OgcGeometryType).ToList();
+            var features = entities.Zip(table.Rows.Cast<DataRow>(), (e, r) => new { e, f = feature(r, columns) }).ToList();
+            // A closed polyline inside another of the same record (table and values) is that polygon's hole.
+            foreach (var h in features.Where(x => x.f.Geometry is Polygon).ToList())
+            {
+                var outer = features.FirstOrDefault(x => x != h && x.f.Geometry is Polygon && x.e.Tablename == h.e.Tablename && x.e.Data.SequenceEqual(h.e.Data) && x.f.Geometry.Contains(h.f.Geometry));
+                if (outer == null)
+                    continue;
+                Polygon p = (Polygon)outer.f.Geometry;
+                outer.f.Geometry = factory.CreatePolygon(p.Shell, p.Holes.Append(((Polygon)h.f.Geometry).Shell).ToArray());
+                features.Remove(h);
+            }
+
+            var byType = features.Select(x => x.f).GroupBy(f => f.Geometry.OgcGeometryType).ToList();
             foreach (var group in byType)
             {
                 ShapefileWriterOptions o = new ShapefileWriterOptions(shapeType(group.Key));
@@ -66,7 +87,12 @@ namespace ZWGIS
                 if (byType.Count > 1)
                     path = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + "_" + group.Key + ".shp");
                 using (ShapefileWriter w = Shapefile.OpenWrite(path, o))
+                {
+                    // The writer numbers the empty values of a field named Id; they stay empty.
+                    object dbf = typeof(ShapefileWriter).GetField("DbfWriter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
+                    dbf.GetType().GetField("IdField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dbf, null);
                     w.Write(group);
+                }
             }
             return ErrorStatus.OK;
         }

@@ -28,7 +28,7 @@ namespace ZWGeo.Tests.Plugin
             return dir;
         }
 
-        static void Attach(Drawing d, string handle, Dictionary<string, object> data, string layer = null)
+        static void Attach(Drawing d, string handle, Dictionary<string, object> data, string layer = null, string table = "dane")
         {
             using (Transaction tr = d.Db.TransactionManager.StartTransaction())
             {
@@ -44,7 +44,7 @@ namespace ZWGeo.Tests.Plugin
                     ((Entity)tr.GetObject(d.Id(handle), OpenMode.ForWrite)).Layer = layer;
                 }
                 if (data != null)
-                    new ShpDataAppender(d.Id(handle), tr).Save("dane", data);
+                    new ShpDataAppender(d.Id(handle), tr).Save(table, data);
                 tr.Commit();
             }
         }
@@ -142,8 +142,50 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(new[] { "pkt_A.shp", "pkt_B.shp" }, Directory.GetFiles(dir, "*.shp").Select(Path.GetFileName).OrderBy(n => n));
                 Assert.Equal(new[] { 1, 2 }, Shapefile.ReadAllFeatures(Path.Combine(dir, "pkt_A.shp")).Select(f => Convert.ToInt32(f.Attributes["NR"])));
                 Assert.Equal(new[] { 3 }, Shapefile.ReadAllFeatures(Path.Combine(dir, "pkt_B.shp")).Select(f => Convert.ToInt32(f.Attributes["NR"])));
-                // The first named projection is chosen unless another is picked.
+                // Without an active system the first named projection is chosen unless another is picked.
                 Assert.Contains("\"2176\"", File.ReadAllText(Path.Combine(dir, "pkt_A.prj")));
+            }
+        }
+
+        [Fact]
+        public void ClosedPolylineInsideAnotherOfTheSameRecord_IsItsHole()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                string outer = d.Create("PLINE", "0,0", "10,0", "10,10", "0,10", "Close");
+                string hole = d.Create("PLINE", "2,2", "4,2", "4,4", "2,4", "Close");
+                string other = d.Create("PLINE", "6,6", "8,6", "8,8", "Close");
+                foreach (string h in new[] { outer, hole, other })
+                    Attach(d, h, new Dictionary<string, object> { ["NR"] = h == other ? 2 : 1 });
+                string dir = Folder();
+
+                Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "dz.shp"), all: true)));
+
+                var polygons = Shapefile.ReadAllFeatures(Path.Combine(dir, "dz.shp")).Select(f => (NetTopologySuite.Geometries.Polygon)f.Geometry.GetGeometryN(0)).ToList();
+                Assert.Equal(new[] { 1, 0 }, polygons.Select(p => p.NumInteriorRings));
+                Assert.Equal(new[] { 96, 2.0 }, polygons.Select(p => p.Area));
+            }
+        }
+
+        [Fact]
+        public void TwoTablesAndLongNames_EmptyIdStaysEmpty_NamesCutUnique_ActiveSystemPreselected()
+        {
+            using (var d = new Drawing(withPlugin: true))
+            {
+                string a = d.Create("POINT", "1,1");
+                string b = d.Create("POINT", "2,2");
+                Attach(d, a, new Dictionary<string, object> { ["ID"] = 5, ["KONDYGNACJE"] = 3, ["NAWIERZCHNIA"] = "asfalt", ["NAWIERZCHNIA2"] = "bruk" });
+                Attach(d, b, new Dictionary<string, object> { ["NAZWA"] = "b" }, table: "inne");
+                ZW_CRS.ActiveCRS.CRS = DotSpatial.Projections.ProjectionInfo.FromEpsgCode(2180);
+                string dir = Folder();
+
+                Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "p.shp"), all: true)));
+
+                var points = Shapefile.ReadAllFeatures(Path.Combine(dir, "p.shp"));
+                Assert.Equal(new[] { "ID", "KONDYGNACJ", "NAWIERZCHN", "NAWIERZCH1", "NAZWA" }, points[0].Attributes.GetNames());
+                Assert.Equal(new object[] { 5, 3, "asfalt", "bruk", null }, points[0].Attributes.GetValues());
+                Assert.Null(points[1].Attributes["ID"]);
+                Assert.Contains("CS92", File.ReadAllText(Path.Combine(dir, "p.prj")));
             }
         }
 
