@@ -88,7 +88,7 @@ namespace ZWGIS
                     path = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + "_" + group.Key + ".shp");
                 using (ShapefileWriter w = Shapefile.OpenWrite(path, o))
                 {
-                    // The writer numbers the empty values of a field named Id; they stay empty.
+                    // The writer numbers the empty values of a field named Id (its DbfWriter's private IdField); they stay empty.
                     object dbf = typeof(ShapefileWriter).GetField("DbfWriter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
                     dbf.GetType().GetField("IdField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dbf, null);
                     w.Write(group);
