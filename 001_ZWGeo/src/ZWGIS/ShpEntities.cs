@@ -34,7 +34,8 @@ namespace ZWGIS
 
         /// <summary>
         /// One row per entity, one column per field name; a column takes the type that its values
-        /// that are not null share, and holds them as text when they differ or all are null.
+        /// that are not null share, holds whole and real numbers as real numbers, and holds them
+        /// as text when they differ otherwise or all are null.
         /// </summary>
         public DataTable Table
         {
@@ -49,7 +50,8 @@ namespace ZWGIS
                         if (!t.Columns.Contains(kv.Key))
                             t.Columns.Add(kv.Key, typeof(string));
                         if (!(kv.Value is DBNull))
-                            types[kv.Key] = types.ContainsKey(kv.Key) && types[kv.Key] != kv.Value.GetType() ? typeof(string) : kv.Value.GetType();
+                            types[kv.Key] = !types.ContainsKey(kv.Key) || types[kv.Key] == kv.Value.GetType() ? kv.Value.GetType()
+                                : IsNumber(types[kv.Key]) && IsNumber(kv.Value.GetType()) ? typeof(double) : typeof(string);
                     }
                 foreach (KeyValuePair<string, Type> kv in types)
                     t.Columns[kv.Key].DataType = kv.Value;
@@ -64,6 +66,11 @@ namespace ZWGIS
                 }
                 return t;
             }
+        }
+
+        private static bool IsNumber(Type t)
+        {
+            return t == typeof(int) || t == typeof(long) || t == typeof(short) || t == typeof(double) || t == typeof(float) || t == typeof(decimal);
         }
     }
 }

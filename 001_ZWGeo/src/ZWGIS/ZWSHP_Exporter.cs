@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using GIS;
 using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
@@ -52,19 +53,22 @@ namespace ZWGIS
 
             DataTable table = entities.Table;
             List<DataColumn> columns = table.Columns.Cast<DataColumn>().Where(c => c.ColumnName != ShpEntities.IdColumn).ToList();
-            // dBASE field names hold 10 characters: a longer name is cut, ending in a number where cuts clash.
+            // dBASE field names hold 10 bytes, in the writer's UTF-8: a longer name is cut, ending in a number where cuts clash.
             foreach (DataColumn c in columns)
-                for (int n = 0; c.ColumnName.Length > 10; n++)
+                for (int n = 0; Encoding.UTF8.GetByteCount(c.ColumnName) > 10; n++)
                 {
-                    string name = c.ColumnName.Substring(0, 10 - n.ToString("#").Length) + n.ToString("#");
-                    if (!table.Columns.Contains(name))
-                        c.ColumnName = name;
+                    string name = c.ColumnName;
+                    while (Encoding.UTF8.GetByteCount(name + n.ToString("#")) > 10)
+                        name = name.Substring(0, name.Length - 1);
+                    if (!table.Columns.Contains(name + n.ToString("#")))
+                        c.ColumnName = name + n.ToString("#");
                 }
             string prj = Path.Combine(ZWGeoApp.PrjFilesPath, options.EPSG + ".prj");
 
             var features = entities.Zip(table.Rows.Cast<DataRow>(), (e, r) => new { e, f = feature(r, columns) }).ToList();
-            // A closed polyline inside another of the same record (table and values) is that polygon's hole.
-            foreach (var h in features.Where(x => x.f.Geometry is Polygon).ToList())
+            // A closed polyline inside another of the same record (table and values) is that polygon's hole;
+            // larger ones first, so that an island inside a hole stays a polygon.
+            foreach (var h in features.Where(x => x.f.Geometry is Polygon).OrderByDescending(x => x.f.Geometry.Area).ToList())
             {
                 var outer = features.FirstOrDefault(x => x != h && x.f.Geometry is Polygon && x.e.Tablename == h.e.Tablename && x.e.Data.SequenceEqual(h.e.Data) && x.f.Geometry.Contains(h.f.Geometry));
                 if (outer == null)

@@ -205,6 +205,11 @@ namespace ZWGeo.Tests.Plugin
                 Attach(d, h, "RZEDNE", "H", 12.5);
                 Attach(d, brak, "RZEDNE", "H", "brak");
                 Assert.Equal(new[] { h }, Query(d, "RZEDNE", "H", "=", "12.5"));
+
+                string whole = d.Create("POINT", "6,0"), real = d.Create("POINT", "7,0");  // H retyped: a whole, then a real number
+                Attach(d, whole, "WYS", "H", 9);
+                Attach(d, real, "WYS", "H", 12.5);
+                Assert.Equal(new[] { real }, Query(d, "WYS", "H", ">", "10"));
             }
         }
 

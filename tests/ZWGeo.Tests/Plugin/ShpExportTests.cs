@@ -153,17 +153,18 @@ namespace ZWGeo.Tests.Plugin
             using (var d = new Drawing(withPlugin: true))
             {
                 string outer = d.Create("PLINE", "0,0", "10,0", "10,10", "0,10", "Close");
+                string island = d.Create("PLINE", "2.5,2.5", "3.5,2.5", "3.5,3.5", "2.5,3.5", "Close");  // picked before its hole
                 string hole = d.Create("PLINE", "2,2", "4,2", "4,4", "2,4", "Close");
                 string other = d.Create("PLINE", "6,6", "8,6", "8,8", "Close");
-                foreach (string h in new[] { outer, hole, other })
+                foreach (string h in new[] { outer, island, hole, other })
                     Attach(d, h, new Dictionary<string, object> { ["NR"] = h == other ? 2 : 1 });
                 string dir = Folder();
 
                 Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "dz.shp"), all: true)));
 
                 var polygons = Shapefile.ReadAllFeatures(Path.Combine(dir, "dz.shp")).Select(f => (NetTopologySuite.Geometries.Polygon)f.Geometry.GetGeometryN(0)).ToList();
-                Assert.Equal(new[] { 1, 0 }, polygons.Select(p => p.NumInteriorRings));
-                Assert.Equal(new[] { 96, 2.0 }, polygons.Select(p => p.Area));
+                Assert.Equal(new[] { 1, 0, 0 }, polygons.Select(p => p.NumInteriorRings));
+                Assert.Equal(new[] { 96, 1, 2.0 }, polygons.Select(p => p.Area));
             }
         }
 
@@ -174,7 +175,7 @@ namespace ZWGeo.Tests.Plugin
             {
                 string a = d.Create("POINT", "1,1");
                 string b = d.Create("POINT", "2,2");
-                Attach(d, a, new Dictionary<string, object> { ["ID"] = 5, ["KONDYGNACJE"] = 3, ["NAWIERZCHNIA"] = "asfalt", ["NAWIERZCHNIA2"] = "bruk" });
+                Attach(d, a, new Dictionary<string, object> { ["ID"] = 5, ["KONDYGNACJE"] = 3, ["NAWIERZCHNIA"] = "asfalt", ["NAWIERZCHNIA2"] = "bruk", ["WŁAŚCICIEL_1"] = "Jan", ["WŁAŚCICIEL_2"] = "Anna" });
                 Attach(d, b, new Dictionary<string, object> { ["NAZWA"] = "b" }, table: "inne");
                 ZW_CRS.ActiveCRS.CRS = DotSpatial.Projections.ProjectionInfo.FromEpsgCode(2180);
                 string dir = Folder();
@@ -182,8 +183,8 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(ErrorStatus.OK, Export(d, (dlg, c) => Set(c, Path.Combine(dir, "p.shp"), all: true)));
 
                 var points = Shapefile.ReadAllFeatures(Path.Combine(dir, "p.shp"));
-                Assert.Equal(new[] { "ID", "KONDYGNACJ", "NAWIERZCHN", "NAWIERZCH1", "NAZWA" }, points[0].Attributes.GetNames());
-                Assert.Equal(new object[] { 5, 3, "asfalt", "bruk", null }, points[0].Attributes.GetValues());
+                Assert.Equal(new[] { "ID", "KONDYGNACJ", "NAWIERZCHN", "NAWIERZCH1", "WŁAŚCICI", "WŁAŚCIC1", "NAZWA" }, points[0].Attributes.GetNames());
+                Assert.Equal(new object[] { 5, 3, "asfalt", "bruk", "Jan", "Anna", null }, points[0].Attributes.GetValues());
                 Assert.Null(points[1].Attributes["ID"]);
                 Assert.Contains("CS92", File.ReadAllText(Path.Combine(dir, "p.prj")));
             }
