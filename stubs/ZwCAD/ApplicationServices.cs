@@ -16,7 +16,8 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 
     public class DocumentCollectionEventArgs : EventArgs
     {
-        internal DocumentCollectionEventArgs() { }
+        internal DocumentCollectionEventArgs(Document document) { Document = document; }
+        public Document Document { get; }
     }
 
     public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
@@ -72,8 +73,9 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 
         internal void Announce(Document d)
         {
-            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs());
-            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs());
+            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(d));
+            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(d));
+
         }
     }
 

@@ -98,7 +98,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class ObjectErasedEventArgs : ObjectEventArgs
     {
-        public ObjectErasedEventArgs(DBObject obj) : base(obj) { }
+        public ObjectErasedEventArgs(DBObject obj, bool erased) : base(obj) { Erased = erased; }
+        /// <summary>False when the object is brought back.</summary>
+        public bool Erased { get; }
     }
 
     public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
@@ -211,7 +213,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
         internal void OnErased(DBObject o)
         {
-            ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o));
+            ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o, o.IsErased));
+
             OnModified(o);
         }
     }

@@ -89,6 +89,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public double Elevation { get; set; }
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             v.Insert(index, new V { P = pt, B = bulge, S = startWidth, E = endWidth });
+        public void RemoveVertexAt(int index) => v.RemoveAt(index);
         public Point2d GetPoint2dAt(int index) => v[index].P;
         public void SetPointAt(int index, Point2d pt) => v[index] = new V { P = pt, B = v[index].B, S = v[index].S, E = v[index].E };
         public Point3d GetPoint3dAt(int index) => new Point3d(v[index].P.X, v[index].P.Y, Elevation);

@@ -453,8 +453,11 @@ namespace QUATEZO
                             // The polyline row itself has index -1 and stays.
                             if(grid.GetPointIndex(zrow)>=numberOfVertices)
                             {
+                                // The next row moves up into index i, so i is read again.
                                 grid.Rows.Remove(zrow);
+                                i--;
                             }
+
                         }
                     }
                 }

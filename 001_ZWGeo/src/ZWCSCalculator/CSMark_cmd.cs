@@ -103,11 +103,12 @@ namespace ZWCSCalculator
             if (cc.Length == 2 || cc.Length == 3)
             {
                 double x, y;
-                // TryParse uses the current culture, so where comma is the decimal separator a
-                // comma inside a number splits the input differently.
-                bool wasxread = double.TryParse(cc[0], out x);
+                // The comma separates the values, so each is read with a dot as the decimal
+                // separator whatever the system's culture.
+                bool wasxread = double.TryParse(cc[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
                 if (!wasxread) { return ErrorStatus.InvalidInput; }
-                bool wasyread = double.TryParse(cc[1], out y);
+                bool wasyread = double.TryParse(cc[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
+
                 if (!wasyread) { return ErrorStatus.InvalidInput; }
                 _coords = new CSCoordinates(x, y);
             }

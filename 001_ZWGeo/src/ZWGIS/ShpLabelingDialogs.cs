@@ -187,8 +187,8 @@ namespace ZWGIS
         {
             get
             {
-                // Throws when the drawing is empty, since SelectAll then returns no value.
-                return new ObjectIdCollection(Application.DocumentManager.MdiActiveDocument.Editor.SelectAll().Value.GetObjectIds());
+                // An empty drawing gives no value, so nothing is labelled.
+                return new ObjectIdCollection(Application.DocumentManager.MdiActiveDocument.Editor.SelectAll().Value?.GetObjectIds() ?? new ObjectId[0]);
             }
         }
     }
@@ -238,12 +238,10 @@ namespace ZWGIS
         private ErrorStatus askForItem()
         {
             ObjectIdCollection sel = SSGet.GetActive();
-            if (sel != null)
+            // Only a pick set of one object is taken; otherwise the outline is asked.
+            if (sel != null && sel.Count == 1)
             {
-                // A pick set with more than one object leaves Item unset, yet the method still
-                // returns OK.
-                if (sel.Count == 1)
-                    Item = sel[0];
+                Item = sel[0];
             }
             else
             {
@@ -280,8 +278,9 @@ namespace ZWGIS
             if (cmd.initialize() != ErrorStatus.OK)
                 return;
 
-            cmd.evaluate();
-            cmd.finalize();
+            // The transaction is committed even when the selection fails.
+            try { cmd.evaluate(); }
+            finally { cmd.finalize(); }
         }
 
         protected override ErrorStatus initialize()

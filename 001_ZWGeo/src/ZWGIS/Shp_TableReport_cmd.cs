@@ -68,7 +68,10 @@ namespace ZWGIS
             status = askForColumnsToInsert();
             if (status != ErrorStatus.OK)
             {
+                // evaluate does not run, so the transaction is ended here.
+                tr.Dispose();
                 return status;
+
             }
             return ErrorStatus.OK;
         }

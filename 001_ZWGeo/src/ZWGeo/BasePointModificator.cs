@@ -58,6 +58,9 @@ namespace ZWGeo
                             _reference = tr.GetObject(_refId, OpenMode.ForRead) as BlockReference;
                             if (null == _reference)
                                 throw new System.Exception(ErrorStatus.WrongObjectType.ToString());
+                            // The move is planar, so the picked point is taken at the insertion
+                            // point's Z.
+                            NewOrigin = new Point3d(NewOrigin.X, NewOrigin.Y, Position.Z);
 
                             // Under a millionth of a unit the base point is treated as unchanged
                             // and nothing is written.
@@ -88,10 +91,11 @@ namespace ZWGeo
                         }
                         catch (System.Exception ex)
                         {
+                            // Nothing is committed, so contents already moved go back with the
+                            // transaction.
                             ZWPrinter.Print(ex);
+                            return;
                         }
-                        // Commits even after a caught failure, so changes made before the error
-                        // are kept.
                         tr.Commit();
                     }
                 }

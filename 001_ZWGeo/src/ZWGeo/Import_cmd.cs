@@ -59,6 +59,8 @@ namespace ZWGeo
             // Dialog state is kept in a static field, so the next run reopens the dialog as it was
             // left.
             mem = frm.State;
+            frm.Dispose();
+
             return;
                       
         }
@@ -84,7 +86,7 @@ namespace ZWGeo
                     {
                         Parsers =
                             {
-                                new ProjectionByESRI_wkt(ZWGeoApp.AppData + "Projections/")
+                                new ProjectionByESRI_wkt(ZWGeoApp.AppData + "\\Projections/")
                             }
                     };
                 return _projectionParser;

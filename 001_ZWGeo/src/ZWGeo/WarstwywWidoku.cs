@@ -25,18 +25,18 @@ namespace ZWGeo
         {
             if (data.ContainsKey(id) == false)
                 data[id] = new HashSet<string>();
-            data[id].Add(layer);
-            ileObiektow++;
+            // A layer already listed for the id adds no entry.
+            if (data[id].Add(layer))
+                ileObiektow++;
         }
 
         public void RemoveLayer(int id, string layer) 
         {
-            if (data.ContainsKey(id) == true)
+            // The count goes down only for a layer that was listed.
+            if (data.ContainsKey(id) == true && data[id].Remove(layer))
             {
-                data[id].Remove(layer);
+                ileObiektow--;
             }
-            // The count goes down even when the id is unknown or the layer was not present.
-            ileObiektow--;
         }
 
         public void RemoveAllLayers(int id, int ile)
@@ -83,8 +83,8 @@ namespace ZWGeo
         public void InsertToLisp(TypedValue[] stany)
         {
 
-            // Each view needs five tokens plus one per layer, and two more wrap the whole list;
-            // for eight views that is 42 plus the layers, inside the 50 reserved.
+            // Each view needs six tokens plus one per layer, and two more wrap the whole list;
+            // for eight views that is the 50 reserved plus the layers counted in ileObiektow.
             TypedValue[] result = new TypedValue[ileObiektow];
 
 

@@ -34,11 +34,15 @@ namespace ZWGeo
             var selected = ZWLibrary.SSGet.GetActive();
             if (selected != null)
             {
-                // A pre-selection is taken only when it holds exactly one object; otherwise the
-                // user is prompted.
+                // A pre-selection is taken only when it holds exactly one block reference;
+                // otherwise the user is prompted.
+
                 if (selected.Count == 1)
                 {
-                    if (new Block(selected[0]) != null)
+                    bool isBlock;
+                    using (Transaction tr = selected[0].Database.TransactionManager.StartTransaction())
+                        isBlock = tr.GetObject(selected[0], OpenMode.ForRead) is BlockReference;
+                    if (isBlock)
                     {
                         _refId = selected[0];
                         // Clears the pick set so the taken object is not reused by a later
@@ -49,10 +53,11 @@ namespace ZWGeo
                 }
             }
             ZWLibrary.BlockSelector blksel = new ZWLibrary.BlockSelector(prompt, ZWGeo_Txt.Get("IDS_AddToBlock_OnlyBlockIsValidForThisOperation"));
-            blksel.Evaluate();
+            ZwSoft.ZwCAD.Runtime.ErrorStatus rc = blksel.Evaluate();
             var ids = blksel.Selected;
             _refId = blksel.Selected;
-            return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
+            return rc;
+
         }
     }
 }

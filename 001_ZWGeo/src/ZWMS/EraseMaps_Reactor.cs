@@ -34,8 +34,8 @@ namespace ZWMS
 
         private static void OnOpenDocument(object sender, DocumentCollectionEventArgs e)
         {
-            // Runs on DocumentCreated; it hooks whichever drawing is active when the event fires.
-            InitEraseMapReactor();
+            // Runs on DocumentCreated; it hooks the new drawing, which need not be active yet.
+            e.Document.Database.ObjectErased += OnObjectErased;
         }
 
         public static void Terminate()
@@ -55,14 +55,15 @@ namespace ZWMS
         }
 
         /// <summary>
-        /// Reacts only to raster images; every other erased object is ignored.
+        /// Reacts only to raster images being erased; every other erased object, and an image
+        /// brought back by undo, is ignored.
         /// </summary>
         private static void OnObjectErased(object sender, ObjectErasedEventArgs e)
         {
             try
             {
                 DBObject obj = e.DBObject;
-                if (!(obj is RasterImage))
+                if (!e.Erased || !(obj is RasterImage))
                     return;
 
                 // The eraser itself decides whether the image is one of this add-in's maps, so
@@ -124,9 +125,16 @@ namespace ZWMS
                         rasterImagePath = imgdef.ActiveFileName;
                     }
 
+                    // A copy of the image still shows the definition, so it and its file stay.
+                    foreach (ObjectId id in (BlockTableRecord)t.Tr.GetObject(img.OwnerId, OpenMode.ForRead))
+                        if (t.Tr.GetObject(id, OpenMode.ForRead) is RasterImage other && other.ImageDefId == img.ImageDefId)
+                            return ErrorStatus.OK;
+
                     img.PurgeDefinition(t.Tr);
                 }
-                catch (System.Exception exc) { ZWPrinter.Print(exc); }
+                // The file is not offered for deletion while the definition may still use it.
+                catch (System.Exception exc) { ZWPrinter.Print(exc); return ErrorStatus.InvalidInput; }
+
                 finally { t.CommitTransaction(); }
 
                 // The prompt runs after the commit, so the definition is gone whatever the answer.

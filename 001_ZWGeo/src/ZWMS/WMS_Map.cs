@@ -100,20 +100,21 @@ namespace ZWMS
                 System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
                 settings.DtdProcessing = System.Xml.DtdProcessing.Ignore;
                 settings.ValidationType = System.Xml.ValidationType.None;
-                System.Xml.XmlReader reader = System.Xml.XmlReader.Create(path, settings);
-
-                while (reader.Read())
+                using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(path, settings))
                 {
-                    if (reader.Name == "ServiceException")
+                    while (reader.Read())
                     {
-                        XElement rawError = XNode.ReadFrom(reader) as XElement;
-                        WMSPrinter.Print(new SystemException(rawError.Value).ToString());
-                        WMSPrinter.Print(path);
-                        reader.Close();
-                        return ErrorStatus.FileContainsNasty;
+                        if (reader.Name == "ServiceException")
+                        {
+                            XElement rawError = XNode.ReadFrom(reader) as XElement;
+                            WMSPrinter.Print(new SystemException(rawError.Value).ToString());
+                            WMSPrinter.Print(path);
+                            reader.Close();
+                            return ErrorStatus.FileContainsNasty;
+                        }
                     }
+                    reader.Close();
                 }
-                reader.Close();
             }
             catch (SystemException E)
             {
@@ -201,18 +202,21 @@ namespace ZWMS
                 settings.DtdProcessing = System.Xml.DtdProcessing.Ignore;
                 settings.ValidationType = System.Xml.ValidationType.None;
 
-                System.Xml.XmlReader reader = System.Xml.XmlReader.Create(RasterPath, settings);
-
-                while (reader.Read())
+                using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(RasterPath, settings))
                 {
-                    if (reader.Name == "ServiceException")
+                    while (reader.Read())
                     {
-                        System.Xml.Linq.XElement rawError = System.Xml.Linq.XNode.ReadFrom(reader) as System.Xml.Linq.XElement;
-                        this.ES = new System.SystemException(rawError.Value);
-                        break;
+                        if (reader.Name == "ServiceException")
+                        {
+                            System.Xml.Linq.XElement rawError = System.Xml.Linq.XNode.ReadFrom(reader) as System.Xml.Linq.XElement;
+                            this.ES = new System.SystemException(rawError.Value);
+                            break;
+                        }
                     }
                 }
+                // The reader is closed first, so the file can be deleted.
                 System.IO.File.Delete(RasterPath);
+
                 return false;
             }
             catch (SystemException E)

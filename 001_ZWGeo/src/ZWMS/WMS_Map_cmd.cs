@@ -206,9 +206,12 @@ namespace ZWMS
                 }
                 catch (SystemException E)
                 {
+                    // Nothing was inserted, so there is no image to tag.
                     ZWPrinter.Print(E);
+                    return ZwSoft.ZwCAD.Runtime.ErrorStatus.InvalidInput;
                 }
                 tr.Commit();
+
             }
 
             // The request is stored on both the image and its definition so either one can be

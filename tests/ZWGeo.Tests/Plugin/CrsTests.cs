@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -142,9 +143,13 @@ namespace ZWGeo.Tests.Plugin
                 string button = null;
                 Answer((f, list) => { button = f.AcceptButton is Button b ? b.Text : null; list.SelectedItem = "WGS 84 (EPSG:4326)"; Click(f, "Oznacz"); });
                 var cmd = new Mark();
-                d.Input("21", "x,52", "21,52,100");
-                Assert.Equal(ErrorStatus.OK, cmd.AskForParams());
+                d.Input("21", "x,52", "21.0,52.0,100");
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("pl-PL");  // a comma is its decimal separator
+                try { Assert.Equal(ErrorStatus.OK, cmd.AskForParams()); }
+                finally { CultureInfo.CurrentCulture = culture; }
                 cmd.Evaluate();
+
 
                 Assert.Equal("Oznacz", button);
                 Assert.Equal(3, d.Output.Split(new[] { "Podaj współrzędne x,y:" }, StringSplitOptions.None).Length - 1);

@@ -225,7 +225,9 @@ namespace ZWGeo.Tests.Plugin
                     Attach(d, h, "T", "ID", 1);
 
                 var cmd = new Shp_SelectByArea_cmd();
+                d.Run("SELECT", inside + " " + outside, "");  // a pick set of two: the outline is asked
                 d.Input(outline);
+
                 Assert.Equal(ErrorStatus.OK, (ErrorStatus)Call(cmd, "askForItem"));
                 Call(cmd, "evaluate");
 

@@ -28,9 +28,10 @@ namespace ZWGeo.Tests.Plugin
                 TypedValue[] list = ZWLibrary.Lisp.getValue("*ZWGEO:Switch_mem*").AsArray();
                 string Token(TypedValue v) => v.TypeCode == (short)LispDataType.ListBegin ? "(" : v.TypeCode == (short)LispDataType.ListEnd ? ")"
                     : v.TypeCode == (short)LispDataType.Nil ? "nil" : v.Value.ToString();
-                string written = string.Join(" ", list.Take(52).Select(Token));
+                string written = string.Join(" ", list.Select(Token));
 
-                Assert.Equal(53, list.Length);
+                // A layer added twice reserves no entry, so none is left unwritten.
+                Assert.Equal(52, list.Length);
                 Assert.Equal("( ( 1 nil ( Drogi ) ) ( 2 nil ( ) ) ( 3 on ( Rzeki ) ) ( 4 nil ( ) ) ( 5 nil ( ) ) ( 6 nil ( ) ) ( 7 nil ( ) ) ( 8 nil ( ) ) )", written);
             }
         }

@@ -122,6 +122,16 @@ namespace ZWGeo.Tests.Plugin
                     Get<Button>("IDOK").PerformClick();
                     Assert.Equal(0, options.TextSize);
                 }
+
+                // A saved style missing from the list is kept.
+                options.TextStyle = "Brak";
+                using (var dlg = new MarkerSettings_dlg(options, new ZWGeo_Txt()))
+                {
+                    dlg.Show();
+                    ((Button)dlg.Controls.Find("IDOK", true).Single()).PerformClick();
+                    Assert.Equal("Brak", options.TextStyle);
+                }
+
             }
         }
     }

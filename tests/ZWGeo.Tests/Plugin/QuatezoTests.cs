@@ -83,6 +83,16 @@ namespace ZWGeo.Tests.Plugin
                 }
                 Assert.Equal(new[] { "6.000", "7.000", "8.000" }, Panel.Show(g, pt, "X", "Y", "Z"));
 
+                using (Transaction tr = d.Db.TransactionManager.StartTransaction())
+                {
+                    var p = (Polyline)tr.GetObject(d.Id(pl), OpenMode.ForWrite);
+                    p.RemoveVertexAt(2);
+                    p.RemoveVertexAt(1);
+                    tr.Commit();
+                }
+                Assert.Equal(new[] { blk, pl, pl + "_0", pt }, Panel.Ids(g).Take(4));
+
+
                 d.Run("SELECT", "");
                 d.Run("ERASE", pl);
                 Assert.Equal(new[] { blk, pt }, Panel.Ids(g).Take(2));

@@ -259,9 +259,27 @@ namespace ZWGeo.Tests.Plugin
                 Assert.Equal(boxes + 1, m.D.MessageBoxes);
                 Assert.True(Def(kept).IsErased);
                 Assert.True(File.Exists(keptFile));
+                // Bringing the image back, as an undo does, asks nothing.
+                using (Transaction tr = m.D.Db.TransactionManager.StartTransaction())
+                {
+                    tr.GetObject(kept, OpenMode.ForWrite, true).Erase(false);
+                    tr.Commit();
+                }
+                Assert.Equal(boxes + 1, m.D.MessageBoxes);
 
+                // A copy shares the definition: erasing the copy leaves it and its file.
                 m.AnswerYes = true;
+                ObjectId copy;
+                using (Transaction tr = m.D.Db.TransactionManager.StartTransaction())
+                {
+                    copy = ZWDrawer.Add((RasterImage)tr.GetObject(deleted, OpenMode.ForRead).Clone(), tr);
+                    tr.Commit();
+                }
+                m.D.Run("ERASE", copy.Handle.ToString());
+                Assert.False(Def(deleted).IsErased);
+                Assert.True(File.Exists(deletedFile));
                 m.D.Run("ERASE", deleted.Handle.ToString());
+
                 Assert.True(Def(deleted).IsErased);
                 Assert.False(File.Exists(deletedFile));
                 Assert.True(File.Exists(plainFile));

@@ -72,8 +72,14 @@ namespace ZWGeo.Commands.PolylineMarker
         string TextStyle
         { get 
             {
-                // A text style must be selected when OK is pressed.
-                return textStyle_list.SelectedItem.ToString();
+                // With no style selected, or the create item left selected after a cancelled
+                // name prompt, the style saved before is kept.
+                object item = textStyle_list.SelectedItem;
+                if (item == null || (string)item == _texts.get("IDS_MarkerSettings_TextStyle_Create"))
+                {
+                    return Settings.TextStyle;
+                }
+                return item.ToString();
             }
         }
         /// <summary>
@@ -146,10 +152,10 @@ namespace ZWGeo.Commands.PolylineMarker
         private void CreateTextStyle(string StyleName)
         {
             var t = ZwSoft.ZwCAD.DatabaseServices.HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction();
-            styleId = TextStyles.GetOrCreate(StyleName, t);
 
             using (t)
             {
+                styleId = TextStyles.GetOrCreate(StyleName, t);
                 var style = t.GetObject(styleId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.TextStyleTableRecord;
                 var settings = new ZWGeo_Current_Settings().GetSettings();
                 style.TextSize = settings.FM_Height;
@@ -163,7 +169,10 @@ namespace ZWGeo.Commands.PolylineMarker
 
         void TextStyleCreated(string styleName)
         {
-            textStyle_list.Items.Add(styleName);
+            // An existing style is already in the list.
+            if (!textStyle_list.Items.Contains(styleName))
+                textStyle_list.Items.Add(styleName);
+
             textStyle_list.SelectedItem = styleName;
         }
 

@@ -34,11 +34,13 @@ namespace ZWGeo.ZWGis.Shp
             var st = sc.Init();
             if (st != ErrorStatus.OK)
             {
+                sc.Finalize();
                 return;
             }
             sc.Evaluate();
-
+            sc.Finalize();
         }
+
         public override ErrorStatus Init()
         {
             var st = base.Init();
