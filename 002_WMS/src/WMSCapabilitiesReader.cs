@@ -51,17 +51,19 @@ namespace WMS
             {
                 if (_file == null)
                     client.DownloadFile(request, myFile);
-                using (XmlReader reader = XmlReader.Create(myFile))
+                // 1.1.x replies carry a DOCTYPE, which the default settings refuse; it is skipped.
+                using (XmlReader reader = XmlReader.Create(myFile, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
                 {
                     // Element handlers that consume their element return true and skip to the next
-                    // loop pass with continue. Read() would otherwise step past the node that
-                    // follows the consumed subtree.
-                    while (reader.Read())
+                    // loop pass with continue, past the Read() at the end of the pass, which would
+                    // otherwise step past the node that follows the consumed subtree.
+                    while (!reader.EOF)
                     {
                         switch (reader.NodeType)
                         {
                             case XmlNodeType.Element:
-                                if (reader.Name=="WMS_Capabilities")
+                                // Versions 1.1.x name the root WMT_MS_Capabilities.
+                                if (reader.Name=="WMS_Capabilities" || reader.Name=="WMT_MS_Capabilities")
                                 {
                                     // Version must be set before layers are read, because CRS
                                     // objects take capabilities.Version when they are built.
@@ -94,11 +96,13 @@ namespace WMS
                                             encodeLayer(el);
                                         }
                                     }
+                                    continue;
                                 }
                                 break;
                             default:
                                 break;
                         }
+                        reader.Read();
                     }
 
                     reader.Close();
@@ -210,7 +214,7 @@ namespace WMS
 
         /// <summary>
         /// Only the direct child Layer elements become layers; deeper nesting is not walked. CRS
-        /// entries are taken from the same level.
+        /// entries (SRS before 1.3.0) are taken from the same level.
         /// </summary>
         private void encodeLayer(System.Xml.Linq.XElement el)
         {
@@ -264,7 +268,7 @@ namespace WMS
 
                 // Only the three systems known here are kept; other CRS strings are ignored. The
                 // comparison is case-insensitive.
-                if (nazwa == "CRS")
+                if (nazwa == "CRS" || nazwa == "SRS")
                 {
                     string v = w.Value;
                     WMSCoordinates epsgWGS = new WGS84(capabilities.Version);

@@ -65,8 +65,7 @@ namespace WMS
         }
 
         /// <summary>
-        /// Returns an empty string for an empty list. The first item is written as its bare value,
-        /// but later items are joined through their ToString, which includes WIDTH and HEIGHT.
+        /// Returns an empty string for an empty list; otherwise the items' values joined by commas.
         /// </summary>
         public override string Value()
         {
@@ -84,7 +83,7 @@ namespace WMS
             r = _images[0].Value();
             for (int i = 1; i < _images.Count; i++)
             {
-                r = r + "," + _images[i];
+                r = r + "," + _images[i].Value();
             }
 
             return r;

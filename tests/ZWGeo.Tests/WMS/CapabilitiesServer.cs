@@ -7,8 +7,8 @@ using System.Threading;
 namespace ZWGeo.Tests.WMS
 {
     /// <summary>
-    /// Answers every request on 127.0.0.1 with one fixed document (or a 500), and records the
-    /// query strings it was asked.
+    /// Answers every request on 127.0.0.1 with one fixed document (Document unless another is
+    /// given, or a 500), and records the query strings it was asked.
     /// </summary>
     sealed class CapabilitiesServer : IDisposable
     {
@@ -29,12 +29,14 @@ namespace ZWGeo.Tests.WMS
 
         readonly HttpListener _listener = new HttpListener();
         readonly int _status;
+        readonly string _document;
         public string Url { get; }
         public string LastQuery { get; private set; }
 
-        public CapabilitiesServer(int status = 200)
+        public CapabilitiesServer(int status = 200, string document = Document)
         {
             _status = status;
+            _document = document;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -52,7 +54,7 @@ namespace ZWGeo.Tests.WMS
                 HttpListenerContext c;
                 try { c = _listener.GetContext(); } catch { return; }
                 LastQuery = c.Request.Url.Query;
-                byte[] body = Encoding.UTF8.GetBytes(_status == 200 ? Document : "error");
+                byte[] body = Encoding.UTF8.GetBytes(_status == 200 ? _document : "error");
                 c.Response.StatusCode = _status;
                 c.Response.OutputStream.Write(body, 0, body.Length);
                 c.Response.Close();

@@ -30,6 +30,29 @@ namespace ZWGeo.Tests.WMS
         }
 
         [Fact]
+        public void Read_Version111_TakesVersionAndSrs()
+        {
+            const string doc = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<!DOCTYPE WMT_MS_Capabilities SYSTEM ""http://schemas.opengis.net/wms/1.1.1/WMS_MS_Capabilities.dtd"">
+<WMT_MS_Capabilities version=""1.1.1"">
+  <Capability>
+    <Layer><Title>Root</Title><SRS>EPSG:2180</SRS><SRS>EPSG:4326</SRS>
+      <Layer><Name>roads</Name><Title>Drogi</Title></Layer>
+    </Layer>
+  </Capability>
+</WMT_MS_Capabilities>";
+            using (var server = new CapabilitiesServer(200, doc))
+            {
+                WMSCapabilities c = WMSCapabilitiesReader.Read(server.Url);
+
+                Assert.IsType<WMS_Ver1_1_1>(c.Version);
+                Assert.Equal(new[] { "EPSG:2180", "EPSG:4326" }, c.CRS.Names);
+                Assert.Equal("SRS", c.CRS[0].Label());
+                Assert.Equal("LAYERS=roads", c.Layers.ToString());
+            }
+        }
+
+        [Fact]
         public void Read_FromAFailingServer_GivesEmptyCapabilities()
         {
             using (var server = new CapabilitiesServer(500))
