@@ -62,6 +62,7 @@ namespace ZWGeo
         protected ErrorStatus evaluate()
         {
             ObjectIdCollection ids = SelectEntities();
+            dlg.Dispose();
             // A null selection ends the command quietly with OK, so Run prints no warning.
             if (ids == null) return ErrorStatus.OK;
 
@@ -118,6 +119,7 @@ namespace ZWGeo
 
             if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
+                dlg.Dispose();
                 return ErrorStatus.Cancel;
             }
             Options = dlg.Options;

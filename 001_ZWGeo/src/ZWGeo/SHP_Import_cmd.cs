@@ -73,13 +73,15 @@ namespace ZWGeo
             var repo = LibrariesRepository;
 
             var opt = this.Options;
-            ZWGis_Import_dlg dlg = new ZWGis_Import_dlg(projs, ZWGeoApp.PrjFilesPath,repo);
-            dlg.Options = opt;
-            if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            using (ZWGis_Import_dlg dlg = new ZWGis_Import_dlg(projs, ZWGeoApp.PrjFilesPath,repo))
             {
-                return ErrorStatus.Cancel;
+                dlg.Options = opt;
+                if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                {
+                    return ErrorStatus.Cancel;
+                }
+                this.Options = dlg.Options;
             }
-            this.Options = dlg.Options;
 
             // CMDECHO is saved and set to 0 only after the dialog is accepted, so a cancel leaves
             // it unchanged.

@@ -59,6 +59,7 @@ namespace ZWGeo
             // next run reopens with the same settings. Init returns OK whatever the user chose.
             wf.ShowDialog();
             mem = wf.State;
+            wf.Dispose();
             return ErrorStatus.OK;
         }
         static Gis_Import_dlg_state mem = null;
