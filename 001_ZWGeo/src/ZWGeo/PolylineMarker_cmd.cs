@@ -102,9 +102,9 @@ namespace ZWGeo
             }
             if (poly.Closed)
             {
-                // After the loop i equals NumberOfVertices-1, so this distance is always zero and
-                // the closing segment from the last vertex back to the first is drawn.
-                if (poly.GetPoint3dAt(i).DistanceTo(poly.GetPoint3dAt(poly.NumberOfVertices - 1)) >= 0.0001)
+                // A last vertex lying on the first already closes the outline, so no zero-length
+                // closing segment is drawn.
+                if (poly.GetPoint3dAt(0).DistanceTo(poly.GetPoint3dAt(poly.NumberOfVertices - 1)) < 0.0001)
                     return;
                 Point3d sp = poly.GetPoint3dAt(poly.NumberOfVertices - 1);
                 Point3d ep = poly.GetPoint3dAt(0);

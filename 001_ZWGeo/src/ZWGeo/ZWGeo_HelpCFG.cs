@@ -31,10 +31,10 @@ namespace ZWGeo
                 foreach (string line in lines)
                 {
                     string[] strs = line.Split('\t');
-                    // Only lines with exactly one tab count; a duplicate key makes Add throw and
-                    // stops the load at that line.
+                    // Only lines with exactly one tab count; a repeated key takes the later line's
+                    // topic.
                     if (strs.Length == 2)
-                        _cfg.Add(strs[0], strs[1]);
+                        _cfg[strs[0]] = strs[1];
                 }
             }
             catch (Exception ex)

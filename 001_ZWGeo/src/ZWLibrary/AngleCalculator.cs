@@ -10,10 +10,10 @@ namespace ZWLibrary
             double a = (p2 - p1).GetAngleTo(Vector3d.XAxis);
             Point3d pn = p1 + Vector3d.YAxis;
             Point3d ps = p1 - Vector3d.YAxis;
-            // Being nearer the point one unit above p1 than the one below means p2 lies on the
-            // upper side, so the unsigned angle is kept; otherwise it is mirrored to give a 0 to
-            // 2π range.
-            if (p2.DistanceTo(pn) < p2.DistanceTo(ps))
+            // Being no farther from the point one unit above p1 than from the one below means p2
+            // lies on the upper side or on the X axis, so the unsigned angle is kept; otherwise it
+            // is mirrored, giving a range from 0 up to but not including 2π.
+            if (p2.DistanceTo(pn) <= p2.DistanceTo(ps))
                 return a;
             return 2 * Math.PI - a;
         }
