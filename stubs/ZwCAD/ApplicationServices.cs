@@ -75,7 +75,6 @@ namespace ZwSoft.ZwCAD.ApplicationServices
         {
             DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(d));
             DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(d));
-
         }
     }
 

@@ -214,7 +214,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal void OnErased(DBObject o)
         {
             ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o, o.IsErased));
-
             OnModified(o);
         }
     }

@@ -457,7 +457,6 @@ namespace QUATEZO
                                 grid.Rows.Remove(zrow);
                                 i--;
                             }
-
                         }
                     }
                 }

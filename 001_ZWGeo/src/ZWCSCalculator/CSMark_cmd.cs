@@ -108,7 +108,6 @@ namespace ZWCSCalculator
                 bool wasxread = double.TryParse(cc[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
                 if (!wasxread) { return ErrorStatus.InvalidInput; }
                 bool wasyread = double.TryParse(cc[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
-
                 if (!wasyread) { return ErrorStatus.InvalidInput; }
                 _coords = new CSCoordinates(x, y);
             }

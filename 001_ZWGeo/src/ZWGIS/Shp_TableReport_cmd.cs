@@ -71,7 +71,6 @@ namespace ZWGIS
                 // evaluate does not run, so the transaction is ended here.
                 tr.Dispose();
                 return status;
-
             }
             return ErrorStatus.OK;
         }

@@ -60,7 +60,6 @@ namespace ZWGeo
             // left.
             mem = frm.State;
             frm.Dispose();
-
             return;
                       
         }

@@ -36,7 +36,6 @@ namespace ZWGeo
             {
                 // A pre-selection is taken only when it holds exactly one block reference;
                 // otherwise the user is prompted.
-
                 if (selected.Count == 1)
                 {
                     bool isBlock;
@@ -57,7 +56,6 @@ namespace ZWGeo
             var ids = blksel.Selected;
             _refId = blksel.Selected;
             return rc;
-
         }
     }
 }

@@ -134,7 +134,6 @@ namespace ZWMS
                 }
                 // The file is not offered for deletion while the definition may still use it.
                 catch (System.Exception exc) { ZWPrinter.Print(exc); return ErrorStatus.InvalidInput; }
-
                 finally { t.CommitTransaction(); }
 
                 // The prompt runs after the commit, so the definition is gone whatever the answer.

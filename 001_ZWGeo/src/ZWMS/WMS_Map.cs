@@ -216,7 +216,6 @@ namespace ZWMS
                 }
                 // The reader is closed first, so the file can be deleted.
                 System.IO.File.Delete(RasterPath);
-
                 return false;
             }
             catch (SystemException E)

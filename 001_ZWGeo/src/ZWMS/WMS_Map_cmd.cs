@@ -211,7 +211,6 @@ namespace ZWMS
                     return ZwSoft.ZwCAD.Runtime.ErrorStatus.InvalidInput;
                 }
                 tr.Commit();
-
             }
 
             // The request is stored on both the image and its definition so either one can be

@@ -77,7 +77,6 @@ namespace ZWGeo.Tests.Plugin
                 var cmd = new BasePointCommand();
                 d.Run("SELECT", d.Create("POINT", "1,1"), "");  // a pick set of one point is no block: the block is asked
                 d.Input(line, reference, "10,10");
-
                 Assert.Equal(ErrorStatus.OK, cmd.AskForParams());
                 cmd.Evaluate();
 

@@ -150,7 +150,6 @@ namespace ZWGeo.Tests.Plugin
                 finally { CultureInfo.CurrentCulture = culture; }
                 cmd.Evaluate();
 
-
                 Assert.Equal("Oznacz", button);
                 Assert.Equal(3, d.Output.Split(new[] { "Podaj współrzędne x,y:" }, StringSplitOptions.None).Length - 1);
                 DBPoint point = All<DBPoint>(d).Single();

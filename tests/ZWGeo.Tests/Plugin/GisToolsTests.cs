@@ -227,7 +227,6 @@ namespace ZWGeo.Tests.Plugin
                 var cmd = new Shp_SelectByArea_cmd();
                 d.Run("SELECT", inside + " " + outside, "");  // a pick set of two: the outline is asked
                 d.Input(outline);
-
                 Assert.Equal(ErrorStatus.OK, (ErrorStatus)Call(cmd, "askForItem"));
                 Call(cmd, "evaluate");
 

@@ -131,7 +131,6 @@ namespace ZWGeo.Tests.Plugin
                     ((Button)dlg.Controls.Find("IDOK", true).Single()).PerformClick();
                     Assert.Equal("Brak", options.TextStyle);
                 }
-
             }
         }
     }

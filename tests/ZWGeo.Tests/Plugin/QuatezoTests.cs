@@ -92,7 +92,6 @@ namespace ZWGeo.Tests.Plugin
                 }
                 Assert.Equal(new[] { blk, pl, pl + "_0", pt }, Panel.Ids(g).Take(4));
 
-
                 d.Run("SELECT", "");
                 d.Run("ERASE", pl);
                 Assert.Equal(new[] { blk, pt }, Panel.Ids(g).Take(2));

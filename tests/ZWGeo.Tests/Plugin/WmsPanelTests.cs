@@ -279,7 +279,6 @@ namespace ZWGeo.Tests.Plugin
                 Assert.False(Def(deleted).IsErased);
                 Assert.True(File.Exists(deletedFile));
                 m.D.Run("ERASE", deleted.Handle.ToString());
-
                 Assert.True(Def(deleted).IsErased);
                 Assert.False(File.Exists(deletedFile));
                 Assert.True(File.Exists(plainFile));

@@ -172,7 +172,6 @@ namespace ZWGeo.Commands.PolylineMarker
             // An existing style is already in the list.
             if (!textStyle_list.Items.Contains(styleName))
                 textStyle_list.Items.Add(styleName);
-
             textStyle_list.SelectedItem = styleName;
         }
 

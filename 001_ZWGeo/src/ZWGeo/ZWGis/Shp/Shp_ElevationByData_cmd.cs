@@ -40,7 +40,6 @@ namespace ZWGeo.ZWGis.Shp
             sc.Evaluate();
             sc.Finalize();
         }
-
         public override ErrorStatus Init()
         {
             var st = base.Init();
