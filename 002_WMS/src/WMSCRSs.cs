@@ -27,8 +27,7 @@ namespace WMS
         {
             get
             {
-                var l = _CRSs[key];
-                return l;
+                return _CRSs[key];
             }
 
             set { _CRSs[key] = value; }
@@ -54,9 +53,9 @@ namespace WMS
             }
         }
 
-        public void Add(WMSCoordinates layer)
+        public void Add(WMSCoordinates crs)
         {
-            _CRSs.Add(layer);
+            _CRSs.Add(crs);
         }
 
         /// <summary>
@@ -69,8 +68,7 @@ namespace WMS
                 List<string> n = new List<string>();
                 for (int i = 0; i < _CRSs.Count; i++)
                 {
-                    var layer = _CRSs[i];
-                    n.Add(layer.Value());
+                    n.Add(_CRSs[i].Value());
                 }
 
                 return n;

@@ -43,8 +43,8 @@ namespace WMS
             capabilities.Server = new WMSServer(_server);
             string request = _server + "?service=WMS&request=GetCapabilities";
             // A random file name keeps parallel reads from sharing one file.
-            string myURI = Path.GetRandomFileName();
-            string myFile = _file ?? ("c:\\temp\\" + (myURI + ".xml"));
+            string randomName = Path.GetRandomFileName();
+            string myFile = _file ?? ("c:\\temp\\" + (randomName + ".xml"));
             // The folder is created first, because DownloadFile does not create folders.
             EnsurePathExist(myFile);
             using (var client = new WebClient())
@@ -193,14 +193,12 @@ namespace WMS
                 string nazwa = w.Name.LocalName;
                 if (nazwa == "MaxWidth")
                 {
-                    string pol1 = w.Value;
-                    capabilities.Width = new WMSParam_Txt(nazwa, pol1);
+                    capabilities.Width = new WMSParam_Txt(nazwa, w.Value);
                 }
 
                 if (nazwa == "MaxHeight")
                 {
-                    string pol1 = w.Value;
-                    capabilities.Height = new WMSParam_Txt(nazwa, pol1);
+                    capabilities.Height = new WMSParam_Txt(nazwa, w.Value);
                 }
 
                 if (nazwa == "Title")
@@ -223,15 +221,13 @@ namespace WMS
                 string nazwa = w.Name.LocalName;
                 if (nazwa == "Layer")
                 {
-                    System.Xml.Linq.XElement l = (System.Xml.Linq.XElement)w;
                     WMSLayer layer = new WMSLayer("");
 
-                    foreach (System.Xml.Linq.XElement p in l.Elements())
+                    foreach (System.Xml.Linq.XElement p in w.Elements())
                     {
                         if(p.Name.LocalName=="Name")
                         {
-                            string n = p.Value;
-                            layer.Name = n;
+                            layer.Name = p.Value;
                         }
 
                         if(p.Name.LocalName=="Title")

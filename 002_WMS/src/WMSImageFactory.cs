@@ -12,39 +12,32 @@ namespace WMS
         /// </summary>
         public static WMSImage Create(string format)
         {
-            WMSImage i = null;
             if (format.Contains("png"))
             {
-                i = new WMSPng();
-                return i;
+                return new WMSPng();
             }
             if (format.Contains("jpeg"))
             {
-                i = new WMSJpeg();
-                return i;
+                return new WMSJpeg();
             }
             if (format.Contains("tiff"))
             {
-                i = new WMSTiff();
-                return i;
+                return new WMSTiff();
             }
             if (format.Contains("bmp"))
             {
-                i = new WMSBmp();
-                return i;
+                return new WMSBmp();
             }
             if (format.Contains("gif"))
             {
-                i = new WMSGif();
-                return i;
+                return new WMSGif();
             }
             if (format.Contains("svg"))
             {
-                i = new WMSSvg();
-                return i;
+                return new WMSSvg();
             }
 
-            return i;
+            return null;
         }
     }
 }

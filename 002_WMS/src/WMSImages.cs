@@ -16,8 +16,7 @@ namespace WMS
         {
             get
             {
-                var l = _images[key];
-                return l;
+                return _images[key];
             }
 
             set { _images[key] = value; }
@@ -43,9 +42,9 @@ namespace WMS
             }
         }
 
-        public void Add(WMSImage layer)
+        public void Add(WMSImage image)
         {
-            _images.Add(layer);
+            _images.Add(image);
         }
 
         public WMSImages()
@@ -99,8 +98,7 @@ namespace WMS
                 List<string> n = new List<string>();
                 for (int i = 0; i < _images.Count; i++)
                 {
-                    var layer = _images[i];
-                    n.Add(layer.Value());
+                    n.Add(_images[i].Value());
                 }
 
                 return n;

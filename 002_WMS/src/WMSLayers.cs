@@ -16,8 +16,7 @@ namespace WMS
         {
             get
             {
-                var l = _layers[key];
-                return l;
+                return _layers[key];
             }
 
             set { _layers[key] = value; }
@@ -125,8 +124,7 @@ namespace WMS
                 List<string> n = new List<string>();
                 for (int i = 0; i < _layers.Count; i++)
                 {
-                    var layer = _layers[i];
-                    n.Add(layer.Name);
+                    n.Add(_layers[i].Name);
                 }
 
                 return n;

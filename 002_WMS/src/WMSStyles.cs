@@ -23,8 +23,7 @@ namespace WMS
         {
             get
             {
-                var l = _styles[key];
-                return l;
+                return _styles[key];
             }
         }
 
