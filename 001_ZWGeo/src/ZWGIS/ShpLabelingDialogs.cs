@@ -85,7 +85,7 @@ namespace ZWGIS
         #region Public methods
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Run() // This method can have any name // This method can have any name
+        public static void Run() // This method can have any name
         {
             try
             {
@@ -210,7 +210,7 @@ namespace ZWGIS
         public override string cmdname() { return commandName; }
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Select() // This method can have any name // This method can have any name 
+        public static void Select() // This method can have any name 
         {
             Shp_SelectByArea_cmd cmd = new Shp_SelectByArea_cmd();
             if( cmd.initialize() != ErrorStatus.OK )  return;
@@ -271,7 +271,7 @@ namespace ZWGIS
         public override string cmdname() { return commandName; }
 
         [CommandMethod(commandName)]
-        public static void Select() // This method can have any name // This method can have any name
+        public static void Select() // This method can have any name
         {
             Shp_Select_cmd cmd = new Shp_Select_cmd();
 

@@ -125,7 +125,7 @@ namespace ZWGIS
 
         #region Public static methods
         [CommandMethod(commandName)]
-        public static void GML_Import() // This method can have any name // This method can have any name
+        public static void GML_Import() // This method can have any name
         {
             GML_Import_cmd cmd= new GML_Import_cmd();
 
@@ -242,7 +242,7 @@ namespace ZWGIS
         #region Overrides
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Run() // This method can have any name // This method can have any name
+        public static void Run() // This method can have any name
         {
             // The command only prints a not-implemented status; the other members of this class
             // are never reached from it.
