@@ -163,14 +163,14 @@ namespace ZWGIS
                 return status;
 
             // Only the default extension is set; files of any type can be chosen.
-            OpenFileDialog sfd = new OpenFileDialog()
+            OpenFileDialog ofd = new OpenFileDialog()
             {
                 DefaultExt = "GML"
             };
-            if (sfd.ShowDialog() != DialogResult.OK)
+            if (ofd.ShowDialog() != DialogResult.OK)
                 return ErrorStatus.Cancel;
 
-            Path= sfd.FileName;
+            Path= ofd.FileName;
 
             status = askForInverted();
             if (status != ErrorStatus.OK)
