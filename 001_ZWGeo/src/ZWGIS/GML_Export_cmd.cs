@@ -61,11 +61,10 @@ namespace ZWGIS
                 {
                     return status;
                 }
-                ErrorStatus status2;
-                status2 = askForItems(ZWGis_Text.Get("IDS_GML_Export_PromptForItems"));
-                if (status2 != ErrorStatus.OK)
+                status = askForItems(ZWGis_Text.Get("IDS_GML_Export_PromptForItems"));
+                if (status != ErrorStatus.OK)
                 {
-                    return status2;
+                    return status;
                 }
                 SaveFileDialog dlg = new SaveFileDialog();
                 dlg.AddExtension = true;
