@@ -128,18 +128,18 @@ namespace ZWGIS
         private ErrorStatus askForColumnsToInsert()
         {
             string question = _texts.get("IDS_Report_AskIfSelectColumn");
-            string key1 = _texts.get("IDS_Report_AllColumns_KWord");
-            string key2 = _texts.get("IDS_Report_SelectColumns_KWord");
+            string allKeyword = _texts.get("IDS_Report_AllColumns_KWord");
+            string selectKeyword = _texts.get("IDS_Report_SelectColumns_KWord");
             List<String> all = AllColumns;
             // The fourth argument makes the all-columns keyword the default answer.
-            IYesNoSelector yesNo = new YesNoSelector_ByCommand(question, key1, key2, key1);
-            DialogResult selector = yesNo.Ask();
-            if (selector == DialogResult.Yes)
+            IYesNoSelector yesNo = new YesNoSelector_ByCommand(question, allKeyword, selectKeyword, allKeyword);
+            DialogResult answer = yesNo.Ask();
+            if (answer == DialogResult.Yes)
             {
                 SelectedColumns = all;
                 return ErrorStatus.OK;
             }
-            else if (selector == DialogResult.No)
+            else if (answer == DialogResult.No)
             {
                 IStringsSelector stringsSelector = new
                     StringsSelectorByDialog(_texts, all, _texts.get("IDS_Report_AskForColumns_Prompt"));
