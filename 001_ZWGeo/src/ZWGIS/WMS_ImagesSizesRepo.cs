@@ -20,7 +20,7 @@ namespace ZWGIS
                 List<int> result = new List<int>();
                 // Each line goes through Convert.ToInt16, so a value outside -32768..32767 or a
                 // non-number throws for the whole file.
-                File.ReadAllLines(Path).ToList().ForEach(t => result.Add((int)Convert.ToInt16(t)));
+                File.ReadAllLines(Path).ToList().ForEach(t => result.Add(Convert.ToInt16(t)));
                 return result;
             }
 
