@@ -94,8 +94,7 @@ namespace ZWGIS
                 if (cmd.initialize() != ErrorStatus.OK)
                     return;
 
-                // evaluate always returns OK here, so this message is never printed by the shown
-                // code.
+                // evaluate always returns OK here, so this message is never printed.
                 if(cmd.evaluate()== ErrorStatus.UnknownEntity )
                     ZWPrinter.Print(ZWGis_Text.Get("IDS_Labeling_NoGisDataError"));
 
