@@ -85,7 +85,7 @@ namespace ZWGIS
         #region Public methods
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Run() // This method can have any name // This method can have any name
+        public static void Run() // This method can have any name
         {
             try
             {
@@ -94,8 +94,7 @@ namespace ZWGIS
                 if (cmd.initialize() != ErrorStatus.OK)
                     return;
 
-                // evaluate always returns OK here, so this message is never printed by the shown
-                // code.
+                // evaluate always returns OK here, so this message is never printed.
                 if(cmd.evaluate()== ErrorStatus.UnknownEntity )
                     ZWPrinter.Print(ZWGis_Text.Get("IDS_Labeling_NoGisDataError"));
 
@@ -210,7 +209,7 @@ namespace ZWGIS
         public override string cmdname() { return commandName; }
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Select() // This method can have any name // This method can have any name 
+        public static void Select() // This method can have any name 
         {
             Shp_SelectByArea_cmd cmd = new Shp_SelectByArea_cmd();
             if( cmd.initialize() != ErrorStatus.OK )  return;
@@ -271,7 +270,7 @@ namespace ZWGIS
         public override string cmdname() { return commandName; }
 
         [CommandMethod(commandName)]
-        public static void Select() // This method can have any name // This method can have any name
+        public static void Select() // This method can have any name
         {
             Shp_Select_cmd cmd = new Shp_Select_cmd();
 

@@ -125,7 +125,7 @@ namespace ZWGIS
 
         #region Public static methods
         [CommandMethod(commandName)]
-        public static void GML_Import() // This method can have any name // This method can have any name
+        public static void GML_Import() // This method can have any name
         {
             GML_Import_cmd cmd= new GML_Import_cmd();
 
@@ -163,14 +163,14 @@ namespace ZWGIS
                 return status;
 
             // Only the default extension is set; files of any type can be chosen.
-            OpenFileDialog sfd = new OpenFileDialog()
+            OpenFileDialog ofd = new OpenFileDialog()
             {
                 DefaultExt = "GML"
             };
-            if (sfd.ShowDialog() != DialogResult.OK)
+            if (ofd.ShowDialog() != DialogResult.OK)
                 return ErrorStatus.Cancel;
 
-            Path= sfd.FileName;
+            Path= ofd.FileName;
 
             status = askForInverted();
             if (status != ErrorStatus.OK)
@@ -242,7 +242,7 @@ namespace ZWGIS
         #region Overrides
 
         [CommandMethod(commandName, CommandFlags.UsePickSet)]
-        public static void Run() // This method can have any name // This method can have any name
+        public static void Run() // This method can have any name
         {
             // The command only prints a not-implemented status; the other members of this class
             // are never reached from it.
