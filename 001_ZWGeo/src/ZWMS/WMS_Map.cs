@@ -23,7 +23,7 @@ namespace ZWMS
         {
             _wmsparams = null;
             _wms = null;
-            MapLocalization = DefaultLocalication();
+            MapLocalization = DefaultLocalization();
         }
 
         public string MapLocalization { get; set; }
@@ -32,12 +32,12 @@ namespace ZWMS
         {
             _wmsparams = wmsparams;
             _wms = null;
-            MapLocalization = DefaultLocalication();
+            MapLocalization = DefaultLocalization();
 
         }
 
 
-        public static string DefaultLocalication()
+        public static string DefaultLocalization()
         {
             // Default download folder; the command replaces it through MapLocalization.
             return "c:\\temp\\";
@@ -169,10 +169,10 @@ namespace ZWMS
                 if (string.IsNullOrEmpty(_rasterPath))
                 {
                     WMSImage im = image();
-                    string randonPath = System.IO.Path.GetRandomFileName();
+                    string randomName = System.IO.Path.GetRandomFileName();
                     // MapLocalization is joined without a separator, so it must end with a path
                     // separator.
-                    _rasterPath = MapLocalization + randonPath + "." + im.Extension();
+                    _rasterPath = MapLocalization + randomName + "." + im.Extension();
                     ensurePathExist(_rasterPath);
                 }
                 return _rasterPath;
@@ -269,10 +269,9 @@ namespace ZWMS
 
         private WMSBBox wmsBBox()
         {
-            Extents2d boundiongBox = this.Extents;
+            Extents2d boundingBox = this.Extents;
             WMSVersion ver = version();
-            WMSBBox bbox = new WMSBBox(boundiongBox.MinPoint.X, boundiongBox.MinPoint.Y, boundiongBox.MaxPoint.X, boundiongBox.MaxPoint.Y, ver);
-            return bbox;
+            return new WMSBBox(boundingBox.MinPoint.X, boundingBox.MinPoint.Y, boundingBox.MaxPoint.X, boundingBox.MaxPoint.Y, ver);
         }
         private Extents2d Extents { get; set; }
     }
