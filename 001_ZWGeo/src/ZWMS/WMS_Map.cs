@@ -60,13 +60,13 @@ namespace ZWMS
             try
             {
 
-                using (System.Net.WebClient Client = new System.Net.WebClient())
+                using (System.Net.WebClient client = new System.Net.WebClient())
                 {
                     WMSPrinter.Print(WMS_Text.Get("IDS_Map_cmd_isDownloading_warning"));
                     System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
                     // The server may answer with an XML error document instead of an image; it is
                     // saved to the same path and checked below.
-                    Client.DownloadFile(_wms.URI(), RasterPath);
+                    client.DownloadFile(_wms.URI(), RasterPath);
                     Cursor.Current = Cursors.Default;
                     ErrorStatus ESP = PrintIfError(RasterPath);
                     if (ESP != ErrorStatus.OK)
@@ -235,11 +235,11 @@ namespace ZWMS
         /// </summary>
         private WMSImage image()
         {
-            Vector2d ve = Extents.Size();
+            Vector2d size = Extents.Size();
             double ratio = scaleRatio();
             WMSImage img = _wmsparams.Image;
-            img.W = Convert.ToInt32(ve.X * ratio);
-            img.H = Convert.ToInt32(ve.Y * ratio);
+            img.W = Convert.ToInt32(size.X * ratio);
+            img.H = Convert.ToInt32(size.Y * ratio);
             return img;
         }
 
@@ -250,19 +250,19 @@ namespace ZWMS
         /// </summary>
         public double scaleRatio()
         {
-            Vector2d ve = Extents.Size();
+            Vector2d size = Extents.Size();
             double W = _wmsparams.Image.W;
             double H = _wmsparams.Image.H;
-            double W1 = ve.X;
-            double H1 = ve.Y;
+            double extentsW = size.X;
+            double extentsH = size.Y;
             double scale = 1.0;
-            if (W1 > H1)
+            if (extentsW > extentsH)
             {
-                scale = W / W1;
+                scale = W / extentsW;
             }
             else
             {
-                scale = H / H1;
+                scale = H / extentsH;
             }
             return scale;
         }
