@@ -17,7 +17,7 @@ namespace ZWMS
     {
         public WMS_SelectedParams _wmsparams;
         private WMSRequest _wms;
-        public System.Exception ES;
+        public System.Exception Error;
         private string _rasterPath;
         public WMS_Map()
         {
@@ -190,7 +190,7 @@ namespace ZWMS
         }
         #endregion
         /// <summary>
-        /// A file that parses as XML is treated as a service error: the message goes to ES and the
+        /// A file that parses as XML is treated as a service error: the message goes to Error and the
         /// file is deleted. A parse exception means it is not XML, which is taken as a valid image.
         /// </summary>
         internal bool IsValidMap()
@@ -209,7 +209,7 @@ namespace ZWMS
                         if (reader.Name == "ServiceException")
                         {
                             System.Xml.Linq.XElement rawError = System.Xml.Linq.XNode.ReadFrom(reader) as System.Xml.Linq.XElement;
-                            this.ES = new System.SystemException(rawError.Value);
+                            this.Error = new System.SystemException(rawError.Value);
                             break;
                         }
                     }

@@ -172,7 +172,7 @@ namespace ZWMS
             ZWPrinter.NewLine();
             ZWPrinter.Print(WMS_Text.Get("IDS_falied_to_download_map"));
             ZWPrinter.NewLine();
-            ZWPrinter.Print(_map.ES.Message);
+            ZWPrinter.Print(_map.Error.Message);
             return ZwSoft.ZwCAD.Runtime.ErrorStatus.NoDatabase;
         }
 
