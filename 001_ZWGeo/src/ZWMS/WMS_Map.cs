@@ -116,7 +116,7 @@ namespace ZWMS
                     reader.Close();
                 }
             }
-            catch (SystemException E)
+            catch (SystemException)
             {
                 return ErrorStatus.OK;
             }
@@ -218,7 +218,7 @@ namespace ZWMS
                 System.IO.File.Delete(RasterPath);
                 return false;
             }
-            catch (SystemException E)
+            catch (SystemException)
             {
             }
             return true;

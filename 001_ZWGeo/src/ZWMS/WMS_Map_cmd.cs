@@ -126,7 +126,7 @@ namespace ZWMS
                 }
                 p2 = urp.Selected.As2D();
             }
-            catch (Exception E)
+            catch (Exception)
             {
                 return ZwSoft.ZwCAD.Runtime.ErrorStatus.InvalidInput;
             }
