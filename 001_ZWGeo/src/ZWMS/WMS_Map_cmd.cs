@@ -23,7 +23,7 @@ namespace ZWMS
         {
             return commandName;
         }
-        public new static void Run(WMS.WMS_SelectedParams wmsparams, string path)
+        public static void Run(WMS.WMS_SelectedParams wmsparams, string path)
         {
             if (!wmsparams.IsInitialized())
             {
