@@ -195,8 +195,6 @@ namespace ZWMS
                 try
                 {
                     Extents2d ex = this.extents();
-                    ex.Width();
-                    ex.Height();
                     // Dividing the pixel size by the same ratio turns it back into drawing units.
                     // Example: 1000 px / 5 = 200 units.
                     double ic_width = _map.Width() / _map.scaleRatio();
