@@ -6,11 +6,11 @@ namespace ZWMS
     public class ZWMS_Map_Marker
     {
         public static string TAG = "ZWMS";
-        public static ResultBuffer CreateMarker(string MapPath)
+        public static ResultBuffer CreateMarker(string request)
         {
             ResultBuffer rb = new ResultBuffer();
             rb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, TAG));
-            rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, MapPath));
+            rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, request));
             return rb;
         }
         /// <summary>
@@ -25,12 +25,12 @@ namespace ZWMS
             }
             ResultBufferEnumerator rbenum = rb.GetEnumerator();
             rbenum.MoveNext();
-            string MAP_TAG = (string)rbenum.Current.Value;
-            if (string.IsNullOrEmpty(MAP_TAG))
+            string mapTag = (string)rbenum.Current.Value;
+            if (string.IsNullOrEmpty(mapTag))
             {
                 return false;
             }
-            if (!MAP_TAG.Equals(TAG))
+            if (!mapTag.Equals(TAG))
             {
                 return false;
             }
