@@ -53,8 +53,6 @@ namespace ZWMS
         public void SaveLocalization( string localization)
         {
 
-            Database db = Application.DocumentManager.MdiActiveDocument.Database;
-
             ResultBuffer rb = new ResultBuffer();
             rb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, _TAG));
             rb.Add(new TypedValue((int)DxfCode.ExtendedDataAsciiString, localization));
