@@ -36,7 +36,7 @@ namespace ZWMS
                 if (ZWMS_Module._panel != null)
                 {
                     _wmsTab = new WMS_tab();
-                    ZWMS_Module._panel.Add(new WMS.WMS_Text().get("IDS_Panel_Header"), (Control)_wmsTab);
+                    ZWMS_Module._panel.Add(new WMS.WMS_Text().get("IDS_Panel_Header"), _wmsTab);
                     _wmsTab.Initialize();
                 }
             }
@@ -288,9 +288,9 @@ namespace ZWMS
         /// Keeps one trailing backslash so file names can be appended directly. For example,
         /// "C:\maps" becomes "C:\maps\", while "C:\maps\" stays unchanged.
         /// </summary>
-        private void setLocalization(string v)
+        private void setLocalization(string path)
         {
-            _mapsLocalization_edit.Text = v;
+            _mapsLocalization_edit.Text = path;
             if (_mapsLocalization_edit.Text.EndsWith(@"\")) return;
             _mapsLocalization_edit.Text +=@"\";
         }
