@@ -66,7 +66,7 @@ namespace ZWMS
         private ComboBox ImageFormats_list;
         private ComboBox CoordinateSystems_list;
         private TreeView ServerCapabilities_tree;
-        private Button getSetvices_btn;
+        private Button getServices_btn;
         private Button insertMap_btn;
         private Button insertInArea_btn;
         private ComboBox servers_list;
@@ -104,7 +104,7 @@ namespace ZWMS
         {
             // The brackets set the prompt apart from the server addresses in the editable list.
             servers_list.Text                     = "[" + _texts.get("IDS_Servers_prompt") + "]";
-            getSetvices_btn.Text                  = _texts.get("IDS_GetServices_btn_label");
+            getServices_btn.Text                  = _texts.get("IDS_GetServices_btn_label");
             insertInArea_btn.Text                 = _texts.get("IDS_insertInArea_btn_label");
             insertMap_btn.Text                    = _texts.get("IDS_insertMap_btn_label");
             server_group.Text                     = _texts.get("IDS_server_group_label");
@@ -389,7 +389,7 @@ namespace ZWMS
             this.ImageFormats_list = new ComboBox();
             this.CoordinateSystems_list = new ComboBox();
             this.ServerCapabilities_tree = new TreeView();
-            this.getSetvices_btn = new Button();
+            this.getServices_btn = new Button();
             this.insertMap_btn = new Button();
             this.insertInArea_btn = new Button();
             this.servers_list = new ComboBox();
@@ -439,16 +439,16 @@ namespace ZWMS
             this.ServerCapabilities_tree.TabIndex = 8;
             this.ServerCapabilities_tree.AfterCheck += new TreeViewEventHandler(this.OnCheck);
             // 
-            // getSetvices_btn
+            // getServices_btn
             // 
-            this.getSetvices_btn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.getSetvices_btn.Location = new Point(183, 92);
-            this.getSetvices_btn.Name = "getSetvices_btn";
-            this.getSetvices_btn.Size = new Size(112, 22);
-            this.getSetvices_btn.TabIndex = 2;
-            this.getSetvices_btn.Text = "_sprawdź";
-            this.getSetvices_btn.UseVisualStyleBackColor = true;
-            this.getSetvices_btn.Click += new EventHandler(this.WMS_Get_Click);
+            this.getServices_btn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.getServices_btn.Location = new Point(183, 92);
+            this.getServices_btn.Name = "getServices_btn";
+            this.getServices_btn.Size = new Size(112, 22);
+            this.getServices_btn.TabIndex = 2;
+            this.getServices_btn.Text = "_sprawdź";
+            this.getServices_btn.UseVisualStyleBackColor = true;
+            this.getServices_btn.Click += new EventHandler(this.WMS_Get_Click);
             // 
             // insertMap_btn
             // 
@@ -612,7 +612,7 @@ namespace ZWMS
             this.Controls.Add(this.ImageFormats_list);
             this.Controls.Add(this.CoordinateSystems_list);
             this.Controls.Add(this.ServerCapabilities_tree);
-            this.Controls.Add(this.getSetvices_btn);
+            this.Controls.Add(this.getServices_btn);
             this.Controls.Add(this.raster_path_group);
             this.Name = "WMS_tab";
             this.Size = new Size(299, 544);

@@ -80,7 +80,7 @@ namespace ZWGeo.Tests.Plugin
             {
                 ShowTab();
                 Find<ComboBox>("servers_list").Text = Server.Url + "wms";
-                Find<Button>("getSetvices_btn").PerformClick();
+                Find<Button>("getServices_btn").PerformClick();
                 Find<RichTextBox>("width_edit").Text = width;
                 Find<RichTextBox>("height_edit").Text = height;
                 return (WMS_SelectedParams)typeof(WMS_tab).GetMethod("SelectedParams", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Tab, null);
@@ -108,11 +108,11 @@ namespace ZWGeo.Tests.Plugin
 
                 // The bracketed prompt is no server: nothing is read.
                 var tree = m.Find<TreeView>("ServerCapabilities_tree");
-                m.Find<Button>("getSetvices_btn").PerformClick();
+                m.Find<Button>("getServices_btn").PerformClick();
                 Assert.Equal(0, tree.Nodes.Count);
 
                 m.Find<ComboBox>("servers_list").Text = m.Server.Url + "wms";
-                m.Find<Button>("getSetvices_btn").PerformClick();
+                m.Find<Button>("getServices_btn").PerformClick();
                 Assert.Equal(new[] { "Tło", "Siatka kilometrowa", "Współrzędne narożników" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal(new[] { "EPSG:2180", "EPSG:4326" }, m.Find<ComboBox>("CoordinateSystems_list").Items.Cast<string>());
                 Assert.Equal(new[] { "png", "jpeg", "gif" }, m.Find<ComboBox>("ImageFormats_list").Items.Cast<string>());
