@@ -7,9 +7,9 @@ namespace ZWMS
     {
         private string _exceptionHandler;
 
-        public WMSExceptions(string v)
+        public WMSExceptions(string exceptionHandler)
         {
-            _exceptionHandler = v;
+            _exceptionHandler = exceptionHandler;
         }
 
         public override string Label()

@@ -8,9 +8,9 @@ namespace ZWMS
         public static void Run()
         {
             WMS_Panel_mem.Enable();
-            WMS_Panel wt = new WMS_Panel();
+            WMS_Panel panel = new WMS_Panel();
 
-            wt.Start();
+            panel.Start();
         }
     }
 }
