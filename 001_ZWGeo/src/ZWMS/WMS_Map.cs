@@ -17,13 +17,13 @@ namespace ZWMS
     {
         public WMS_SelectedParams _wmsparams;
         private WMSRequest _wms;
-        public System.Exception ES;
+        public System.Exception Error;
         private string _rasterPath;
         public WMS_Map()
         {
             _wmsparams = null;
             _wms = null;
-            MapLocalization = DefaultLocalication();
+            MapLocalization = DefaultLocalization();
         }
 
         public string MapLocalization { get; set; }
@@ -32,12 +32,12 @@ namespace ZWMS
         {
             _wmsparams = wmsparams;
             _wms = null;
-            MapLocalization = DefaultLocalication();
+            MapLocalization = DefaultLocalization();
 
         }
 
 
-        public static string DefaultLocalication()
+        public static string DefaultLocalization()
         {
             // Default download folder; the command replaces it through MapLocalization.
             return "c:\\temp\\";
@@ -60,13 +60,13 @@ namespace ZWMS
             try
             {
 
-                using (System.Net.WebClient Client = new System.Net.WebClient())
+                using (System.Net.WebClient client = new System.Net.WebClient())
                 {
                     WMSPrinter.Print(WMS_Text.Get("IDS_Map_cmd_isDownloading_warning"));
                     System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
                     // The server may answer with an XML error document instead of an image; it is
                     // saved to the same path and checked below.
-                    Client.DownloadFile(_wms.URI(), RasterPath);
+                    client.DownloadFile(_wms.URI(), RasterPath);
                     Cursor.Current = Cursors.Default;
                     ErrorStatus ESP = PrintIfError(RasterPath);
                     if (ESP != ErrorStatus.OK)
@@ -116,7 +116,7 @@ namespace ZWMS
                     reader.Close();
                 }
             }
-            catch (SystemException E)
+            catch (SystemException)
             {
                 return ErrorStatus.OK;
             }
@@ -169,10 +169,10 @@ namespace ZWMS
                 if (string.IsNullOrEmpty(_rasterPath))
                 {
                     WMSImage im = image();
-                    string randonPath = System.IO.Path.GetRandomFileName();
+                    string randomName = System.IO.Path.GetRandomFileName();
                     // MapLocalization is joined without a separator, so it must end with a path
                     // separator.
-                    _rasterPath = MapLocalization + randonPath + "." + im.Extension();
+                    _rasterPath = MapLocalization + randomName + "." + im.Extension();
                     ensurePathExist(_rasterPath);
                 }
                 return _rasterPath;
@@ -190,7 +190,7 @@ namespace ZWMS
         }
         #endregion
         /// <summary>
-        /// A file that parses as XML is treated as a service error: the message goes to ES and the
+        /// A file that parses as XML is treated as a service error: the message goes to Error and the
         /// file is deleted. A parse exception means it is not XML, which is taken as a valid image.
         /// </summary>
         internal bool IsValidMap()
@@ -209,7 +209,7 @@ namespace ZWMS
                         if (reader.Name == "ServiceException")
                         {
                             System.Xml.Linq.XElement rawError = System.Xml.Linq.XNode.ReadFrom(reader) as System.Xml.Linq.XElement;
-                            this.ES = new System.SystemException(rawError.Value);
+                            this.Error = new System.SystemException(rawError.Value);
                             break;
                         }
                     }
@@ -218,7 +218,7 @@ namespace ZWMS
                 System.IO.File.Delete(RasterPath);
                 return false;
             }
-            catch (SystemException E)
+            catch (SystemException)
             {
             }
             return true;
@@ -235,11 +235,11 @@ namespace ZWMS
         /// </summary>
         private WMSImage image()
         {
-            Vector2d ve = Extents.Size();
+            Vector2d size = Extents.Size();
             double ratio = scaleRatio();
             WMSImage img = _wmsparams.Image;
-            img.W = Convert.ToInt32(ve.X * ratio);
-            img.H = Convert.ToInt32(ve.Y * ratio);
+            img.W = Convert.ToInt32(size.X * ratio);
+            img.H = Convert.ToInt32(size.Y * ratio);
             return img;
         }
 
@@ -250,29 +250,28 @@ namespace ZWMS
         /// </summary>
         public double scaleRatio()
         {
-            Vector2d ve = Extents.Size();
+            Vector2d size = Extents.Size();
             double W = _wmsparams.Image.W;
             double H = _wmsparams.Image.H;
-            double W1 = ve.X;
-            double H1 = ve.Y;
+            double extentsW = size.X;
+            double extentsH = size.Y;
             double scale = 1.0;
-            if (W1 > H1)
+            if (extentsW > extentsH)
             {
-                scale = W / W1;
+                scale = W / extentsW;
             }
             else
             {
-                scale = H / H1;
+                scale = H / extentsH;
             }
             return scale;
         }
 
         private WMSBBox wmsBBox()
         {
-            Extents2d boundiongBox = this.Extents;
+            Extents2d boundingBox = this.Extents;
             WMSVersion ver = version();
-            WMSBBox bbox = new WMSBBox(boundiongBox.MinPoint.X, boundiongBox.MinPoint.Y, boundiongBox.MaxPoint.X, boundiongBox.MaxPoint.Y, ver);
-            return bbox;
+            return new WMSBBox(boundingBox.MinPoint.X, boundingBox.MinPoint.Y, boundingBox.MaxPoint.X, boundingBox.MaxPoint.Y, ver);
         }
         private Extents2d Extents { get; set; }
     }

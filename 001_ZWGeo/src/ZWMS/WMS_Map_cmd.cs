@@ -23,7 +23,7 @@ namespace ZWMS
         {
             return commandName;
         }
-        public new static void Run(WMS.WMS_SelectedParams wmsparams, string path)
+        public static void Run(WMS.WMS_SelectedParams wmsparams, string path)
         {
             if (!wmsparams.IsInitialized())
             {
@@ -126,7 +126,7 @@ namespace ZWMS
                 }
                 p2 = urp.Selected.As2D();
             }
-            catch (Exception E)
+            catch (Exception)
             {
                 return ZwSoft.ZwCAD.Runtime.ErrorStatus.InvalidInput;
             }
@@ -172,7 +172,7 @@ namespace ZWMS
             ZWPrinter.NewLine();
             ZWPrinter.Print(WMS_Text.Get("IDS_falied_to_download_map"));
             ZWPrinter.NewLine();
-            ZWPrinter.Print(_map.ES.Message);
+            ZWPrinter.Print(_map.Error.Message);
             return ZwSoft.ZwCAD.Runtime.ErrorStatus.NoDatabase;
         }
 
@@ -195,8 +195,6 @@ namespace ZWMS
                 try
                 {
                     Extents2d ex = this.extents();
-                    ex.Width();
-                    ex.Height();
                     // Dividing the pixel size by the same ratio turns it back into drawing units.
                     // Example: 1000 px / 5 = 200 units.
                     double ic_width = _map.Width() / _map.scaleRatio();
