@@ -50,9 +50,9 @@ namespace QUATEZO
 
         internal QUATEZO_Settings GetCopy()
         {
-            QUATEZO_Settings cop = new QUATEZO_Settings();
-            cop.SetValues(_sets);
-            return cop;
+            QUATEZO_Settings copy = new QUATEZO_Settings();
+            copy.SetValues(_sets);
+            return copy;
         }
 
         private static QUATEZO_Settings Load()

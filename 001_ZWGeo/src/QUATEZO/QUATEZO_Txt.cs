@@ -17,8 +17,8 @@ namespace QUATEZO
         /// </summary>
         public static string Get(string ID)
         {
-            QUATEZO_Txt attx = new QUATEZO_Txt();
-            return attx.get(ID);
+            QUATEZO_Txt text = new QUATEZO_Txt();
+            return text.get(ID);
         }
         string get(string ID)
         {
