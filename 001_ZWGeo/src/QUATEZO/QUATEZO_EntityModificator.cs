@@ -65,13 +65,12 @@ namespace QUATEZO
 
         private bool initByHandle(string handle)
         {
-            ObjectId? id = null;
-            ZWLibrary.ZWObjectId ent = new ZWLibrary.ZWObjectId(handle);
-            id = ent.Id;
+            ZWLibrary.ZWObjectId zwId = new ZWLibrary.ZWObjectId(handle);
+            ObjectId id = zwId.Id;
             // Accepts the handle only if it resolves to a valid id in this database.
-            if (id!=null && ((ObjectId)id).IsValid)
+            if (id.IsValid)
             {
-                _id = (ObjectId)id;
+                _id = id;
                 return true;
             }
             return false;
@@ -120,14 +119,14 @@ namespace QUATEZO
 		{
 			// Values are parsed with the add-in's coordinate format, so the user's decimal
 			// separator applies.
-			QUATEZO_CoordinatesFormat frm = new QUATEZO_CoordinatesFormat();
+			QUATEZO_CoordinatesFormat format = new QUATEZO_CoordinatesFormat();
 
 			if (parameter.Equals("X"))
-				return new Point3d(Convert.ToDouble(val, frm), basePoint.Y, basePoint.Z);
+				return new Point3d(Convert.ToDouble(val, format), basePoint.Y, basePoint.Z);
 			if (parameter.Equals("Y"))
-				return new Point3d(basePoint.X, Convert.ToDouble(val, frm), basePoint.Z);
+				return new Point3d(basePoint.X, Convert.ToDouble(val, format), basePoint.Z);
 			if (parameter.Equals("Z"))
-				return new Point3d(basePoint.X, basePoint.Y, Convert.ToDouble(val, frm));
+				return new Point3d(basePoint.X, basePoint.Y, Convert.ToDouble(val, format));
 
 
 			// An unknown parameter gives the origin instead of throwing; callers should check it
