@@ -155,13 +155,12 @@ namespace QUATEZO
         /// Returns the inserted index, or -1 when Insert throws, for example when the index is past
         /// the end of the rows.
         /// </summary>
-        static int Add(DataGridView grid, string p, int newRowIndex)
+        static int Add(DataGridView grid, string id, int newRowIndex)
         {
             try
             {                
                 grid.Rows.Insert(newRowIndex,1);
-                DataGridViewRow row = grid.Rows[newRowIndex];
-                grid[COLUMN_ID_NAME,newRowIndex].Value=p;
+                grid[COLUMN_ID_NAME,newRowIndex].Value=id;
             }catch(Exception e)
             {
                 ZWPrinter.Print(e);
