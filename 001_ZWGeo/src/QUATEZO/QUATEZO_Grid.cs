@@ -274,12 +274,12 @@ namespace QUATEZO
         {
             if(grid.Columns.Contains(COLUMN_AREA))
                 return;
-            int ret=grid.Columns.Add(COLUMN_AREA, QUATEZO_Txt.Get("IDS_Area_Column_Header"));
-            grid.Columns[ret].Width=50;
-            grid.Columns[ret].ReadOnly=true;
-            grid.Columns[ret].ValueType=typeof(Double);
-            grid.Columns[ret].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
-            grid.Columns[ret].DefaultCellStyle.ForeColor=ReadOnly;
+            int areaIndex=grid.Columns.Add(COLUMN_AREA, QUATEZO_Txt.Get("IDS_Area_Column_Header"));
+            grid.Columns[areaIndex].Width=50;
+            grid.Columns[areaIndex].ReadOnly=true;
+            grid.Columns[areaIndex].ValueType=typeof(Double);
+            grid.Columns[areaIndex].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
+            grid.Columns[areaIndex].DefaultCellStyle.ForeColor=ReadOnly;
         }
         static void ensureColumnExpandExist(DataGridView grid)
         {
@@ -292,8 +292,8 @@ namespace QUATEZO
             col.ReadOnly=true;
             col.DefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;
             // Index 1 puts the expand button column just after the hidden ID column.
-            int indx=1;
-            grid.Columns.Insert(indx,col);
+            int columnIndex=1;
+            grid.Columns.Insert(columnIndex,col);
         }
         
         public static void Update(this DataGridView grid, ObjectId id)
@@ -378,10 +378,10 @@ namespace QUATEZO
             
             if(!grid.Columns.Contains(atribute_name))
             {
-                int indx=grid.Columns.Add(atribute_name,atribute_name);
+                int columnIndex=grid.Columns.Add(atribute_name,atribute_name);
                 // The other rows' cells are made read-only, not the column, which would keep the
                 // cell below read-only too under Mono.
-                foreach(DataGridViewRow r in grid.Rows) r.Cells[indx].ReadOnly=true;
+                foreach(DataGridViewRow r in grid.Rows) r.Cells[columnIndex].ReadOnly=true;
             }
             grid[atribute_name, row.Index].Value=atribute.TextString;
             grid[atribute_name, row.Index].ReadOnly=false;
