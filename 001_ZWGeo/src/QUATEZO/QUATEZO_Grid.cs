@@ -313,22 +313,22 @@ namespace QUATEZO
             using(Transaction tr=tr_man.StartTransaction())
             {
                 try{
-                Entity entt=tr.GetObject(id,OpenMode.ForRead) as Entity;
-                if(entt is BlockReference)
+                Entity entity=tr.GetObject(id,OpenMode.ForRead) as Entity;
+                if(entity is BlockReference)
                 {
-                    grid.Update(entt as BlockReference);
+                    grid.Update(entity as BlockReference);
                 }
-                else if(entt is AttributeReference)
+                else if(entity is AttributeReference)
                 {
-                    grid.Update(entt as AttributeReference);
+                    grid.Update(entity as AttributeReference);
                 }
-                else if(entt is Polyline)
+                else if(entity is Polyline)
                 {
-                    grid.Update(entt as Polyline);
+                    grid.Update(entity as Polyline);
                 }
-                else if(entt is DBPoint)
+                else if(entity is DBPoint)
                 {
-                    grid.Update(entt as DBPoint);
+                    grid.Update(entity as DBPoint);
                 }
                 }catch(Exception e) { ZWPrinter.Print(e);}
                 finally { tr.Commit();}
@@ -361,30 +361,30 @@ namespace QUATEZO
         /// Each attribute tag becomes its own column, created on first use with read-only cells; the
         /// cell for this block is made editable.
         /// </summary>
-        public static void Update(this DataGridView grid, AttributeReference atribute)
+        public static void Update(this DataGridView grid, AttributeReference attribute)
         {
-            DataGridViewRow row=grid.GetRow(atribute.OwnerId);
+            DataGridViewRow row=grid.GetRow(attribute.OwnerId);
             if(row==null)
                 return;
             
             
-            string atribute_name=atribute.Tag;
+            string attributeName=attribute.Tag;
             
             // Tags that match a built-in column name, ignoring case, are skipped so attribute text
             // can't overwrite IDs, names or coordinates.
-            if( IsReservedColumn(atribute_name) )
+            if( IsReservedColumn(attributeName) )
                 return;
             
             
-            if(!grid.Columns.Contains(atribute_name))
+            if(!grid.Columns.Contains(attributeName))
             {
-                int columnIndex=grid.Columns.Add(atribute_name,atribute_name);
+                int columnIndex=grid.Columns.Add(attributeName,attributeName);
                 // The other rows' cells are made read-only, not the column, which would keep the
                 // cell below read-only too under Mono.
                 foreach(DataGridViewRow r in grid.Rows) r.Cells[columnIndex].ReadOnly=true;
             }
-            grid[atribute_name, row.Index].Value=atribute.TextString;
-            grid[atribute_name, row.Index].ReadOnly=false;
+            grid[attributeName, row.Index].Value=attribute.TextString;
+            grid[attributeName, row.Index].ReadOnly=false;
         }
         static bool IsReservedColumn(string name)
         {
