@@ -418,42 +418,42 @@ namespace QUATEZO
             {
                 if(row.Cells[COLUMN_ID_NAME].Value.ToString().Equals(polyline.ObjectId.Handle.ToString()))
                 {
-                    row.Cells[COLUMN_AREA].Value=(polyline.Area).ToString();
+                    row.Cells[COLUMN_AREA].Value=polyline.Area.ToString();
                     row.Cells[COLUMN_LENGTH].Value=polyline.Length.ToString();
                     int n=polyline.NumberOfVertices;
                     for(int i=0;i<n;i++)
                     {
                         // A vertex added to the polyline since the last refresh has no row yet, so
                         // one is inserted under vertex i-1.
-                        DataGridViewRow cRow=grid.GetRow(polyline,i);
-                        if(cRow==null)
+                        DataGridViewRow vertexRow=grid.GetRow(polyline,i);
+                        if(vertexRow==null)
                         {
                             Add(grid,polyline, i, polyline.GetPoint3dAt(i));
-                            cRow=grid.GetRow(polyline,i);
-                            if(cRow==null)
+                            vertexRow=grid.GetRow(polyline,i);
+                            if(vertexRow==null)
                             {
                                 ZWPrinter.Print("there is no row for this point");
                                 return;
                             }
                         }
-                        Update(cRow,polyline.GetPoint3dAt(i));
+                        Update(vertexRow,polyline.GetPoint3dAt(i));
                     }
                     int numberOfVertices=polyline.NumberOfVertices;
                     //remove obsolete points
                     for(int i=0;i<grid.Rows.Count;i++)
                     {
-                        DataGridViewRow zrow=grid.Rows[i];
-                        string hndle=grid.GetHandle(zrow.Index);
-                        if(hndle=="")
+                        DataGridViewRow gridRow=grid.Rows[i];
+                        string handle=grid.GetHandle(gridRow.Index);
+                        if(handle=="")
                             continue;
-                        if(hndle.Equals(polyline.Handle.ToString()))
+                        if(handle.Equals(polyline.Handle.ToString()))
                         {
                             // Example: with 4 vertices left, rows "2A_4" and "2A_5" are removed.
                             // The polyline row itself has index -1 and stays.
-                            if(grid.GetPointIndex(zrow)>=numberOfVertices)
+                            if(grid.GetPointIndex(gridRow)>=numberOfVertices)
                             {
                                 // The next row moves up into index i, so i is read again.
-                                grid.Rows.Remove(zrow);
+                                grid.Rows.Remove(gridRow);
                                 i--;
                             }
                         }
