@@ -544,10 +544,10 @@ namespace QUATEZO
         /// </summary>
         public static void ExpandCollapseCoordinates(this DataGridView grid, DataGridViewCellEventArgs e)
         {
-            string s=grid.Rows[e.RowIndex].Cells[COLUMN_ID_NAME].Value.ToString();
+            string id=grid.Rows[e.RowIndex].Cells[COLUMN_ID_NAME].Value.ToString();
             for(int i=e.RowIndex+1; i<grid.Rows.Count;i++)
             {
-                if(grid.Rows[i].Cells[COLUMN_ID_LABEL].Value.ToString().StartsWith(s+COLUMN_ID_SEPARATOR,StringComparison.InvariantCulture))
+                if(grid.Rows[i].Cells[COLUMN_ID_NAME].Value.ToString().StartsWith(id+COLUMN_ID_SEPARATOR,StringComparison.InvariantCulture))
                 {
                     grid.Rows[i].Visible=!grid.Rows[i].Visible;
                 }
