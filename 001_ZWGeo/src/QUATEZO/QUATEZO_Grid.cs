@@ -39,7 +39,7 @@ namespace QUATEZO
             int idIndex=grid.Columns.Add(COLUMN_ID_NAME, COLUMN_ID_LABEL);
             grid.Columns[idIndex].Width=20;
             grid.Columns[idIndex].ReadOnly=true;
-            grid.Columns[idIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[idIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
             // The ID column holds the handle or vertex ID used by every lookup; it stays hidden
             // but must never be removed.
             grid.Columns[idIndex].Visible=false;
@@ -47,7 +47,7 @@ namespace QUATEZO
             int selectIndex=grid.Columns.Add(COLUMN_SELECT, QUATEZO_Txt.Get("IDS_Select_Column_Label"));
             grid.Columns[selectIndex].Width=45;
             grid.Columns[selectIndex].ReadOnly=true;
-            grid.Columns[selectIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[selectIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
             grid.Columns[selectIndex].DefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;
             
             int nameIndex=grid.Columns.Add(COLUMN_NAME, QUATEZO_Txt.Get("IDS_Name_Column_Header"));
@@ -268,7 +268,7 @@ namespace QUATEZO
             grid.Columns[lengthIndex].ReadOnly=true;
             grid.Columns[lengthIndex].ValueType=typeof(Double);
             grid.Columns[lengthIndex].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
-            grid.Columns[lengthIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[lengthIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
         }
         static void ensureColumnAreaExist(DataGridView grid)
         {
@@ -279,7 +279,7 @@ namespace QUATEZO
             grid.Columns[areaIndex].ReadOnly=true;
             grid.Columns[areaIndex].ValueType=typeof(Double);
             grid.Columns[areaIndex].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
-            grid.Columns[areaIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[areaIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
         }
         static void ensureColumnExpandExist(DataGridView grid)
         {
@@ -790,7 +790,7 @@ namespace QUATEZO
         public static string COLUMN_ID_SEPARATOR="_";
         public static string EXPAND_LABEL=">";
         public static string SELECT_LABEL="[*]";
-        public static Color ReadOnly=Color.DarkGray;
+        public static Color ReadOnlyColor=Color.DarkGray;
         static IZWLogger log=new Gis_Debug_Logger();
     }
 }
