@@ -50,20 +50,19 @@ namespace ZWCSCalculator
             get
             {
                 Document doc = Application.DocumentManager.MdiActiveDocument;
-                Database dab = doc.Database;
-                ZwSoft.ZwCAD.EditorInput.Editor ed = doc.Editor;
-                ObjectId bkid;
-                using (Transaction tr = dab.TransactionManager.StartTransaction())
+                Database db = doc.Database;
+                ObjectId modelSpaceId;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
                 {
-                    using (BlockTable table = dab.BlockTableId.GetObject(OpenMode.ForRead) as BlockTable)
+                    using (BlockTable table = db.BlockTableId.GetObject(OpenMode.ForRead) as BlockTable)
                     {
                         using (BlockTableRecord btr = table[BlockTableRecord.ModelSpace].GetObject(OpenMode.ForRead) as BlockTableRecord)
                         {
-                            bkid = btr.ObjectId;
+                            modelSpaceId = btr.ObjectId;
                         }
                     }
                 }
-                return bkid;
+                return modelSpaceId;
             }
         }
     }
