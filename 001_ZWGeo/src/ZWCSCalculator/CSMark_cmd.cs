@@ -99,15 +99,15 @@ namespace ZWCSCalculator
             }
 
             // Input is "x,y" or "x,y,z"; a third value is accepted but ignored, so Z is always 0.
-            string[] cc = pStrRes.StringResult.Split(',');
-            if (cc.Length == 2 || cc.Length == 3)
+            string[] values = pStrRes.StringResult.Split(',');
+            if (values.Length == 2 || values.Length == 3)
             {
                 double x, y;
                 // The comma separates the values, so each is read with a dot as the decimal
                 // separator whatever the system's culture.
-                bool wasxread = double.TryParse(cc[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
+                bool wasxread = double.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
                 if (!wasxread) { return ErrorStatus.InvalidInput; }
-                bool wasyread = double.TryParse(cc[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
+                bool wasyread = double.TryParse(values[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
                 if (!wasyread) { return ErrorStatus.InvalidInput; }
                 _coords = new CSCoordinates(x, y);
             }
