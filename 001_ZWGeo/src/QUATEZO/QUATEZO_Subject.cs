@@ -15,7 +15,7 @@ namespace QUATEZO
         public void AddObserver(QUATEZOObserver view)
         {
             // The observer gets its back reference before it is added to the list.
-            view.SetControler(this);
+            view.SetController(this);
             views.Add(view);
         }
         public void Start()
