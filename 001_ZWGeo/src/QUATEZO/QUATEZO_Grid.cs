@@ -511,7 +511,7 @@ namespace QUATEZO
             }
         }
 
-        public static void OnCellFormating(this DataGridView grid, object sender, DataGridViewCellFormattingEventArgs e)
+        public static void OnCellFormatting(this DataGridView grid, object sender, DataGridViewCellFormattingEventArgs e)
         {
             // Only columns whose format provider is the coordinates format are formatted by hand;
             // the others keep the grid's default formatting.

@@ -27,7 +27,7 @@ namespace QUATEZO
             _grid.AllowUserToDeleteRows = false;
             _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             _grid.InitColumns();
-            _grid.CellFormatting += _grid.OnCellFormating;
+            _grid.CellFormatting += _grid.OnCellFormatting;
             _grid.SortCompare += _grid.NumericSorter;
             _grid.CellClick += OnCellClick;
             _grid.CellEndEdit += OnCellEndEdit;
