@@ -19,7 +19,7 @@ namespace QUATEZO
 			if (_palette == null && QUATEZO_Module_mem._panel != null)
 			{
 				_palette = new QUATEZO_Paleta();
-				_palette.handle = new ModificatorPointer(OnModifiedItem);
+				_palette.modifier = new ModificatorPointer(OnModifiedItem);
                 _palette.selector = new EntitySelectorPointer(SelectEntity);
                 
                 QUATEZO_Module_mem._panel.Add("QUATEZO", _palette);

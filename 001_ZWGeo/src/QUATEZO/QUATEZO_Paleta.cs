@@ -4,13 +4,13 @@ using System.Windows.Forms;
 namespace QUATEZO
 {
     /// <summary>
-    /// The QUATEZO tab: a coordinates grid named "Grid"; edits go to handle, the select button to selector.
+    /// The QUATEZO tab: a coordinates grid named "Grid"; edits go to modifier, the select button to selector.
     /// Below it the settings page; the grid's context menu hides the column right-clicked and shows hidden ones.
     /// After a sort the vertex rows go back under their polylines.
     /// </summary>
     public class QUATEZO_Paleta : UserControl
     {
-        public ModificatorPointer handle;
+        public ModificatorPointer modifier;
         public EntitySelectorPointer selector;
 
         private DataGridView _grid;
@@ -97,11 +97,11 @@ namespace QUATEZO
 
         private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            if (handle == null)
+            if (modifier == null)
                 return;
             var row = _grid.Rows[e.RowIndex];
             string value = Convert.ToString(row.Cells[e.ColumnIndex].Value, new QUATEZO_CoordinatesFormat());
-            handle(row.Cells[QUATEZO_Grid.COLUMN_ID_NAME].Value.ToString(), _grid.Columns[e.ColumnIndex].Name, value);
+            modifier(row.Cells[QUATEZO_Grid.COLUMN_ID_NAME].Value.ToString(), _grid.Columns[e.ColumnIndex].Name, value);
         }
     }
 }
