@@ -57,7 +57,7 @@ namespace QUATEZO
 
         private static QUATEZO_Settings Load()
         {
-            // Punkt wyjœcia: tylko valid settings
+            // Punkt wyjścia: tylko valid settings
             QUATEZO_Settings def = new QUATEZO_Default_Settings();
             QUATEZO_Settings loaded = new QUATEZO_Settings();
 
@@ -67,7 +67,7 @@ namespace QUATEZO
             // 3.
             loaded.DecimalPrecision = (prec < 0 || prec > 15) ? def.DecimalPrecision : prec;
 
-            // Separator dziesiêtny
+            // Separator dziesiętny
             string decSep = QUATEZO_UserSettings.GetString(KEY_DECIMAL_SEPARATOR, def.DecimalSeparator);
             // An empty stored decimal separator is replaced by the culture default; the column
             // separator gets no such check, so an empty one is kept.
