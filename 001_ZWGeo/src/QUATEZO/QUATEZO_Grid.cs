@@ -39,7 +39,7 @@ namespace QUATEZO
             int idIndex=grid.Columns.Add(COLUMN_ID_NAME, COLUMN_ID_LABEL);
             grid.Columns[idIndex].Width=20;
             grid.Columns[idIndex].ReadOnly=true;
-            grid.Columns[idIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[idIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
             // The ID column holds the handle or vertex ID used by every lookup; it stays hidden
             // but must never be removed.
             grid.Columns[idIndex].Visible=false;
@@ -47,7 +47,7 @@ namespace QUATEZO
             int selectIndex=grid.Columns.Add(COLUMN_SELECT, QUATEZO_Txt.Get("IDS_Select_Column_Label"));
             grid.Columns[selectIndex].Width=45;
             grid.Columns[selectIndex].ReadOnly=true;
-            grid.Columns[selectIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[selectIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
             grid.Columns[selectIndex].DefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;
             
             int nameIndex=grid.Columns.Add(COLUMN_NAME, QUATEZO_Txt.Get("IDS_Name_Column_Header"));
@@ -155,13 +155,12 @@ namespace QUATEZO
         /// Returns the inserted index, or -1 when Insert throws, for example when the index is past
         /// the end of the rows.
         /// </summary>
-        static int Add(DataGridView grid, string p, int newRowIndex)
+        static int Add(DataGridView grid, string id, int newRowIndex)
         {
             try
             {                
                 grid.Rows.Insert(newRowIndex,1);
-                DataGridViewRow row = grid.Rows[newRowIndex];
-                grid[COLUMN_ID_NAME,newRowIndex].Value=p;
+                grid[COLUMN_ID_NAME,newRowIndex].Value=id;
             }catch(Exception e)
             {
                 ZWPrinter.Print(e);
@@ -269,18 +268,18 @@ namespace QUATEZO
             grid.Columns[lengthIndex].ReadOnly=true;
             grid.Columns[lengthIndex].ValueType=typeof(Double);
             grid.Columns[lengthIndex].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
-            grid.Columns[lengthIndex].DefaultCellStyle.ForeColor=ReadOnly;
+            grid.Columns[lengthIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
         }
         static void ensureColumnAreaExist(DataGridView grid)
         {
             if(grid.Columns.Contains(COLUMN_AREA))
                 return;
-            int ret=grid.Columns.Add(COLUMN_AREA, QUATEZO_Txt.Get("IDS_Area_Column_Header"));
-            grid.Columns[ret].Width=50;
-            grid.Columns[ret].ReadOnly=true;
-            grid.Columns[ret].ValueType=typeof(Double);
-            grid.Columns[ret].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
-            grid.Columns[ret].DefaultCellStyle.ForeColor=ReadOnly;
+            int areaIndex=grid.Columns.Add(COLUMN_AREA, QUATEZO_Txt.Get("IDS_Area_Column_Header"));
+            grid.Columns[areaIndex].Width=50;
+            grid.Columns[areaIndex].ReadOnly=true;
+            grid.Columns[areaIndex].ValueType=typeof(Double);
+            grid.Columns[areaIndex].DefaultCellStyle.FormatProvider=new QUATEZO_CoordinatesFormat();
+            grid.Columns[areaIndex].DefaultCellStyle.ForeColor=ReadOnlyColor;
         }
         static void ensureColumnExpandExist(DataGridView grid)
         {
@@ -293,8 +292,8 @@ namespace QUATEZO
             col.ReadOnly=true;
             col.DefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;
             // Index 1 puts the expand button column just after the hidden ID column.
-            int indx=1;
-            grid.Columns.Insert(indx,col);
+            int columnIndex=1;
+            grid.Columns.Insert(columnIndex,col);
         }
         
         public static void Update(this DataGridView grid, ObjectId id)
@@ -314,22 +313,22 @@ namespace QUATEZO
             using(Transaction tr=tr_man.StartTransaction())
             {
                 try{
-                Entity entt=tr.GetObject(id,OpenMode.ForRead) as Entity;
-                if(entt is BlockReference)
+                Entity entity=tr.GetObject(id,OpenMode.ForRead) as Entity;
+                if(entity is BlockReference)
                 {
-                    grid.Update(entt as BlockReference);
+                    grid.Update(entity as BlockReference);
                 }
-                else if(entt is AttributeReference)
+                else if(entity is AttributeReference)
                 {
-                    grid.Update(entt as AttributeReference);
+                    grid.Update(entity as AttributeReference);
                 }
-                else if(entt is Polyline)
+                else if(entity is Polyline)
                 {
-                    grid.Update(entt as Polyline);
+                    grid.Update(entity as Polyline);
                 }
-                else if(entt is DBPoint)
+                else if(entity is DBPoint)
                 {
-                    grid.Update(entt as DBPoint);
+                    grid.Update(entity as DBPoint);
                 }
                 }catch(Exception e) { ZWPrinter.Print(e);}
                 finally { tr.Commit();}
@@ -362,30 +361,30 @@ namespace QUATEZO
         /// Each attribute tag becomes its own column, created on first use with read-only cells; the
         /// cell for this block is made editable.
         /// </summary>
-        public static void Update(this DataGridView grid, AttributeReference atribute)
+        public static void Update(this DataGridView grid, AttributeReference attribute)
         {
-            DataGridViewRow row=grid.GetRow(atribute.OwnerId);
+            DataGridViewRow row=grid.GetRow(attribute.OwnerId);
             if(row==null)
                 return;
             
             
-            string atribute_name=atribute.Tag;
+            string attributeName=attribute.Tag;
             
             // Tags that match a built-in column name, ignoring case, are skipped so attribute text
             // can't overwrite IDs, names or coordinates.
-            if( IsReservedColumn(atribute_name) )
+            if( IsReservedColumn(attributeName) )
                 return;
             
             
-            if(!grid.Columns.Contains(atribute_name))
+            if(!grid.Columns.Contains(attributeName))
             {
-                int indx=grid.Columns.Add(atribute_name,atribute_name);
+                int columnIndex=grid.Columns.Add(attributeName,attributeName);
                 // The other rows' cells are made read-only, not the column, which would keep the
                 // cell below read-only too under Mono.
-                foreach(DataGridViewRow r in grid.Rows) r.Cells[indx].ReadOnly=true;
+                foreach(DataGridViewRow r in grid.Rows) r.Cells[columnIndex].ReadOnly=true;
             }
-            grid[atribute_name, row.Index].Value=atribute.TextString;
-            grid[atribute_name, row.Index].ReadOnly=false;
+            grid[attributeName, row.Index].Value=attribute.TextString;
+            grid[attributeName, row.Index].ReadOnly=false;
         }
         static bool IsReservedColumn(string name)
         {
@@ -419,42 +418,42 @@ namespace QUATEZO
             {
                 if(row.Cells[COLUMN_ID_NAME].Value.ToString().Equals(polyline.ObjectId.Handle.ToString()))
                 {
-                    row.Cells[COLUMN_AREA].Value=(polyline.Area).ToString();
+                    row.Cells[COLUMN_AREA].Value=polyline.Area.ToString();
                     row.Cells[COLUMN_LENGTH].Value=polyline.Length.ToString();
                     int n=polyline.NumberOfVertices;
                     for(int i=0;i<n;i++)
                     {
                         // A vertex added to the polyline since the last refresh has no row yet, so
                         // one is inserted under vertex i-1.
-                        DataGridViewRow cRow=grid.GetRow(polyline,i);
-                        if(cRow==null)
+                        DataGridViewRow vertexRow=grid.GetRow(polyline,i);
+                        if(vertexRow==null)
                         {
                             Add(grid,polyline, i, polyline.GetPoint3dAt(i));
-                            cRow=grid.GetRow(polyline,i);
-                            if(cRow==null)
+                            vertexRow=grid.GetRow(polyline,i);
+                            if(vertexRow==null)
                             {
                                 ZWPrinter.Print("there is no row for this point");
                                 return;
                             }
                         }
-                        Update(cRow,polyline.GetPoint3dAt(i));
+                        Update(vertexRow,polyline.GetPoint3dAt(i));
                     }
                     int numberOfVertices=polyline.NumberOfVertices;
                     //remove obsolete points
                     for(int i=0;i<grid.Rows.Count;i++)
                     {
-                        DataGridViewRow zrow=grid.Rows[i];
-                        string hndle=grid.GetHandle(zrow.Index);
-                        if(hndle=="")
+                        DataGridViewRow gridRow=grid.Rows[i];
+                        string handle=grid.GetHandle(gridRow.Index);
+                        if(handle=="")
                             continue;
-                        if(hndle.Equals(polyline.Handle.ToString()))
+                        if(handle.Equals(polyline.Handle.ToString()))
                         {
                             // Example: with 4 vertices left, rows "2A_4" and "2A_5" are removed.
                             // The polyline row itself has index -1 and stays.
-                            if(grid.GetPointIndex(zrow)>=numberOfVertices)
+                            if(grid.GetPointIndex(gridRow)>=numberOfVertices)
                             {
                                 // The next row moves up into index i, so i is read again.
-                                grid.Rows.Remove(zrow);
+                                grid.Rows.Remove(gridRow);
                                 i--;
                             }
                         }
@@ -512,7 +511,7 @@ namespace QUATEZO
             }
         }
 
-        public static void OnCellFormating(this DataGridView grid, object sender, DataGridViewCellFormattingEventArgs e)
+        public static void OnCellFormatting(this DataGridView grid, object sender, DataGridViewCellFormattingEventArgs e)
         {
             // Only columns whose format provider is the coordinates format are formatted by hand;
             // the others keep the grid's default formatting.
@@ -545,10 +544,10 @@ namespace QUATEZO
         /// </summary>
         public static void ExpandCollapseCoordinates(this DataGridView grid, DataGridViewCellEventArgs e)
         {
-            string s=grid.Rows[e.RowIndex].Cells[COLUMN_ID_NAME].Value.ToString();
+            string id=grid.Rows[e.RowIndex].Cells[COLUMN_ID_NAME].Value.ToString();
             for(int i=e.RowIndex+1; i<grid.Rows.Count;i++)
             {
-                if(grid.Rows[i].Cells[COLUMN_ID_LABEL].Value.ToString().StartsWith(s+COLUMN_ID_SEPARATOR,StringComparison.InvariantCulture))
+                if(grid.Rows[i].Cells[COLUMN_ID_NAME].Value.ToString().StartsWith(id+COLUMN_ID_SEPARATOR,StringComparison.InvariantCulture))
                 {
                     grid.Rows[i].Visible=!grid.Rows[i].Visible;
                 }
@@ -791,7 +790,7 @@ namespace QUATEZO
         public static string COLUMN_ID_SEPARATOR="_";
         public static string EXPAND_LABEL=">";
         public static string SELECT_LABEL="[*]";
-        public static Color ReadOnly=Color.DarkGray;
+        public static Color ReadOnlyColor=Color.DarkGray;
         static IZWLogger log=new Gis_Debug_Logger();
     }
 }
