@@ -5,7 +5,6 @@ using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.EditorInput;
 using System.Windows.Forms;
 using ZWLibrary;
-using hull=ZwSoft.ZwCAD.Internal;
 
 namespace ZWGeo
 {

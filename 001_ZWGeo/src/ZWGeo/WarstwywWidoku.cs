@@ -5,8 +5,6 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.Runtime;
 
-using hull=ZwSoft.ZwCAD.Internal;
-
 namespace ZWGeo
 {
     /// <summary>
