@@ -9,7 +9,7 @@ namespace ZWGeo
     class BasePointModificator
     {
         private ObjectId _refId;
-        private Point3d _p;
+        private Point3d _newOrigin;
         
         private Point3d Position
         {
@@ -21,8 +21,8 @@ namespace ZWGeo
 
         public Point3d NewOrigin
         {
-            get { return _p; }
-            set { _p = value; }
+            get { return _newOrigin; }
+            set { _newOrigin = value; }
         }
         internal ObjectId Reference
         {
@@ -80,13 +80,11 @@ namespace ZWGeo
                             // looks the same.
                             transformEntities(tr);
 
-                            Vector3d tVector = NewOrigin - Position;
                             // The offset in block units: the opposite of the contents' move, so
                             // rotation and scale are already taken out of it.
-                            Vector3d tVector2 = new Vector3d(-X, -Y, 0);
-                            Matrix3d.Displacement(tVector);
+                            Vector3d blockOffset = new Vector3d(-X, -Y, 0);
 
-                            moveReferences(tr, tVector2);
+                            moveReferences(tr, blockOffset);
                             
                         }
                         catch (System.Exception ex)
@@ -116,7 +114,7 @@ namespace ZWGeo
         /// </summary>
         protected virtual void transformEntities(Transaction tr)
         {
-            //tranformacja
+            //transformacja
             Matrix3d m3d = entMatrix;
             BlockTableRecordEnumerator etor = _def.GetEnumerator();
             while (etor.MoveNext())
@@ -146,17 +144,17 @@ namespace ZWGeo
                 if (null == br)
                     continue;
 
-                ObjectId idb = br.BlockTableRecord;
-                if (idb.Equals(_def.ObjectId))
+                ObjectId defId = br.BlockTableRecord;
+                if (defId.Equals(_def.ObjectId))
                 {
-                    Matrix3d m3dx2 =  Matrix3d.Displacement(transVector.TransformBy(br.BlockTransform));
-                    (br).TransformBy(m3dx2);
-                    foreach (ObjectId id2 in br.AttributeCollection)
+                    Matrix3d displacement =  Matrix3d.Displacement(transVector.TransformBy(br.BlockTransform));
+                    br.TransformBy(displacement);
+                    foreach (ObjectId attributeId in br.AttributeCollection)
                     {
-                        AttributeReference ar = tr.GetObject(id2, OpenMode.ForWrite) as AttributeReference;
+                        AttributeReference ar = tr.GetObject(attributeId, OpenMode.ForWrite) as AttributeReference;
                         // Undoes the reference move for each attribute, since attributes follow
                         // their owner's transform.
-                        ar.TransformBy(m3dx2.Inverse());
+                        ar.TransformBy(displacement.Inverse());
                     }
                 }
             }
