@@ -7,7 +7,7 @@ namespace ZWGeo
 {
     public class BasePointModificator_cmd : ZWGeo_ref_cmd
     {
-        private Point3d _px;
+        private Point3d _newOrigin;
 
         /// <summary>
         /// Accepts a preselected block through the pick set.
@@ -23,7 +23,7 @@ namespace ZWGeo
                 if (comm.Init() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
                     return;
 
-                //wykonanie czynnoci
+                //wykonanie czynności
                 comm.Evaluate();
                 comm.Finalize();
             }
@@ -42,9 +42,9 @@ namespace ZWGeo
             if (!IsInitialized())
                 return;
 
-            BasePointModificator t = new BasePointModificator() { Reference = _refId, NewOrigin = _px };
+            BasePointModificator modificator = new BasePointModificator() { Reference = _refId, NewOrigin = _newOrigin };
 
-            t.Evaluate();
+            modificator.Evaluate();
         }
 
         /// <summary>
@@ -67,12 +67,12 @@ namespace ZWGeo
         /// <summary>
         /// Always reports OK, so the point is taken as whatever the selector holds.
         /// </summary>
-        private ZwSoft.ZwCAD.Runtime.ErrorStatus askForBasePoint(string p)
+        private ZwSoft.ZwCAD.Runtime.ErrorStatus askForBasePoint(string prompt)
         {
-            PointSelector ps = new PointSelector(p);
+            PointSelector ps = new PointSelector(prompt);
             ps.Evaluate();
 
-            _px = ps.Selected;
+            _newOrigin = ps.Selected;
 
             return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
         }
@@ -82,7 +82,7 @@ namespace ZWGeo
             if (!_refId.IsValid)
                 return false;
 
-            if (_px == null)
+            if (_newOrigin == null)
                 return false;
 
             return true;
