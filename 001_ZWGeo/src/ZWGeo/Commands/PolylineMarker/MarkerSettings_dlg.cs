@@ -33,7 +33,7 @@ namespace ZWGeo.Commands.PolylineMarker
             else
             {
                 // Any other text, including text typed by hand, becomes a fixed label value.
-                Settings.Value = new FixedValueProvider(content_list.Text.ToString());
+                Settings.Value = new FixedValueProvider(content_list.Text);
             }
             Settings.TextStyle = TextStyle;
             Settings.TextSize = TextSize;
@@ -59,13 +59,13 @@ namespace ZWGeo.Commands.PolylineMarker
                     NumberDecimalSeparator = ","
                 };
 
-                var tmp = 0.0;
+                var size = 0.0;
 
                 // Dots are turned into commas, so the text is parsed with a comma as the decimal
                 // separator. Text that cannot be parsed also gives 0.
                 sizeText = sizeText.Replace(".", ",");
-                double.TryParse(sizeText, System.Globalization.NumberStyles.Any, nfi, out tmp);
-                return tmp;
+                double.TryParse(sizeText, System.Globalization.NumberStyles.Any, nfi, out size);
+                return size;
             }
         }
 
@@ -118,10 +118,10 @@ namespace ZWGeo.Commands.PolylineMarker
             }
             else if (Settings.Value is FixedValueProvider)
             {
-                var tmp = Settings.Value as FixedValueProvider;
+                var fixedValue = Settings.Value as FixedValueProvider;
                 // The saved fixed value is added to the list so that it can be selected and shown.
-                content_list.Items.Add(tmp.Get);
-                content_list.SelectedItem = tmp.Get;
+                content_list.Items.Add(fixedValue.Get);
+                content_list.SelectedItem = fixedValue.Get;
             }
             
             textStyle_list.SelectedItem = Settings.TextStyle;
