@@ -33,14 +33,14 @@ namespace ZWGeo
         {
             try
             {
-                Gis_export_cmd aa = new Gis_export_cmd();
-                ErrorStatus es = aa.Init();
+                Gis_export_cmd cmd = new Gis_export_cmd();
+                ErrorStatus es = cmd.Init();
                 if (es != ErrorStatus.OK)
                 {
                     return;
                 }
 
-                es = aa.evaluate();
+                es = cmd.evaluate();
                 if (es == ErrorStatus.NoData)
                 {
                     ZWPrinter.Print(ZWGis_Text.Get("IDS_GisData_NoData_Warning"));

@@ -21,16 +21,16 @@ namespace ZWGeo
         {
             // Each run builds a new command object. Only the dialog state kept in the static mem
             // lasts from one run to the next.
-            var ie = new WMS_Import_cmd();
-            var status = ie.Init();
+            var cmd = new WMS_Import_cmd();
+            var status = cmd.Init();
             // If base initialisation fails, the command stops before evaluate and finalize run.
             if (status != ErrorStatus.OK)
             {
                 return;
             }
 
-            ie.evaluate();
-            ie.finalize();
+            cmd.evaluate();
+            cmd.finalize();
         }
         public static GisServers servers
         {

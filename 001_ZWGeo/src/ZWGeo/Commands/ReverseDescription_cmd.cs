@@ -16,8 +16,8 @@ namespace ZWGeo.Commands
         [CommandMethod(commandName)]
         public static void Run()
         {
-            var rpc = new ReverseDescription_cmd();
-            rpc.Evaluate();
+            var cmd = new ReverseDescription_cmd();
+            cmd.Evaluate();
         }
 
         private void Evaluate()
