@@ -63,9 +63,9 @@ namespace ZWGeo
             Print(es.ToString());
         }
 
-        private void Print(string es)
+        private void Print(string message)
         {
-            ZWPrinter.Print(es);
+            ZWPrinter.Print(message);
         }
 
         public override ErrorStatus Init()

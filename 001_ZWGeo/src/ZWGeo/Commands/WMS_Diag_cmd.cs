@@ -117,11 +117,11 @@ namespace ZWGeo.Commands
             content.ForEach(s => _log.Print(s.ToString()));
         }
 
-        private void Print(string appPath)
+        private void Print(string message)
         {
             // Each message is printed on its own line, after a blank line.
             ZWPrinter.Print(System.Environment.NewLine);
-            ZWPrinter.Print(appPath);
+            ZWPrinter.Print(message);
         }
 
         private void PrintMissing(string path)
