@@ -57,8 +57,7 @@ namespace ZWGeo
             {
                 // NewRow gives a row holding the table's column defaults, so fresh empty data is
                 // attached.
-                var table = this.table.NewRow();
-                return table.ItemArray;
+                return table.NewRow().ItemArray;
             }
         }
     }

@@ -59,8 +59,7 @@ namespace ZWGeo
 
                 // The angle is measured against the X axis through the active UCS matrix, so
                 // labels follow a rotated UCS.
-                double angl = ZWLibrary.AngleCalculator.ComputeAngle(sp, ep, Vector3d.XAxis, matrix);
-                text.Rotation = angl;
+                text.Rotation = ZWLibrary.AngleCalculator.ComputeAngle(sp, ep, Vector3d.XAxis, matrix);
                 if(Settings.Rotate)
                 {
                     // Adding pi flips the label by half a turn so it reads from the other side of

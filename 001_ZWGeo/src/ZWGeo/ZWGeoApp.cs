@@ -25,8 +25,7 @@ namespace ZWGeo
             get
             {
                 // Example: the roaming AppData folder followed by \Kestrelsoft\ZWGeo\2026.
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Kestrelsoft\\" + ApplicationName + "\\" + Version;
-                return path;
+                return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Kestrelsoft\\" + ApplicationName + "\\" + Version;
             }
         }
 

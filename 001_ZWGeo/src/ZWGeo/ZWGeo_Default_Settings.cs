@@ -89,8 +89,7 @@ namespace ZWGeo
                         // The file always uses '.', so it is swapped for the system separator:
                         // under a comma culture 0.75 is read as 0,75.
                         val = val.Replace(".", decimalSep.NumberDecimalSeparator);
-                        double result = Double.Parse(val, decimalSep);
-                        FM_Height = result;
+                        FM_Height = Double.Parse(val, decimalSep);
 
                     }
 

@@ -46,8 +46,7 @@ namespace ZWGeo
 
         private string path()
         {
-            string path = ZWGeoApp.Path() + "help.cfg";
-            return path;
+            return ZWGeoApp.Path() + "help.cfg";
         }
 
         public static string Get(string cfgname)

@@ -53,7 +53,6 @@ namespace ZWGeo
             }
             ZWLibrary.BlockSelector blksel = new ZWLibrary.BlockSelector(prompt, ZWGeo_Txt.Get("IDS_AddToBlock_OnlyBlockIsValidForThisOperation"));
             ZwSoft.ZwCAD.Runtime.ErrorStatus rc = blksel.Evaluate();
-            var ids = blksel.Selected;
             _refId = blksel.Selected;
             return rc;
         }
