@@ -40,12 +40,12 @@ namespace ZWGeo.Markers
             {
                 // Measured on a clone with rotation set to 0, so the width runs along the text and
                 // the drawn label is not changed.
-                var m = (eventInfo.Drawn.Clone() as MText);
+                var m = eventInfo.Drawn.Clone() as MText;
                 m.Rotation = 0;
                 var descriptionLength = m.GeomExtents.MaxPoint.X- m.GeomExtents.MinPoint.X;
-                var availableLenght = eventInfo.sp.DistanceTo(eventInfo.ep);
+                var availableLength = eventInfo.sp.DistanceTo(eventInfo.ep);
                 
-                if (descriptionLength > availableLenght)
+                if (descriptionLength > availableLength)
                 {
                     return false;
                 }
