@@ -63,48 +63,48 @@ namespace ZWGeo
         {
             Database db = HostApplicationServices.WorkingDatabase;
 
-            DimStyleTable orig = (DimStyleTable)tr.GetObject(db.DimStyleTableId, OpenMode.ForWrite);
+            DimStyleTable dimStyles = (DimStyleTable)tr.GetObject(db.DimStyleTableId, OpenMode.ForWrite);
 
             // An existing style of this name is used as it is; the settings below apply only when
             // it is created.
-            if (orig.Has(StyleName))
+            if (dimStyles.Has(StyleName))
             {
 
-                _style = orig[StyleName];
+                _style = dimStyles[StyleName];
 
                 return;
             }
 
-            DimStyleTableRecord ms = new DimStyleTableRecord();
-            ms.Name = StyleName;
+            DimStyleTableRecord dimStyle = new DimStyleTableRecord();
+            dimStyle.Name = StyleName;
 
 
             ZWGeo_Settings ZWsets = new ZWGeo_Current_Settings().GetSettings();
             QUATEZO.QUATEZO_Settings ATPsets = new QUATEZO.QUATEZO_Current_Settings().GetSettings();
             // Both extension lines and dimension lines are hidden, with no arrows, so only the
             // text appears.
-            ms.Dimse1 = true;
-            ms.Dimse2 = true;
-            ms.Dimsd1 = true;
-            ms.Dimsd2 = true;
+            dimStyle.Dimse1 = true;
+            dimStyle.Dimse2 = true;
+            dimStyle.Dimsd1 = true;
+            dimStyle.Dimsd2 = true;
 
-            ms.Dimblks = "_NONE";
-            ms.Dimexo = 0.0;
-            ms.Dimtih = false;
-            ms.Dimtoh = false;
+            dimStyle.Dimblks = "_NONE";
+            dimStyle.Dimexo = 0.0;
+            dimStyle.Dimtih = false;
+            dimStyle.Dimtoh = false;
 
-            ms.Dimtxt = ZWsets.FM_Height;
-            ms.Dimtad = 1;
+            dimStyle.Dimtxt = ZWsets.FM_Height;
+            dimStyle.Dimtad = 1;
 
             // Only the first character of the separator setting is used; an empty string throws.
-            ms.Dimdsep = ATPsets.DecimalSeparator[0];
-            ms.Dimzin = 0;
-            ms.Dimdec = ATPsets.DecimalPrecision;
-            ms.Dimtix = true;
+            dimStyle.Dimdsep = ATPsets.DecimalSeparator[0];
+            dimStyle.Dimzin = 0;
+            dimStyle.Dimdec = ATPsets.DecimalPrecision;
+            dimStyle.Dimtix = true;
             
 
-            _style = orig.Add(ms);
-            tr.AddNewlyCreatedDBObject(ms, true);
+            _style = dimStyles.Add(dimStyle);
+            tr.AddNewlyCreatedDBObject(dimStyle, true);
 
         }
     }
