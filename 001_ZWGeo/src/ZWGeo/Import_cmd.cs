@@ -53,7 +53,7 @@ namespace ZWGeo
         void evaluate()
         {
             IWFSDrawer drawer = (IWFSDrawer)Activator.CreateInstance(drawerType);
-            ZWWFS_Import_Form frm = new ZWWFS_Import_Form(new ZWGIS.ZWGis_Text { } ,
+            ZWWFS_Import_Form frm = new ZWWFS_Import_Form(new ZWGIS.ZWGis_Text(),
                 servers, NamedProjections.Read(ZWGeoApp.NamedProjectionsPath), ActiveCRS.CRS, new GisImport_Log(newLog(),commandName),mem,ZWGeoApp.AppData + "\\Maps\\",drawer,isPremium);
             frm.ShowDialog();
             // Dialog state is kept in a static field, so the next run reopens the dialog as it was
