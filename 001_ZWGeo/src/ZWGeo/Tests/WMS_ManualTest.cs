@@ -30,12 +30,12 @@ namespace ZWGeo.Tests
             p.Capabilities= cap;
             p.Image = new WMSPng(4096,  2152);
 
-            var la = new List<IGisLayer>();
-            la.Add(new GisLayer("budynki"));
-            la.Add(new GisLayer("dzialki"));
-            la.Add(new GisLayer("kontury"));
-            la.Add(new GisLayer("numery_dzialek"));
-            p.Layers = new GisLayers(la);
+            var layers = new List<IGisLayer>();
+            layers.Add(new GisLayer("budynki"));
+            layers.Add(new GisLayer("dzialki"));
+            layers.Add(new GisLayer("kontury"));
+            layers.Add(new GisLayer("numery_dzialek"));
+            p.Layers = new GisLayers(layers);
             // The CRS is fixed to EPSG 2180 for WMS 1.3.0.
             p.CRS = new WMSEPSG_fixed(cap.Version, ProjectionInfo.FromEpsgCode(2180));
 
