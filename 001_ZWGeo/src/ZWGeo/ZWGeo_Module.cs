@@ -26,7 +26,7 @@ namespace ZWGeo
 
 
         /// <summary>
-        /// Initialize ZWGeo. Will be called automatically. Never call this manualy.
+        /// Initialize ZWGeo. Will be called automatically. Never call this manually.
         /// </summary>
         public void Initialize()
         {
