@@ -11,7 +11,6 @@ namespace ZWGIS.Gis { }
 namespace ZWLibrary.DisplayOrder { }
 namespace ZW_Globals { }
 namespace ZW_Maps.services.Drawers { }
-namespace ZwSoft.ZwCAD.Colors { }
 namespace ZwSoft.ZwCAD.GraphicsInterface { }
 namespace ZwSoft.ZwCAD.GraphicsSystem { }
 namespace ZwSoft.ZwCAD.UI { }
