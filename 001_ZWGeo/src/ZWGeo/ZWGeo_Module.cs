@@ -122,8 +122,8 @@ namespace ZWGeo
             if (QUATEZO_Module_mem.IsDisabled == true)
                 return;
 
-            QUATEZO_DWG lay = new QUATEZO_DWG();
-            lay.Mediator = QUATEZO_Module.mediator;
+            QUATEZO_DWG dwg = new QUATEZO_DWG();
+            dwg.Mediator = QUATEZO_Module.mediator;
         }
 
         void OnDocumentActivates(object sender, DocumentCollectionEventArgs e)
